@@ -485,7 +485,7 @@ namespace DalviVel
 		public string GetSettingFilePath()
 		{
 			// Get the base path for the executing assembly
-			string BaseDir = Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string BaseDir = Assembly.GetExecutingAssembly().Location;
       
 			// Get the directory that the assembly resides in
 			BaseDir = Path.GetDirectoryName(BaseDir);
@@ -498,7 +498,7 @@ namespace DalviVel
 		public string GetAutoPostFlagFilePath()
 		{
 			// Get the base path for the executing assembly
-			string BaseDir = Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string BaseDir = Assembly.GetExecutingAssembly().Location;
       
 			// Get the directory that the assembly resides in
 			BaseDir = Path.GetDirectoryName(BaseDir);
@@ -561,7 +561,7 @@ namespace DalviVel
 		{
 			string mailingFlagName;
 			// Get the base path for the executing assembly
-			string BaseDir = Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string BaseDir = Assembly.GetExecutingAssembly().Location;
       
 			// Get the directory that the assembly resides in
 			BaseDir = Path.GetDirectoryName(BaseDir);
@@ -658,7 +658,7 @@ namespace DalviVel
 		public void CopyTemplateFile()
 		{
 			// Get the base path for the executing assembly
-			string BaseDir = Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string BaseDir = Assembly.GetExecutingAssembly().Location;
       
 			// Get the directory that the assembly resides in
 			BaseDir = Path.GetDirectoryName(BaseDir);
@@ -726,7 +726,7 @@ namespace DalviVel
 			{
 				
 				// Get the base path for the executing assembly
-				string BaseDir = Assembly.GetExecutingAssembly().GetName().CodeBase;
+				string BaseDir = Assembly.GetExecutingAssembly().Location;
       
 				// Get the directory that the assembly resides in
 				BaseDir = Path.GetDirectoryName(BaseDir);

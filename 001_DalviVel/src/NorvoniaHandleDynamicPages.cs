@@ -616,7 +616,7 @@ namespace DalviVel
         }
         public string GetSettingFilePath()
         {
-            String destTemplateFile = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+            String destTemplateFile = System.Reflection.Assembly.GetExecutingAssembly().Location;
             return System.IO.Path.GetDirectoryName(destTemplateFile) + System.IO.Path.DirectorySeparatorChar + "SettingFile.xml";
         }
         public string GetCommunityControlID(string formID, string subType)

@@ -94,15 +94,15 @@ namespace DalviVel
                 {
                     for (int i = 0; i < xmllistTemplates.DocumentElement.ChildNodes.Count; i++)
                     {
-                        string command = xmllistTemplates.DocumentElement.ChildNodes[i].SelectSingleNode("../Template/FormSchemaCommandLine").InnerText;
+                        string command = xmllistTemplates.DocumentElement.ChildNodes[i].SelectSingleNode("FormSchemaCommandLine").InnerText;
                         switch (command)
                         {
                             //If command = 1002 add the template to Templates.xml unless it already exists
                             case "1002":
-                                string s_temp = xmllistTemplates.DocumentElement.ChildNodes[i].SelectSingleNode("../Template/FormTemplate/FormSchemaID").InnerText;
+                                string s_temp = xmllistTemplates.DocumentElement.ChildNodes[i].SelectSingleNode("FormTemplate/FormSchemaID").InnerText;
                                 if (!isDataExist(s_temp, false))
                                 {
-                                    XmlNode node_formtemplate = xmllistTemplates.DocumentElement.ChildNodes[i].SelectSingleNode("../Template/FormTemplate");
+                                    XmlNode node_formtemplate = xmllistTemplates.DocumentElement.ChildNodes[i].SelectSingleNode("FormTemplate");
                                     XmlNode node = domTemplateFile.ImportNode(node_formtemplate, true);
                                     domTemplateFile.DocumentElement.AppendChild(node);
                                 }
@@ -110,7 +110,7 @@ namespace DalviVel
                                 break;
                             //If command = 1000 delete single nodes of input XML coressponding to Templates.xml
                             case "1000":
-                                string FormSchemaId = xmllistTemplates.DocumentElement.ChildNodes[i].SelectSingleNode("../Template/FormTemplate/FormSchemaID").InnerText;
+                                string FormSchemaId = xmllistTemplates.DocumentElement.ChildNodes[i].SelectSingleNode("FormTemplate/FormSchemaID").InnerText;
                                 XmlNodeList nodes = domTemplateFile.DocumentElement.SelectNodes("FormTemplate");
                                 foreach (XmlNode node in nodes)
                                 {
