@@ -1,0 +1,251 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using DalviVel;
+using DalviVel.authentication;
+using DalviVel.com.norvonia.www;
+using Xunit;
+
+namespace Norvonia.Tests
+{
+    public class HandleShareTests
+    {
+        /// <summary>Storage whose contentURL is the stand-in, with the working folder and the shipped template.</summary>
+        static TestStorage Storage()
+        {
+            StandInServer.EnsureStarted();
+            TestStorage storage = new TestStorage("<contentURL>" + StandInServer.ContentUrl + "</contentURL>");
+            // The runner shadow-copies DalviVel.dll: lay the shipped template beside that copy too.
+            string bin = Path.GetDirectoryName(new Uri(typeof(HandleShareTests).Assembly.CodeBase).LocalPath);
+            File.Copy(Path.Combine(bin, "TemplateFile.xml"), Path.Combine(Path.GetDirectoryName(TestStorage.SettingFilePath), "TemplateFile.xml"), true);
+            NorvoniaFilehandler fh = new NorvoniaFilehandler();
+            fh.createWorkingDirectory();
+            fh.CopyTemplateFile();
+            return storage;
+        }
+
+        /// <summary>The Postcard service's blank form with its message typed in.</summary>
+        static XmlNode Postcard(string message)
+        {
+            XmlNode form = new NorvoniaHandleShare().GetBlankServiceSchema(new NorvoniaHandleDynamicPages().getServiceNode(490301).ChildNodes[2]);
+            form.SelectSingleNode("Input[@ipid='490302']").InnerText = message;
+            return form;
+        }
+
+        static ArrayList Stored(string formID, string controlID)
+        {
+            return new NorvoniaHandleDynamicPages().getControlData("LogFile.xml", formID, controlID, "400000");
+        }
+
+        static string OutputFile(string extension, int length)
+        {
+            NorvoniaHandleShare share = new NorvoniaHandleShare();
+            string path = new NorvoniaFilehandler().GetOutGoingFolderPath() + share.getTimeStamp() + extension;
+            byte[] bytes = new byte[length];
+            new Random(length).NextBytes(bytes);
+            File.WriteAllBytes(path, bytes);
+            return path;
+        }
+
+        /// <summary>Reads the outgoing queue as the transfer engine does, one item or chunk at a time, until it is empty.</summary>
+        static List<XmlElement> Drain()
+        {
+            NorvoniaDataClass data = new NorvoniaDataClass();
+            List<XmlElement> sent = new List<XmlElement>();
+            for (string xml = data.getCommunityTranferXMLData("Async"); xml != ""; xml = data.getCommunityTranferXMLData("Async"))
+            {
+                XmlDocument doc = new XmlDocument();
+                doc.LoadXml(xml);
+                sent.Add(doc.DocumentElement);
+                data.doUpdateOutgoingXml("Async");
+                Assert.True(sent.Count < 20);
+            }
+            return sent;
+        }
+
+        [Fact]
+        public void SynchronousPostStoresTheReplyForTheRedraw()
+        {
+            using (Storage())
+            {
+                Assert.Equal("", new NorvoniaHandleShare().DoSynchronousPostBack(Postcard("Greetings from the lake")));
+                Assert.Equal(new[] { "Greetings from the lake" }, Stored("490301", "490306").Cast<string>());
+            }
+        }
+
+        [Fact]
+        public void SynchronousPostReturnsTheFaultForAnEmptyRequiredInput()
+        {
+            using (Storage())
+            {
+                XmlNode form = Postcard("");
+                string photo = OutputFile(".jpg", 1000);
+                XmlElement image = (XmlElement)form.SelectSingleNode("Input[@type='Image']");
+                image.InnerText = photo;
+                image.SetAttribute("TotalChunk", "1");
+                image.SetAttribute("CurrentChunk", "1");
+                image.SetAttribute("FileName", Path.GetFileName(photo));
+                Assert.Equal("Please fill in every required field.", new NorvoniaHandleShare().DoSynchronousPostBack(form));
+                Assert.Empty(Stored("490301", "490306"));
+            }
+        }
+
+        [Fact]
+        public void SynchronousPostWithoutCacheReplacesTheFormsData()
+        {
+            using (Storage())
+            {
+                NorvoniaHandleShare share = new NorvoniaHandleShare();
+                share.DoSynchronousPostBack(Postcard("first"));
+                share.cacheDataFlag = false;
+                share.DoSynchronousPostBack(Postcard("second"));
+                Assert.Equal(new[] { "second" }, Stored("490301", "490306").Cast<string>());
+            }
+        }
+
+        [Fact]
+        public void ServiceDataDeleteRemovesThatFormsDataOnly()
+        {
+            using (Storage())
+            {
+                NorvoniaHandleShare share = new NorvoniaHandleShare();
+                share.DoSynchronousPostBack(Postcard("card"));
+                // The reply form, posted as its page posts it: the whole service with that form active.
+                XmlNode service = Postcard("");
+                XmlElement reply = (XmlElement)service.SelectSingleNode("OtherForms/MyNorvoniaForm[@id='490311']");
+                reply.SetAttribute("Active", "true");
+                reply.SelectSingleNode("Input").InnerText = "thanks";
+                share.DoSynchronousPostBack(service);
+
+                share.DoServiceDataDelete(490301);
+
+                Assert.Empty(Stored("490301", "490306"));
+                Assert.Equal(new[] { "thanks" }, Stored("490311", "490313").Cast<string>());
+            }
+        }
+
+        [Fact]
+        public void AutoPostSendsTheSchemaAndStoresTheAnswer()
+        {
+            using (Storage())
+            {
+                NorvoniaHandleShare share = new NorvoniaHandleShare();
+                string message = "auto " + Guid.NewGuid().ToString("N");
+                share.DoSynchronousPostBack(Postcard(message));
+                share.DoServiceDataDelete(490301);
+
+                new NorvoniaHandleShare().DoAutoPostServiceSchema();
+
+                // The stand-in answers a blank form with what was last posted to it.
+                Assert.Equal(new[] { message }, Stored("490301", "490306").Cast<string>());
+            }
+        }
+
+        [Fact]
+        public void CommunityUploadsBlogReplyAndMailDrainChunkByChunk()
+        {
+            using (Storage())
+            {
+                NorvoniaHandleShare share = new NorvoniaHandleShare();
+                string photo = OutputFile(".jpg", 250000);
+                byte[] photoBytes = File.ReadAllBytes(photo);
+                string video = OutputFile(".3gp", 5000);
+                share.appendUploadDataDetails("200011", share.getControlID("200011", "2"), "Friends", photo, "lake", false);
+                share.appendUploadDataDetails("200011", share.getControlID("200011", "1"), "Friends", "Nice <b>day</b>", share.getTimeStamp() + ".txt", false);
+                share.SetNorvoniaMail("ann@mail.example", "5550199", video, false, "4", false);
+
+                List<XmlElement> sent = Drain();
+
+                Assert.Equal(5, sent.Count);
+                ContentPushPullServices service = new ContentPushPullServices();
+                service.Url = StandInServer.ContentUrl;
+                List<byte> received = new List<byte>();
+                for (int i = 0; i < 3; i++)
+                {
+                    XmlNode upload = sent[i].SelectSingleNode("NorvoniaUpLoadData");
+                    Assert.Equal("200015", upload.SelectSingleNode("ControlID").InnerText);
+                    Assert.Equal("3", upload.SelectSingleNode("Chunk/@Total").Value);
+                    Assert.Equal((i + 1).ToString(), upload.SelectSingleNode("Chunk").InnerText);
+                    string ack = service.TransferData("5550100", "0", "stream-photo", (i + 1).ToString(), "3", sent[i].OuterXml, "0", "");
+                    Assert.Contains("<ChunkNumber>" + (i + 1) + "</ChunkNumber>", ack);
+                    received.AddRange(Convert.FromBase64String(upload.SelectSingleNode("Data").InnerText));
+                }
+                Assert.Equal(photoBytes, received.ToArray());
+                Assert.False(File.Exists(photo));
+                Assert.Equal("Nice <b>day</b>", sent[3].SelectSingleNode("NorvoniaUpLoadData/Data").InnerText);
+                XmlNode mail = sent[4].SelectSingleNode("NorvoniaUpLoadData");
+                Assert.Equal("ann@mail.example", mail.SelectSingleNode("EmailID").InnerText);
+                Assert.Equal("5550199", mail.SelectSingleNode("MobileNo").InnerText);
+                Assert.Equal(5000, Convert.FromBase64String(mail.SelectSingleNode("Data").InnerText).Length);
+                Assert.Empty(new NorvoniaFilehandler().createOutgoingFile().DocumentElement.ChildNodes);
+            }
+        }
+
+        [Fact]
+        public void AsyncServicePostAndServiceShareDrainChunkByChunk()
+        {
+            using (Storage())
+            {
+                NorvoniaHandleShare share = new NorvoniaHandleShare();
+                share.appendServiceUploadData(Postcard("queued card"));
+                string photo = OutputFile(".jpg", 2 * 102400);
+                byte[] photoBytes = File.ReadAllBytes(photo);
+                share.SetServiceShare("490401", photo, false, "2", true);
+
+                List<XmlElement> sent = Drain();
+
+                Assert.Equal(3, sent.Count);
+                Assert.Equal("NorvoniaPostBackXML", sent[0].Name);
+                Assert.Equal("queued card", sent[0].SelectSingleNode("MyNorvoniaForm[@id='490301']/Input[@ipid='490302']").InnerText);
+                List<byte> received = new List<byte>();
+                for (int i = 1; i < 3; i++)
+                {
+                    XmlNode form = sent[i].SelectSingleNode("MyNorvoniaForm[@id='490401']");
+                    Assert.Equal("true", form.Attributes["Multidestination"].Value);
+                    XmlNode image = form.SelectSingleNode("Input[@type='Image']");
+                    Assert.Equal(i.ToString(), image.Attributes["CurrentChunk"].Value);
+                    Assert.Equal("2", image.Attributes["TotalChunk"].Value);
+                    received.AddRange(Convert.FromBase64String(image.InnerText));
+                }
+                Assert.Equal(photoBytes, received.ToArray());
+                Assert.False(File.Exists(photo));
+            }
+        }
+
+        [Fact]
+        public void ShareCommunityListNamesTheTemplatesCommunities()
+        {
+            using (Storage())
+            {
+                Assert.Equal(new[] { "Private\t\t\t200001", "Friends\t\t\t200011" }, new NorvoniaHandleShare().getShareCommunityList().Cast<string>());
+            }
+        }
+
+        [Fact]
+        public void SignInThroughTheStandInWritesTheSettingFile()
+        {
+            using (TestStorage storage = new TestStorage())
+            {
+                StandInServer.EnsureStarted();
+                File.Delete(TestStorage.SettingFilePath);
+                // As setup does it: the handler that appends is made before the setting file exists.
+                NorvoniaFilehandler fh = new NorvoniaFilehandler();
+                authentication signIn = new authentication();
+                signIn.Url = StandInServer.AuthenticationUrl;
+                fh.createSettingFile(signIn.authenticate("alice", "secret", "5550123", "alice@mail.example", ""));
+                fh.appendSettingFile("Phone Memory");
+
+                NorvoniaFilehandler settings = new NorvoniaFilehandler();
+                Assert.Equal("alice", settings.GetUserName());
+                Assert.Equal("5550123", settings.GetCellNumber());
+                Assert.Equal(StandInServer.ContentUrl, settings.GetTransferDataWebServicePath());
+                Assert.Equal("\\MivoVex\\", settings.storageFolderName);
+                Assert.Equal(60, settings.GetVBEnginePollingTime());
+                Assert.True(settings.GetMinPollingInterval() <= settings.GetMaxPollingInterval());
+            }
+        }
+    }
+}
