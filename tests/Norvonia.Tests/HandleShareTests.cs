@@ -18,13 +18,21 @@ namespace Norvonia.Tests
         {
             StandInServer.EnsureStarted();
             TestStorage storage = new TestStorage("<contentURL>" + StandInServer.ContentUrl + "</contentURL>");
-            // The runner shadow-copies DalviVel.dll: lay the shipped template beside that copy too.
-            string bin = Path.GetDirectoryName(new Uri(typeof(HandleShareTests).Assembly.CodeBase).LocalPath);
-            File.Copy(Path.Combine(bin, "TemplateFile.xml"), Path.Combine(Path.GetDirectoryName(TestStorage.SettingFilePath), "TemplateFile.xml"), true);
-            NorvoniaFilehandler fh = new NorvoniaFilehandler();
-            fh.createWorkingDirectory();
-            fh.CopyTemplateFile();
-            return storage;
+            try
+            {
+                // The runner shadow-copies DalviVel.dll: lay the shipped template beside that copy too.
+                string bin = Path.GetDirectoryName(new Uri(typeof(HandleShareTests).Assembly.CodeBase).LocalPath);
+                File.Copy(Path.Combine(bin, "TemplateFile.xml"), Path.Combine(Path.GetDirectoryName(TestStorage.SettingFilePath), "TemplateFile.xml"), true);
+                NorvoniaFilehandler fh = new NorvoniaFilehandler();
+                fh.createWorkingDirectory();
+                fh.CopyTemplateFile();
+                return storage;
+            }
+            catch (Exception)
+            {
+                storage.Dispose();
+                throw;
+            }
         }
 
         /// <summary>The Postcard service's blank form with its message typed in.</summary>

@@ -43,12 +43,21 @@ namespace Norvonia.Tests
                         Thread.Sleep(500);
                     }
                 }
-                AppDomain.CurrentDomain.ProcessExit += delegate
+                // The runner unloads the tests' domain at the end of the run.
+                EventHandler stop = delegate
                 {
-                    server.Stop();
-                    if (Directory.Exists(folder))
-                        Directory.Delete(folder, true);
+                    lock (sync)
+                    {
+                        if (server == null)
+                            return;
+                        server.Stop();
+                        server = null;
+                        if (Directory.Exists(folder))
+                            Directory.Delete(folder, true);
+                    }
                 };
+                AppDomain.CurrentDomain.DomainUnload += stop;
+                AppDomain.CurrentDomain.ProcessExit += stop;
             }
         }
     }
