@@ -20,9 +20,6 @@ namespace Norvonia.Tests
             TestStorage storage = new TestStorage("<contentURL>" + StandInServer.ContentUrl + "</contentURL>");
             try
             {
-                // The runner shadow-copies DalviVel.dll: lay the shipped template beside that copy too.
-                string bin = Path.GetDirectoryName(new Uri(typeof(HandleShareTests).Assembly.CodeBase).LocalPath);
-                File.Copy(Path.Combine(bin, "TemplateFile.xml"), Path.Combine(Path.GetDirectoryName(TestStorage.SettingFilePath), "TemplateFile.xml"), true);
                 NorvoniaFilehandler fh = new NorvoniaFilehandler();
                 fh.createWorkingDirectory();
                 fh.CopyTemplateFile();
