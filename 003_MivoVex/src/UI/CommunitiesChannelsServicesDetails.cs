@@ -9,7 +9,6 @@ namespace MivoVex.UI
     using System.Drawing;
     using Microsoft.WindowsMobile.Forms;
     using DalviVel;
-    using RssReader;
     using WeltaRen;
     using NorvoniaWidgets;
 

@@ -123,9 +123,7 @@ namespace MivoVex.UI
                         {
                             objCommChanSerTable = (System.Collections.Hashtable)objCommChanSerArray[i];
                             // Contacts and vMail do not add items; they replace the "" Tag of
-                            // items 5 and 6 so initiate and the caption can use them. For the
-                            // other keywords IndexOf > 0 needs the keyword after the first
-                            // character, so a title starting with it gets the generic image 10.
+                            // items 5 and 6 so initiate and the caption can use them.
                             // Images 10, 17 and 18 must exist in imageIconList.
                             string DataName = objCommChanSerTable["TitleHandler"].ToString();
                             if (DataName.StartsWith("ContactList"))
@@ -136,9 +134,9 @@ namespace MivoVex.UI
                             {
                                 this.listViewHome.Items[6].Tag = objCommChanSerTable;
                             }
-                            else if (DataName.IndexOf("FaceBook") > 0)
+                            else if (DataName.IndexOf("FaceBook") >= 0)
                             { AddToList(objCommChanSerTable, DataName, 17); }
-                            else if (DataName.IndexOf("YouTube") > 0)
+                            else if (DataName.IndexOf("YouTube") >= 0)
                             { AddToList(objCommChanSerTable, DataName, 18); }
                             else
                             { AddToList(objCommChanSerTable, DataName, 10); }
@@ -312,7 +310,7 @@ namespace MivoVex.UI
                     // again only after the user files are gone.
                     objNorvoniaFilehandler.KillVShareEngine();
                     System.IO.Directory.Delete(objNorvoniaFilehandler.storageFolderName, true);
-                    string exePath = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+                    string exePath = System.Reflection.Assembly.GetExecutingAssembly().Location;
                     // SettingFile.xml is looked for next to the executable.
                     exePath = Path.GetDirectoryName(exePath) + Path.DirectorySeparatorChar + "SettingFile.xml";
                     if (System.IO.File.Exists(exePath))
