@@ -51,8 +51,10 @@ namespace Microsoft.WindowsMobile.Forms
                 path = PictureFolder + stem + "_" + count + extension;
             if (Mode == CameraCaptureMode.Still)
             {
+                // Through a stream: the framework's own file access maps the phone's path.
                 using (Bitmap picture = DrawFrame(320, 240, 0))
-                    picture.Save(path, ImageFormat.Jpeg);
+                using (FileStream file = File.Create(path))
+                    picture.Save(file, ImageFormat.Jpeg);
             }
             else
             {

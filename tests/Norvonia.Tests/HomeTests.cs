@@ -1,0 +1,165 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DalviVel;
+using MivoVex.UI;
+using Xunit;
+
+namespace Norvonia.Tests
+{
+    /// <summary>
+    /// The program's start: Program.Main, the storage folder Home prepares, and Home's list.
+    /// </summary>
+    public class HomeTests
+    {
+        const string BackupTemplate = "/NorvoniaBackup/TemplateFile.xml";
+        // The runner may shadow-copy the assemblies: the template ships in the build folder, and
+        // the program's folder is the one DalviVel.dll runs from.
+        static readonly string ShippedTemplate = Path.Combine(Path.GetDirectoryName(new Uri(typeof(HomeTests).Assembly.CodeBase).LocalPath), "TemplateFile.xml");
+        static readonly string ProgramTemplate = Path.Combine(Path.GetDirectoryName(TestStorage.SettingFilePath), "TemplateFile.xml");
+
+        [Fact]
+        public void MainEndsWithoutSettingFile()
+        {
+            File.Delete(TestStorage.SettingFilePath);
+            Thread main = StartMain();
+            Assert.True(main.Join(30000), "Program.Main did not return");
+            Assert.Empty(Application.OpenForms.OfType<Home>());
+        }
+
+        [Fact]
+        public void HomeListsItemsAndTemplateServices()
+        {
+            using (var s = new TestStorage())
+            using (new PhoneFiles())
+            {
+                File.Copy(ShippedTemplate, s.PathOf("TemplateFile.xml"));
+                List<string> items = RunHome();
+                // Contacts and vMail take their services' entries; the other services follow with
+                // the FaceBook, YouTube or generic icon.
+                Assert.Equal(new[] { "Peeps 1", "Record video 3", "Click photo 4", "Record audio 5", "Media upload 6", "Contacts 7 490058", "vMail 8 490125",
+                    "Postcard 10 490301", "FaceBook 17 490401", "YouTube 18 490501" }, items);
+                // Home prepared the storage folder and backed the template up.
+                foreach (string name in new[] { "LogFile.xml", "InboxLog.xml", "ContactListData.xml", "outgoingFile.xml", "SoapErrorLog.xml", "Norvonia_OutputFiles" })
+                    Assert.True(File.Exists(s.PathOf(name)) || Directory.Exists(s.PathOf(name)), name);
+                Assert.Equal(File.ReadAllText(s.PathOf("TemplateFile.xml")), File.ReadAllText(BackupTemplate));
+            }
+        }
+
+        [Fact]
+        public void MissingTemplateIsRestoredFromBackup()
+        {
+            using (var s = new TestStorage())
+            using (new PhoneFiles())
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(BackupTemplate));
+                File.WriteAllText(BackupTemplate, "<NorvoniaTemplate><FormTemplate><a/><b/><f id=\"490900\" ParentControlID=\"400000\" TitleHandler=\"Weather---Backup\" Tip=\"\"/></FormTemplate></NorvoniaTemplate>");
+                List<string> items = RunHome();
+                Assert.Equal(8, items.Count);
+                Assert.Equal("Weather 10 490900", items[7]);
+            }
+        }
+
+        [Fact]
+        public void MissingTemplateWithoutBackupIsCopiedFromProgramFolder()
+        {
+            using (var s = new TestStorage())
+            using (new PhoneFiles())
+            {
+                File.Delete(BackupTemplate);
+                bool copied = !File.Exists(ProgramTemplate);
+                if (copied)
+                    File.Copy(ShippedTemplate, ProgramTemplate);
+                try
+                {
+                    RunHome();
+                }
+                finally
+                {
+                    if (copied)
+                        File.Delete(ProgramTemplate);
+                }
+                Assert.Equal(File.ReadAllText(ShippedTemplate), File.ReadAllText(s.PathOf("TemplateFile.xml")));
+            }
+        }
+
+        static Thread StartMain()
+        {
+            MethodInfo main = typeof(Home).Assembly.GetType("MivoVex.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
+            Thread thread = new Thread(() => main.Invoke(null, null));
+            thread.Start();
+            return thread;
+        }
+
+        /// <summary>
+        /// Starts the program, waits for Home to finish loading, reads its list ("text imageIndex",
+        /// and the service id where the item holds a service) and closes it; Program.Main must
+        /// then return.
+        /// </summary>
+        static List<string> RunHome()
+        {
+            Thread main = StartMain();
+            List<string> items = null;
+            Home home = null;
+            for (int i = 0; i < 600 && home == null && main.IsAlive; i++)
+            {
+                Thread.Sleep(100);
+                try { home = Application.OpenForms.OfType<Home>().FirstOrDefault(); }
+                catch (InvalidOperationException) { }
+                // Mono lists a form before its window exists (Invoke then runs on the calling
+                // thread), and handles calls from other threads while Home_Load waits for its
+                // windows: Home is ready once its window exists and Load has run.
+                if (home != null && !(home.IsHandleCreated && home.InvokeRequired && (bool)home.Invoke(new Func<bool>(() => home.Visible && home.Enabled
+                    && !new StackTrace().GetFrames().Any(f => f.GetMethod().Name == "Home_Load")))))
+                    home = null;
+            }
+            Assert.NotNull(home);
+            home.Invoke(new Action(() =>
+            {
+                var list = (ListView)typeof(Home).GetField("listViewHome", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(home);
+                items = list.Items.Cast<ListViewItem>().Select(item => item.Text + " " + item.ImageIndex
+                    + (item.Tag is Hashtable ? " " + ((Hashtable)item.Tag)["Id"] : "")).ToList();
+                home.Close();
+            }));
+            Assert.True(main.Join(30000), "Program.Main did not return");
+            return items;
+        }
+
+        /// <summary>
+        /// Keeps the phone's shared backup template and today's auto-post flag as they were. The
+        /// flag is set while a test runs, so Home posts no schemas to a server.
+        /// </summary>
+        sealed class PhoneFiles : IDisposable
+        {
+            readonly string flag = new NorvoniaFilehandler().GetAutoPostFlagFilePath();
+            readonly bool hadFlag, hadBackupFolder;
+            readonly byte[] backup;
+
+            public PhoneFiles()
+            {
+                hadFlag = File.Exists(flag);
+                hadBackupFolder = Directory.Exists(Path.GetDirectoryName(BackupTemplate));
+                backup = File.Exists(BackupTemplate) ? File.ReadAllBytes(BackupTemplate) : null;
+                File.WriteAllText(flag, "");
+            }
+
+            public void Dispose()
+            {
+                if (!hadFlag)
+                    File.Delete(flag);
+                if (backup != null)
+                    File.WriteAllBytes(BackupTemplate, backup);
+                else if (!hadBackupFolder)
+                    Directory.Delete(Path.GetDirectoryName(BackupTemplate), true);
+                else
+                    File.Delete(BackupTemplate);
+            }
+        }
+    }
+}
