@@ -1,0 +1,104 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace Norvonia.Tests
+{
+    /// <summary>
+    /// Drives the programs' forms as a user does: a form runs on its own UI thread, the test acts
+    /// on it through Do (waits) or Begin (for actions that open a dialog), then waits for the
+    /// dialog or message box with WaitFor / Answer.
+    /// </summary>
+    public static class Ui
+    {
+        const int Timeout = 30000;
+
+        /// <summary>Runs the form made by create under Application.Run on a new UI thread and returns it once shown.</summary>
+        public static T Run<T>(Func<T> create) where T : Form
+        {
+            T created = null;
+            Thread thread = new Thread(() => { created = create(); Application.Run(created); });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            return WaitFor<T>(f => f == created);
+        }
+
+        /// <summary>Waits for an open form of type T (that match accepts) whose Load has run, and returns it.</summary>
+        public static T WaitFor<T>(Func<T, bool> match = null) where T : Form
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < Timeout)
+            {
+                T form = null;
+                try { form = Application.OpenForms.OfType<T>().LastOrDefault(f => match == null || match(f)); }
+                catch (InvalidOperationException) { }
+                if (form != null && IsReady(form))
+                    return form;
+                Thread.Sleep(50);
+            }
+            throw new TimeoutException("no " + typeof(T).Name + " opened");
+        }
+
+        /// <summary>Waits for a message box, answers it with result and returns its text.</summary>
+        public static string Answer(DialogResult result)
+        {
+            Form box = WaitFor<Form>(f => f.GetType().Name == "MessageBoxForm");
+            string text = (string)Do(box, () => (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+            Do(box, () => box.DialogResult = result);
+            return text;
+        }
+
+        /// <summary>Runs action on the form's UI thread and waits for it.</summary>
+        public static void Do(Control control, Action action)
+        {
+            control.Invoke(action);
+        }
+
+        public static TResult Do<TResult>(Control control, Func<TResult> function)
+        {
+            return (TResult)control.Invoke(function);
+        }
+
+        /// <summary>Starts action on the form's UI thread without waiting, for actions that open a dialog.</summary>
+        public static void Begin(Control control, Action action)
+        {
+            control.BeginInvoke(action);
+        }
+
+        /// <summary>Closes the form and waits until it is gone.</summary>
+        public static void Close(Form form)
+        {
+            if (!form.IsDisposed)
+                Begin(form, () => form.Close());
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!form.IsDisposed && form.Visible && watch.ElapsedMilliseconds < Timeout)
+                Thread.Sleep(50);
+        }
+
+        /// <summary>The value of a private field of the form, e.g. a designer control.</summary>
+        public static TField Field<TField>(object owner, string name)
+        {
+            return (TField)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+
+        // Mono lists a form before its window exists (Invoke then runs on the calling thread), and
+        // handles calls from other threads while a Load waits in a nested loop: a form is ready
+        // once its window exists, it is shown and no Load is running.
+        static bool IsReady(Form form)
+        {
+            try
+            {
+                return form.IsHandleCreated && form.InvokeRequired && (bool)form.Invoke(new Func<bool>(() => form.Visible
+                    && !new StackTrace().GetFrames().Any(frame => frame.GetMethod().Name.EndsWith("_Load"))));
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+    }
+}
