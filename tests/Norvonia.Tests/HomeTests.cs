@@ -44,7 +44,7 @@ namespace Norvonia.Tests
                 // Contacts and vMail take their services' entries; the other services follow with
                 // the FaceBook, YouTube or generic icon.
                 Assert.Equal(new[] { "Peeps 1", "Record video 3", "Click photo 4", "Record audio 5", "Media upload 6", "Contacts 7 490058", "vMail 8 490125",
-                    "Postcard 10 490301", "FaceBook 17 490401", "YouTube 18 490501" }, items);
+                    "Postcard 10 490301", "FaceBook 17 490401", "YouTube 18 490501", "Snapshot 10 490601" }, items);
                 // Home prepared the storage folder and backed the template up.
                 foreach (string name in new[] { "LogFile.xml", "InboxLog.xml", "ContactListData.xml", "outgoingFile.xml", "SoapErrorLog.xml", "Norvonia_OutputFiles" })
                     Assert.True(File.Exists(s.PathOf(name)) || Directory.Exists(s.PathOf(name)), name);

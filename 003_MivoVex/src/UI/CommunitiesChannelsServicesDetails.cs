@@ -2070,6 +2070,11 @@ namespace MivoVex.UI
                             {
                                 string rtnMsg1 = "";
                                 rtnMsg1 = objNorvoniaHandleShare.DoSynchronousPostBack(wsServiceNode);
+                                SavePersistData();
+                                this.Controls.Clear();
+                                outPutArrayList.Clear();
+                                objNorvoniaHandleDynamicPages.inputArrayList.Clear();
+                                drawControlsAndBindData();
                                 Cursor.Current = Cursors.Default;
                                 if (rtnMsg1 != "")
                                 {

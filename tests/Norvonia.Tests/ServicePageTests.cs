@@ -1,0 +1,356 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using DalviVel;
+using MivoVex.UI;
+using Xunit;
+
+namespace Norvonia.Tests
+{
+    /// <summary>
+    /// Service pages as Home opens them (a dialog over its owner) on the shipped template, with the
+    /// stand-in server answering: vMail (asynchronous) and Postcard (synchronous, CacheData "false",
+    /// a reply form under OtherForms).
+    /// </summary>
+    public class ServicePageTests
+    {
+        const int VMail = 490125, Postcard = 490301, PostcardReply = 490311;
+
+        /// <summary>The storage folder as Home prepares it, an owner form, and the pages opened over it.</summary>
+        sealed class Session : IDisposable
+        {
+            public readonly TestStorage Storage;
+            public readonly Form Host;
+
+            public Session()
+            {
+                StandInServer.EnsureStarted();
+                Storage = new TestStorage("<contentURL>" + StandInServer.ContentUrl + "</contentURL>");
+                NorvoniaFilehandler fh = new NorvoniaFilehandler();
+                fh.createWorkingDirectory();
+                fh.createLogFile();
+                fh.createContactFile();
+                fh.createOutgoingFile();
+                fh.CopyTemplateFile();
+                Host = Ui.Run(() => new Form());
+            }
+
+            /// <summary>Opens the service page as Home does and waits until it has loaded.</summary>
+            public CommunitiesChannelsServicesDetails Open(int formID, string name)
+            {
+                Ui.Begin(Host, () =>
+                {
+                    CommunitiesChannelsServicesDetails page = new CommunitiesChannelsServicesDetails(Host);
+                    page.currentFormID = formID;
+                    page.formID = formID;
+                    page.parentFormID = 400000;
+                    page.CommunityServiceOrChannelName = name;
+                    page.ShowDialog();
+                });
+                return Ui.WaitFor<CommunitiesChannelsServicesDetails>(p => p.currentFormID == formID);
+            }
+
+            public void Dispose()
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != Host).Reverse().ToList())
+                    Ui.Close(form);
+                Ui.Close(Host);
+                Storage.Dispose();
+            }
+        }
+
+        static Control Find(Control page, string name)
+        {
+            return page.Controls.Find(name, true).First();
+        }
+
+        /// <summary>A user's click on a page button (an ImageButton) or header link.</summary>
+        static void Click(Control page, string name)
+        {
+            Control control = Find(page, name);
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
+        }
+
+        static void Type(Control page, string name, string text)
+        {
+            Ui.Do(page, () => Find(page, name).Text = text);
+        }
+
+        static string[] Items(Control page, string name)
+        {
+            return Ui.Do(page, () => ((ComboBox)Find(page, name)).Items.Cast<object>().Select(item => item.ToString()).ToArray());
+        }
+
+        static string[] Stored(string formID, string controlID)
+        {
+            return new NorvoniaHandleDynamicPages().getControlData("LogFile.xml", formID, controlID, "400000").Cast<string>().ToArray();
+        }
+
+        /// <summary>
+        /// Waits until no handler of the page runs any more (one that showed a dialog goes on
+        /// after the dialog closes, while calls from the test may already run in its loop).
+        /// </summary>
+        static void Settle(Form page)
+        {
+            for (int i = 0; i < 200 && Ui.Do(page, () => new StackTrace().GetFrames().Any(f => f.GetMethod().DeclaringType == typeof(CommunitiesChannelsServicesDetails))); i++)
+                Thread.Sleep(50);
+        }
+
+        static string Unique(string text)
+        {
+            return text + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
+        }
+
+        [Fact]
+        public void VMailIsLaidOutFromItsTemplate()
+        {
+            using (Session s = new Session())
+            {
+                CommunitiesChannelsServicesDetails page = s.Open(VMail, "vMail");
+                string[] controls = Ui.Do(page, () => page.Controls.Cast<Control>().Where(c => c.Name != "blogDisplay")
+                    .OrderBy(c => c.Top).ThenBy(c => c.Left).Select(c => c.GetType().Name + " " + c.Name + " " + c.Text).ToArray());
+                Assert.Equal(new[] { "HeaderBar HeaderBar ",
+                    "Label Email addresses Email addresses", "TextBox 490126 ", "ImageButton ContactChoicecontactemail490126 ...",
+                    "Label Cell numbers Cell numbers", "TextBox 490127 ", "ImageButton ContactChoicecontactphnum490127 ...",
+                    "Label Message Message", "TextBox 490128 ", "ImageButton WebServiceCall Send" }, controls);
+                // vMail has no other forms: its header links only home.
+                Assert.False(Ui.Do(page, () => Find(page, "link2").Visible));
+            }
+        }
+
+        [Fact]
+        public void HeaderLinkOpensTheReplyFormWhichPostsAsTheActiveForm()
+        {
+            using (Session s = new Session())
+            {
+                CommunitiesChannelsServicesDetails page = s.Open(Postcard, "Postcard");
+                Assert.Equal("Reply", Ui.Do(page, () => Find(page, "link2").Text));
+                Ui.Begin(page, () => Click(page, "link2"));
+                CommunitiesChannelsServicesDetails reply = Ui.WaitFor<CommunitiesChannelsServicesDetails>(p => p.currentFormID == PostcardReply);
+                Assert.Equal(Postcard, reply.formID);
+                string thanks = Unique("Thanks");
+                Type(reply, "490312", thanks);
+                Ui.Do(reply, () => Click(reply, "WebServiceCall"));
+                Assert.Equal(new[] { "Select", thanks }, Items(reply, "490313"));
+                // The reply's "Home" link leads back to the service page.
+                Ui.Do(reply, () => Click(reply, "link1"));
+                Assert.False(Ui.Do(reply, () => reply.Visible));
+                Assert.True(Ui.Do(page, () => page.Visible));
+                // The form's own Reply button opens the same form.
+                Ui.Begin(page, () => Click(page, "FormHandler"));
+                Ui.WaitFor<CommunitiesChannelsServicesDetails>(p => p.currentFormID == PostcardReply && p != reply);
+            }
+        }
+
+        [Fact]
+        public void PostcardSendRedrawsWithTheAnswer()
+        {
+            using (Session s = new Session())
+            {
+                CommunitiesChannelsServicesDetails page = s.Open(Postcard, "Postcard");
+                string card = Unique("Greetings");
+                Type(page, "490302", card);
+                Ui.Do(page, () => Click(page, "WebServiceCall"));
+                // CacheData "false": the answer replaces the form's earlier data.
+                Assert.Equal(new[] { "Select", card }, Items(page, "490306"));
+            }
+        }
+
+        [Fact]
+        public void PostcardWithAPhotoButNoMessageShowsTheServersMessage()
+        {
+            using (Session s = new Session())
+            {
+                CommunitiesChannelsServicesDetails page = s.Open(Postcard, "Postcard");
+                Ui.Do(page, () => Click(page, "TakePhoto490303"));
+                Ui.Begin(page, () => Click(page, "WebServiceCall"));
+                Assert.Equal("Please fill in every required field.", Ui.Answer(DialogResult.OK));
+                Assert.Empty(Stored("490301", "490306").Where(item => item.EndsWith(".jpg")));
+            }
+        }
+
+        [Fact]
+        public void OnlyTheLatestCaptureIsSent()
+        {
+            using (Session s = new Session())
+            {
+                CommunitiesChannelsServicesDetails page = s.Open(Postcard, "Postcard");
+                Ui.Do(page, () => Click(page, "RecordVideo490304"));
+                Ui.Begin(page, () => Click(page, "RecordAudio490305"));
+                AudioRecording recorder = Ui.WaitFor<AudioRecording>();
+                Ui.Do(recorder, () => Ui.Field<MenuItem>(recorder, "menuStart").PerformClick());
+                Ui.Do(recorder, () => Ui.Field<MenuItem>(recorder, "menuCancel").PerformClick());
+                Settle(page);
+                string card = Unique("With music");
+                Type(page, "490302", card);
+                Ui.Do(page, () => Click(page, "WebServiceCall"));
+                // The answer names the typed text and the recorded file, sent from the output folder.
+                string answer = Items(page, "490306").Last();
+                Assert.StartsWith(card + ", ", answer);
+                Assert.EndsWith(".wav", answer);
+            }
+        }
+
+        [Fact]
+        public void PreviewShowsTheCapturedPhotoOnly()
+        {
+            using (Session s = new Session())
+            {
+                CommunitiesChannelsServicesDetails page = s.Open(490601, "Snapshot");
+                Ui.Begin(page, () => Click(page, "Preview490602"));
+                Assert.Equal("Preview not available", Ui.Answer(DialogResult.OK));
+                Settle(page);
+                Ui.Do(page, () => Click(page, "TakePhoto490602"));
+                // The photo goes to the phone's viewer; Mono has no program to open it with and the
+                // page tells why.
+                Ui.Begin(page, () => Click(page, "Preview490602"));
+                Assert.NotEqual("Preview not available", Ui.Answer(DialogResult.OK));
+            }
+        }
+
+        [Fact]
+        public void VMailSendIsQueuedAndSubmitted()
+        {
+            using (Session s = new Session())
+            {
+                CommunitiesChannelsServicesDetails page = s.Open(VMail, "vMail");
+                Type(page, "490126", "ann@example.org");
+                Type(page, "490128", "See you");
+                Ui.Begin(page, () => Click(page, "WebServiceCall"));
+                Assert.Equal("Submitted", Ui.Answer(DialogResult.OK));
+                XmlDocument outgoing = new XmlDocument();
+                outgoing.Load(s.Storage.PathOf("outgoingFile.xml"));
+                XmlNode form = outgoing.SelectSingleNode("//NorvoniaPostBack/MyNorvoniaForm[@id='490125']");
+                Assert.Equal("ann@example.org", form.SelectSingleNode("Input[@ipid='490126']").InnerText);
+                Assert.Equal("", form.SelectSingleNode("Input[@ipid='490127']").InnerText);
+                Assert.Equal("See you", form.SelectSingleNode("Input[@ipid='490128']").InnerText);
+            }
+        }
+
+        [Fact]
+        public void ContactChoiceAddsThePickedAddresses()
+        {
+            using (Session s = new Session())
+            {
+                File.WriteAllText(s.Storage.PathOf("ContactListData.xml"), "<ContactListData><formid>550000</formid>"
+                    + "<contact><Name>Ann</Name><EmailID>ann@example.org</EmailID></contact>"
+                    + "<contact><Name>Bob</Name><EmailID>bob@example.org</EmailID><MobileNo>5550111</MobileNo></contact></ContactListData>");
+                CommunitiesChannelsServicesDetails page = s.Open(VMail, "vMail");
+                SelectionForm choice = null;
+                foreach (string name in new[] { "Bob", "Ann" })
+                {
+                    Ui.Begin(page, () => Click(page, "ContactChoicecontactemail490126"));
+                    SelectionForm previous = choice;
+                    choice = Ui.WaitFor<SelectionForm>(f => f != previous);
+                    Ui.Do(choice, () =>
+                    {
+                        ListBox names = Ui.Field<ListBox>(choice, "listNames");
+                        names.SelectedItem = name;
+                        Ui.Field<MenuItem>(choice, "menuSelect").PerformClick();
+                    });
+                    Settle(page);
+                }
+                Assert.Equal("bob@example.org,ann@example.org", Ui.Do(page, () => Find(page, "490126").Text));
+                // Only contacts with a cell number are offered for the numbers.
+                Ui.Begin(page, () => Click(page, "ContactChoicecontactphnum490127"));
+                SelectionForm numbers = Ui.WaitFor<SelectionForm>(f => f != choice);
+                Assert.Equal(new[] { "Bob" }, Ui.Do(numbers, () => Ui.Field<ListBox>(numbers, "listNames").Items.Cast<string>().ToArray()));
+                Ui.Do(numbers, () => Ui.Field<MenuItem>(numbers, "menuBack").PerformClick());
+                Settle(page);
+                Assert.Equal("", Ui.Do(page, () => Find(page, "490127").Text));
+            }
+        }
+
+        static void OpenMenu(Form page)
+        {
+            MenuItem menu = Ui.Field<MenuItem>(page, "menuDetail");
+            typeof(MenuItem).GetMethod("OnPopup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { EventArgs.Empty });
+        }
+
+        [Fact]
+        public void RefreshServiceRedrawsAndRefreshControlFetchesTheFocusedList()
+        {
+            using (Session s = new Session())
+            {
+                CommunitiesChannelsServicesDetails page = s.Open(Postcard, "Postcard");
+                string card = Unique("Refreshed");
+                Type(page, "490302", card);
+                Ui.Do(page, () =>
+                {
+                    OpenMenu(page);
+                    Assert.False(Ui.Field<MenuItem>(page, "menuRefreshControl").Enabled);
+                    Ui.Field<MenuItem>(page, "menuRefreshService").PerformClick();
+                });
+                Assert.Equal(new[] { "Select", card }, Items(page, "490306"));
+                // The list's data is lost here; refreshing the focused list asks the server again.
+                new NorvoniaHandleShare().DoServiceDataDelete(Postcard);
+                Ui.Do(page, () =>
+                {
+                    Find(page, "490306").Focus();
+                    OpenMenu(page);
+                    Ui.Field<MenuItem>(page, "menuRefreshControl").PerformClick();
+                });
+                Assert.Equal(new[] { card }, Stored("490301", "490306"));
+            }
+        }
+
+        [Fact]
+        public void VMailRefreshServiceIsQueued()
+        {
+            using (Session s = new Session())
+            {
+                CommunitiesChannelsServicesDetails page = s.Open(VMail, "vMail");
+                Type(page, "490128", "Anything new?");
+                Ui.Begin(page, () =>
+                {
+                    OpenMenu(page);
+                    Ui.Field<MenuItem>(page, "menuRefreshService").PerformClick();
+                });
+                Assert.Equal("Service refreshed", Ui.Answer(DialogResult.OK));
+                Settle(page);
+                XmlDocument outgoing = new XmlDocument();
+                outgoing.Load(s.Storage.PathOf("outgoingFile.xml"));
+                Assert.Equal("Anything new?", outgoing.SelectSingleNode("//MyNorvoniaForm[@id='490125']/Input[@ipid='490128']").InnerText);
+                Assert.Equal("", Ui.Do(page, () => Find(page, "490128").Text));
+            }
+        }
+
+        [Fact]
+        public void SubscribeAndShareWidgetOpenThePortalPages()
+        {
+            using (Session s = new Session())
+            {
+                CommunitiesChannelsServicesDetails page = s.Open(VMail, "vMail");
+                foreach (string item in new[] { "menuSubscribe", "menuShareWidget" })
+                {
+                    Ui.Begin(page, () => Ui.Field<MenuItem>(page, item).PerformClick());
+                    WAPBrowser browser = Ui.WaitFor<WAPBrowser>();
+                    string url = browser.UrlString;
+                    Ui.Do(browser, () => Ui.Field<MenuItem>(browser, "menuBack").PerformClick());
+                    Assert.EndsWith(item == "menuSubscribe" ? "/Subscribe.aspx?CellNumber=5550100"
+                        : "/ShareWidget.aspx?Type=ServiceOrChannel&Name=490125&CellNumber=5550100", url);
+                }
+            }
+        }
+
+        [Fact]
+        public void PostcardDataIsLostOnBack()
+        {
+            using (Session s = new Session())
+            {
+                CommunitiesChannelsServicesDetails page = s.Open(Postcard, "Postcard");
+                string card = Unique("Kept until Back");
+                Type(page, "490302", card);
+                Ui.Do(page, () => Click(page, "WebServiceCall"));
+                Assert.Equal(new[] { card }, Stored("490301", "490306"));
+                Ui.Do(page, () => Ui.Field<MenuItem>(page, "menuBack").PerformClick());
+                Assert.Empty(Stored("490301", "490306"));
+            }
+        }
+    }
+}
