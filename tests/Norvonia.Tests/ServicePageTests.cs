@@ -139,8 +139,7 @@ namespace Norvonia.Tests
                 Assert.Equal(new[] { "Select", thanks }, Items(reply, "490313"));
                 // The reply's "Home" link leads back to the service page.
                 Ui.Do(reply, () => Click(reply, "link1"));
-                Assert.False(Ui.Do(reply, () => reply.Visible));
-                Assert.True(Ui.Do(page, () => page.Visible));
+                Assert.True(Ui.Do(page, () => !reply.Visible && page.Visible));
                 // The form's own Reply button opens the same form.
                 Ui.Begin(page, () => Click(page, "FormHandler"));
                 Ui.WaitFor<CommunitiesChannelsServicesDetails>(p => p.currentFormID == PostcardReply && p != reply);
