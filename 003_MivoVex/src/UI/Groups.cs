@@ -111,7 +111,8 @@ namespace MivoVex.UI
                             // Thumbnails are added in the same order as mediaData, so image i
                             // belongs to row i. The row loop below relies on this when it sets
                             // ImageIndex = i.
-                            imageList.Images.Add(new System.Drawing.Bitmap(title));
+                            // Read through memory, so that a phone path (\MivoVex\...) maps under Mono too.
+                            imageList.Images.Add(new System.Drawing.Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(title))));
                         }
                     }
 
@@ -236,7 +237,7 @@ namespace MivoVex.UI
                     string imageFile = objVHF.storageFolderName + imagePath.Replace("http://www.norvonia.example/norvonia30/RenderPhone.aspx?ID=", "") + ".png";
                     if (System.IO.File.Exists(imageFile))
                     {
-                        imageList.Images.Add(new System.Drawing.Bitmap(imageFile));                        
+                        imageList.Images.Add(new System.Drawing.Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(imageFile))));
                     }
                     else
                     {
