@@ -426,8 +426,9 @@ namespace Norvonia.Tests
         [InlineData("Click Photo", "200005", ".jpg")]
         public void ShareCapturesAndQueuesToTheCommunity(string action, string controlID, string extension)
         {
-            const string pictures = "/My Documents/My Pictures";
-            bool hadPictures = Directory.Exists(pictures);
+            // The camera and the recorder write into the phone's shared picture folder.
+            string[] folders = { "/My Documents/My Pictures", "/My Documents" };
+            bool[] had = folders.Select(Directory.Exists).ToArray();
             using (Storage())
             {
                 Form host;
@@ -462,8 +463,9 @@ namespace Norvonia.Tests
                 finally
                 {
                     CloseAll(host);
-                    if (!hadPictures && Directory.Exists(pictures) && !Directory.EnumerateFileSystemEntries(pictures).Any())
-                        Directory.Delete(pictures);
+                    for (int i = 0; i < folders.Length; i++)
+                        if (!had[i] && Directory.Exists(folders[i]) && !Directory.EnumerateFileSystemEntries(folders[i]).Any())
+                            Directory.Delete(folders[i]);
                 }
             }
         }
