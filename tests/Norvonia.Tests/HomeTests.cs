@@ -21,7 +21,7 @@ namespace Norvonia.Tests
         const string BackupTemplate = "/NorvoniaBackup/TemplateFile.xml";
         // The runner may shadow-copy the assemblies: the template ships in the build folder, and
         // the program's folder is the one DalviVel.dll runs from.
-        static readonly string ShippedTemplate = Path.Combine(Path.GetDirectoryName(new Uri(typeof(HomeTests).Assembly.CodeBase).LocalPath), "TemplateFile.xml");
+        internal static readonly string ShippedTemplate = Path.Combine(Path.GetDirectoryName(new Uri(typeof(HomeTests).Assembly.CodeBase).LocalPath), "TemplateFile.xml");
         static readonly string ProgramTemplate = Path.Combine(Path.GetDirectoryName(TestStorage.SettingFilePath), "TemplateFile.xml");
 
         [Fact]
@@ -89,7 +89,7 @@ namespace Norvonia.Tests
             }
         }
 
-        static Thread StartMain()
+        internal static Thread StartMain()
         {
             MethodInfo main = typeof(Home).Assembly.GetType("MivoVex.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
             Thread thread = new Thread(() => main.Invoke(null, null));
@@ -135,7 +135,7 @@ namespace Norvonia.Tests
         /// Keeps the phone's shared backup template and today's auto-post flag as they were. The
         /// flag is set while a test runs, so Home posts no schemas to a server.
         /// </summary>
-        sealed class PhoneFiles : IDisposable
+        internal sealed class PhoneFiles : IDisposable
         {
             readonly string flag = new NorvoniaFilehandler().GetAutoPostFlagFilePath();
             readonly bool hadFlag, hadBackupFolder;
@@ -154,7 +154,13 @@ namespace Norvonia.Tests
                 if (!hadFlag)
                     File.Delete(flag);
                 if (backup != null)
+                {
+                    // Another test run on this machine may have removed the folder meanwhile.
+                    Directory.CreateDirectory(Path.GetDirectoryName(BackupTemplate));
                     File.WriteAllBytes(BackupTemplate, backup);
+                }
+                else if (!Directory.Exists(Path.GetDirectoryName(BackupTemplate)))
+                    return;
                 else if (!hadBackupFolder)
                     Directory.Delete(Path.GetDirectoryName(BackupTemplate), true);
                 else

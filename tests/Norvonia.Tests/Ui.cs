@@ -49,6 +49,10 @@ namespace Norvonia.Tests
             Form box = WaitFor<Form>(f => f.GetType().Name == "MessageBoxForm");
             string text = (string)Do(box, () => (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
             Do(box, () => box.DialogResult = result);
+            // Its ShowDialog destroys its window when it returns to the code that showed it.
+            Stopwatch watch = Stopwatch.StartNew();
+            while (box.IsHandleCreated && watch.ElapsedMilliseconds < Timeout)
+                Thread.Sleep(20);
             return text;
         }
 
@@ -69,13 +73,15 @@ namespace Norvonia.Tests
             control.BeginInvoke(action);
         }
 
-        /// <summary>Closes the form and waits until it is gone.</summary>
+        /// <summary>Closes the form and waits until it is gone (a dialog: until its ShowDialog has returned).</summary>
         public static void Close(Form form)
         {
+            bool modal = form.Modal;
             if (!form.IsDisposed)
                 Begin(form, () => form.Close());
             Stopwatch watch = Stopwatch.StartNew();
-            while (!form.IsDisposed && form.Visible && watch.ElapsedMilliseconds < Timeout)
+            // A dialog is hidden at once; its ShowDialog destroys its window when it returns.
+            while (!form.IsDisposed && (form.Visible || modal && form.IsHandleCreated) && watch.ElapsedMilliseconds < Timeout)
                 Thread.Sleep(50);
         }
 
@@ -87,13 +93,14 @@ namespace Norvonia.Tests
 
         // Mono lists a form before its window exists (Invoke then runs on the calling thread), and
         // handles calls from other threads while a Load waits in a nested loop: a form is ready
-        // once its window exists, it is shown and no Load is running.
+        // once its window exists, it is shown and its own Load is not running (a dialog that an
+        // owner's Load shows is ready while that Load waits for it).
         static bool IsReady(Form form)
         {
             try
             {
                 return form.IsHandleCreated && form.InvokeRequired && (bool)form.Invoke(new Func<bool>(() => form.Visible
-                    && !new StackTrace().GetFrames().Any(frame => frame.GetMethod().Name.EndsWith("_Load"))));
+                    && !new StackTrace().GetFrames().Any(frame => frame.GetMethod().Name.EndsWith("_Load") && frame.GetMethod().DeclaringType == form.GetType())));
             }
             catch (Exception)
             {
