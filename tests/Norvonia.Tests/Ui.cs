@@ -49,6 +49,10 @@ namespace Norvonia.Tests
             Form box = WaitFor<Form>(f => f.GetType().Name == "MessageBoxForm");
             string text = (string)Do(box, () => (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
             Do(box, () => box.DialogResult = result);
+            // Its ShowDialog destroys its window when it returns to the code that showed it.
+            Stopwatch watch = Stopwatch.StartNew();
+            while (box.IsHandleCreated && watch.ElapsedMilliseconds < Timeout)
+                Thread.Sleep(20);
             return text;
         }
 
@@ -69,13 +73,15 @@ namespace Norvonia.Tests
             control.BeginInvoke(action);
         }
 
-        /// <summary>Closes the form and waits until it is gone.</summary>
+        /// <summary>Closes the form and waits until it is gone (a dialog: until its ShowDialog has returned).</summary>
         public static void Close(Form form)
         {
+            bool modal = form.Modal;
             if (!form.IsDisposed)
                 Begin(form, () => form.Close());
             Stopwatch watch = Stopwatch.StartNew();
-            while (!form.IsDisposed && form.Visible && watch.ElapsedMilliseconds < Timeout)
+            // A dialog is hidden at once; its ShowDialog destroys its window when it returns.
+            while (!form.IsDisposed && (form.Visible || modal && form.IsHandleCreated) && watch.ElapsedMilliseconds < Timeout)
                 Thread.Sleep(50);
         }
 
