@@ -168,7 +168,7 @@ namespace MivoVex.UI
                 }
                 DalviVel.NorvoniaFilehandler objNorvoniaFilehandler = new DalviVel.NorvoniaFilehandler();
                 // The auto-post schema is only sent when the file did not exist yet, so it runs
-                // once per install.
+                // once a day.
                 if (!objNorvoniaFilehandler.CheckAutoPostFile())
                 {
                     objNorvoniaFilehandler.CreateAutoPostFile();
