@@ -228,6 +228,7 @@ namespace CybeNia
                         case ".MP3":
                         case ".MID":
                         case ".AMR":
+                        case ".WAV":
                         case ".WMA":
                             music_file.Add(objSelectedItem.Text, objSelectedItem.Tag.ToString());
                             break;
