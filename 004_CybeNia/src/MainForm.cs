@@ -197,11 +197,13 @@ namespace CybeNia
 			try
 			{
 				DalviVel.authentication.authentication objAuthentication = new DalviVel.authentication.authentication();
-				// The service address of CybeNia.exe.config; without it the client's own stays.
-				string url = ConfigurationManager.AppSettings["authenticationURL"];
-				if (url != null)
+				// The service address of CybeNia.exe.config; without it the client's own stays. Read
+				// from the opened file: under Mono, ConfigurationManager.AppSettings comes back empty
+				// once a web service client is made in a domain given its own config file.
+				KeyValueConfigurationElement urlSetting = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["authenticationURL"];
+				if (urlSetting != null)
 				{
-					objAuthentication.Url = url;
+					objAuthentication.Url = urlSetting.Value;
 				}
 				authenticationResponse = objAuthentication.authenticate(txtUserID.Text, txtPassword.Text, txtMobile.Text, txtEmail.Text, customerType);
 			}
