@@ -87,13 +87,14 @@ namespace Norvonia.Tests
 
         // Mono lists a form before its window exists (Invoke then runs on the calling thread), and
         // handles calls from other threads while a Load waits in a nested loop: a form is ready
-        // once its window exists, it is shown and no Load is running.
+        // once its window exists, it is shown and its own Load is not running (a dialog that
+        // another form's Load opens is ready while that Load waits for it).
         static bool IsReady(Form form)
         {
             try
             {
                 return form.IsHandleCreated && form.InvokeRequired && (bool)form.Invoke(new Func<bool>(() => form.Visible
-                    && !new StackTrace().GetFrames().Any(frame => frame.GetMethod().Name.EndsWith("_Load"))));
+                    && !new StackTrace().GetFrames().Any(frame => frame.GetMethod().Name.EndsWith("_Load") && frame.GetMethod().DeclaringType == form.GetType())));
             }
             catch (Exception)
             {

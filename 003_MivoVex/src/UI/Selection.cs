@@ -717,6 +717,7 @@ namespace MivoVex.UI
             // Convert.ToInt32 throws if the text after the spaces is not numeric; callers reach
             // this inside their own try blocks.
             newDetail.formID = Convert.ToInt32(detailFormID);
+            newDetail.currentFormID = Convert.ToInt32(detailFormID);
             newDetail.parentFormID = Convert.ToInt32(parentID);
             newDetail.CommunityServiceOrChannelName = CommunityServiceOrChannelName;
             newDetail.shareFileName = fileName;

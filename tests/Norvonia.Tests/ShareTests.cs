@@ -1,0 +1,329 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using DalviVel;
+using MivoVex.UI;
+using Xunit;
+
+namespace Norvonia.Tests
+{
+    /// <summary>
+    /// Sharing from Home: Record video, Click photo, Record audio and Media upload open
+    /// Selection(1..4), which captures or picks the file, lists the targets and queues it.
+    /// </summary>
+    public class ShareTests
+    {
+        const string Pictures = "/My Documents/My Pictures/";
+
+        /// <summary>
+        /// The working folder with the shipped template (contentURL: the stand-in) and the phone's
+        /// picture folder. Dispose closes what a failed test left open and removes the files it
+        /// left there.
+        /// </summary>
+        sealed class Phone : IDisposable
+        {
+            public readonly TestStorage Storage;
+            readonly bool hadPictures = Directory.Exists(Pictures);
+            readonly string[] pictures;
+
+            public Phone()
+            {
+                StandInServer.EnsureStarted();
+                Storage = new TestStorage("<contentURL>" + StandInServer.ContentUrl + "</contentURL>");
+                NorvoniaFilehandler fh = new NorvoniaFilehandler();
+                fh.createWorkingDirectory();
+                fh.CopyTemplateFile();
+                Directory.CreateDirectory(Pictures);
+                pictures = Directory.GetFiles(Pictures);
+            }
+
+            public void Dispose()
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Reverse().ToArray())
+                    Ui.Close(form);
+                if (Directory.Exists(Pictures))
+                {
+                    foreach (string file in Directory.GetFiles(Pictures).Except(pictures))
+                        File.Delete(file);
+                    if (!hadPictures && Directory.GetFileSystemEntries(Pictures).Length == 0)
+                        Directory.Delete(Pictures);
+                }
+                Storage.Dispose();
+            }
+
+            /// <summary>Files waiting in the outgoing folder.</summary>
+            public string[] Outgoing()
+            {
+                return Directory.GetFiles(Storage.PathOf("Norvonia_OutputFiles"));
+            }
+        }
+
+        /// <summary>
+        /// Opens Selection(choice) as Home does (ShowDialog), from a form of its own, and disposes
+        /// it when closed: under Mono the finalizer of an undisposed dialog fails when the run ends.
+        /// </summary>
+        static Form Open(int choice)
+        {
+            Form host = Ui.Run(() => new Form());
+            Ui.Begin(host, () =>
+            {
+                using (Selection selection = new Selection(choice))
+                    selection.ShowDialog();
+            });
+            return host;
+        }
+
+        static ListViewItem[] Targets(Selection selection)
+        {
+            return Ui.Field<ListView>(selection, "listSelection").Items.Cast<ListViewItem>().ToArray();
+        }
+
+        /// <summary>The targets' texts (name and id of a service), "[x]" for a checked one.</summary>
+        static string[] Texts(Selection selection)
+        {
+            return Ui.Do(selection, () => Targets(selection).Select(i => string.Join(" ", i.Text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                + (i.Checked ? " [x]" : "")).ToArray());
+        }
+
+        static void Check(Selection selection, string text, bool check)
+        {
+            Ui.Do(selection, () => Targets(selection).First(i => i.Text.StartsWith(text)).Checked = check);
+        }
+
+        static void Menu(Form form, string name)
+        {
+            Ui.Begin(form, () => Ui.Field<MenuItem>(form, name).PerformClick());
+        }
+
+        static void WaitClosed(Form form)
+        {
+            Assert.True(SpinWait.SpinUntil(() => form.IsDisposed || !form.Visible, 30000), form.Text + " stays open");
+        }
+
+        /// <summary>Submits, answers "Data submitted", and sees Selection close.</summary>
+        static void Submit(Selection selection, Form host)
+        {
+            Menu(selection, "menuSubmit");
+            Assert.Equal("Data submitted", Ui.Answer(DialogResult.OK));
+            WaitClosed(selection);
+            Ui.Close(host);
+        }
+
+        /// <summary>
+        /// Checks Email or Phone, picks the first contact in the picker's list and confirms it with
+        /// the left key (then "OK").
+        /// </summary>
+        static void Pick(Selection selection, string target)
+        {
+            Check(selection, target, true);
+            ContactPicker picker = Ui.Do(selection, () => selection.Controls.OfType<ContactPicker>().Single());
+            LinkLabel pick = Ui.Field<LinkLabel>(picker, "btnPick");
+            Ui.Begin(picker, () => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pick, new object[] { EventArgs.Empty }));
+            SelectionForm contacts = Ui.WaitFor<SelectionForm>();
+            Menu(contacts, "menuSelect");
+            WaitClosed(contacts);
+            Ui.Do(selection, () => Ui.Field<MenuItem>(selection, "menuBack").PerformClick());
+        }
+
+        /// <summary>A contact's field as the server sends it (contact form 550000), stored as a reply is.</summary>
+        static void Contact(string name, string field, string value)
+        {
+            XmlDocument data = new XmlDocument(), templates = new XmlDocument(), faults = new XmlDocument();
+            foreach (XmlDocument doc in new[] { data, templates, faults })
+                doc.LoadXml("<Traversal />");
+            NorvoniaHandleXML handler = new NorvoniaHandleXML();
+            handler.HydrateXML("<Norvonia><NorvoniaData><StreamID>" + Guid.NewGuid() + "</StreamID><Type>3</Type><SubType>1</SubType><FormID>550000</FormID>"
+                + "<ControlID>550001</ControlID><Title>Contacts</Title><PayLoad><Commandline>102</Commandline><FileNameList><Name>" + field + "</Name><FileName>"
+                + name + "</FileName></FileNameList><Data>" + value + "</Data></PayLoad></NorvoniaData></Norvonia>", data, templates, faults);
+            handler.SaveXMLNodesinFiles(data, templates, faults);
+        }
+
+        /// <summary>The outgoing queue, one line per item: its name and the texts/attributes that tell where it goes.</summary>
+        static string[] Queued()
+        {
+            XmlDocument queue = new NorvoniaFilehandler().GetOutgoingFileDom();
+            return queue.DocumentElement.ChildNodes.OfType<XmlElement>().Select(item => item.Name + " " + string.Join(" ",
+                item.SelectNodes("@* | */@id | */@Multidestination | */Input[text()]/@ipid | */Input[text()]/@TotalChunk | FormID | ControlID | EmailID | MobileNo | SubType | Name | Chunk/@Total")
+                .Cast<XmlNode>().Select(n => n.Name + "=" + (n is XmlAttribute ? n.Value : n.InnerText)))).ToArray();
+        }
+
+        /// <summary>Every item's file: the one copy of the capture in the outgoing folder.</summary>
+        static void AssertOneCopy(Phone phone, string capture)
+        {
+            string copy = phone.Outgoing().Single();
+            Assert.Equal(Path.GetExtension(capture), Path.GetExtension(copy));
+            XmlDocument queue = new NorvoniaFilehandler().GetOutgoingFileDom();
+            foreach (XmlNode data in queue.SelectNodes("//Data | //Input[@type!='Text']"))
+                Assert.Equal(copy, Path.GetFullPath(data.InnerText.Replace('\\', '/')));
+            Assert.False(File.Exists(capture), "the capture stays in the picture folder");
+        }
+
+        [Fact]
+        public void RecordedVideoGoesToServiceAndCommunity()
+        {
+            using (var phone = new Phone())
+            {
+                Form host = Open(1);
+                Selection selection = Ui.WaitFor<Selection>();
+                string capture = Ui.Field<string>(selection, "recordedFileName");
+                Assert.True(File.Exists(capture));
+                // Services that take a video (not FaceBook), mail and phone, the communities.
+                Assert.Equal(new[] { "Postcard 490301", "YouTube 490501", "Email address(s)(separated by comma)", "Phone numbers(with country code)", "Private [x]", "Friends" },
+                    Texts(selection));
+                Check(selection, "YouTube", true);
+                Submit(selection, host);
+                // YouTube has no required field: its form goes with the clip; Private's video list
+                // takes it too, as a further destination of the same file.
+                Assert.Equal(new[] { "NorvoniaPostBack id=490501 Multidestination=true ipid=490503 TotalChunk=1",
+                    "NorvoniaUpLoadData Aggregate=True FormID=200001 ControlID=200004 Name= Total=1" }, Queued());
+                AssertOneCopy(phone, capture);
+            }
+        }
+
+        [Fact]
+        public void PhotoToServiceWithRequiredFieldOpensItsPage()
+        {
+            using (var phone = new Phone())
+            {
+                Form host = Open(2);
+                Selection selection = Ui.WaitFor<Selection>();
+                string capture = Ui.Field<string>(selection, "recordedFileName");
+                Assert.Equal(new[] { "Postcard 490301", "FaceBook 490401", "Email address(s)(separated by comma)", "Phone numbers(with country code)", "Private [x]", "Friends" },
+                    Texts(selection));
+                Check(selection, "Postcard", true);
+                Check(selection, "Private", false);
+                Menu(selection, "menuSubmit");
+                // Postcard needs its message: its page opens with the photo in its Photo input.
+                CommunitiesChannelsServicesDetails page = Ui.WaitFor<CommunitiesChannelsServicesDetails>();
+                Assert.Equal(490301, page.formID);
+                string attached = Ui.Do(page, () => (string)Ui.Field<Hashtable>(page, "inputHash")["490303"]);
+                string copy = phone.Outgoing().Single();
+                Assert.Equal(copy, Path.GetFullPath(attached.Replace('\\', '/')));
+                // Its message typed, Send (Enter on it: a click's focus change can hang Mono's
+                // scrolling under Xvfb) posts the card with the photo; the stand-in answers with
+                // what it got, in the Sent list.
+                Ui.Do(page, () =>
+                {
+                    All(page).OfType<TextBox>().Single(t => t.Name == "490302").Text = "Hello";
+                    Control send = All(page).Single(c => c.Name == "WebServiceCall");
+                    typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(send, new object[] { new KeyEventArgs(Keys.Return) });
+                });
+                ArrayList sent = new NorvoniaHandleDynamicPages().getControlData("LogFile.xml", "490301", "490306", "400000");
+                Assert.Equal("Hello, " + Path.GetFileName(copy), string.Join("|", sent.Cast<object>()));
+                Ui.Close(page);
+                Assert.Equal("Data submitted", Ui.Answer(DialogResult.OK));
+                WaitClosed(selection);
+                Ui.Close(host);
+                Assert.Empty(Queued());
+                Assert.False(File.Exists(capture));
+            }
+        }
+
+        [Fact]
+        public void RecordedAudioGoesToPickedMailAndNumberOnce()
+        {
+            using (var phone = new Phone())
+            {
+                Contact("Ann", "EmailID", "ann@example.com");
+                Contact("Ann", "MobileNo", "+15550123");
+                Form host = Open(3);
+                AudioRecording recorder = Ui.WaitFor<AudioRecording>();
+                Menu(recorder, "menuStart");
+                Menu(recorder, "menuCancel");
+                Selection selection = Ui.WaitFor<Selection>();
+                string capture = Ui.Field<string>(selection, "recordedFileName");
+                Assert.EndsWith(".wav", capture);
+                Assert.Equal(new[] { "Postcard 490301", "Email address(s)(separated by comma)", "Phone numbers(with country code)", "Private [x]", "Friends" },
+                    Texts(selection));
+                Pick(selection, "Email");
+                Pick(selection, "Phone");
+                Check(selection, "Private", false);
+                Check(selection, "Friends", true);
+                Submit(selection, host);
+                // Mail and phone go out in one item; Friends' audio list takes the recording.
+                Assert.Equal(new[] { "NorvoniaUpLoadData Aggregate=True FormID=490125 EmailID=ann@example.com MobileNo=+15550123 SubType=3 Name=" + Path.GetFileName(phone.Outgoing().Single()) + " Total=1",
+                    "NorvoniaUpLoadData Aggregate=True FormID=200011 ControlID=200013 Name= Total=1" }, Queued());
+                AssertOneCopy(phone, capture);
+            }
+        }
+
+        [Fact]
+        public void NothingCheckedQueuesNothing()
+        {
+            using (var phone = new Phone())
+            {
+                Form host = Open(2);
+                Selection selection = Ui.WaitFor<Selection>();
+                string capture = Ui.Field<string>(selection, "recordedFileName");
+                Check(selection, "Private", false);
+                Submit(selection, host);
+                Assert.Empty(Queued());
+                Assert.Empty(phone.Outgoing());
+                Assert.True(File.Exists(capture));
+            }
+        }
+
+        /// <summary>Media upload: answers the file dialog with the file's path and "Open".</summary>
+        static Selection Upload(Phone phone, string name, out Form host)
+        {
+            string file = phone.Storage.PathOf(name);
+            File.WriteAllBytes(file, new byte[] { 1, 2, 3 });
+            host = Open(4);
+            Form dialog = Ui.WaitFor<Form>(f => f.Text == "Select the file to share");
+            Ui.Begin(dialog, () =>
+            {
+                List<Control> controls = All(dialog).ToList();
+                controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+            });
+            Selection selection = Ui.WaitFor<Selection>();
+            Assert.Equal(file, Ui.Field<string>(selection, "recordedFileName"));
+            return selection;
+        }
+
+        static IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in All(child))
+                    yield return grandChild;
+            }
+        }
+
+        [Fact]
+        public void UploadedPhotoGoesToCommunityPhotos()
+        {
+            using (var phone = new Phone())
+            {
+                Form host;
+                Selection selection = Upload(phone, "beach.jpg", out host);
+                // A picked file goes to communities only.
+                Assert.Equal(new[] { "Private [x]", "Friends" }, Texts(selection));
+                Ui.Do(selection, () => Ui.Field<TextBox>(selection, "txtFileName").Text = "Beach");
+                Submit(selection, host);
+                Assert.Equal(new[] { "NorvoniaUpLoadData FormID=200001 ControlID=200005 Name=Beach Total=1" }, Queued());
+                AssertOneCopy(phone, phone.Storage.PathOf("beach.jpg"));
+            }
+        }
+
+        [Fact]
+        public void UploadOfAnotherTypeQueuesNothing()
+        {
+            using (var phone = new Phone())
+            {
+                Form host;
+                Selection selection = Upload(phone, "notes.txt", out host);
+                Submit(selection, host);
+                Assert.Empty(Queued());
+                Assert.Empty(phone.Outgoing());
+            }
+        }
+    }
+}
