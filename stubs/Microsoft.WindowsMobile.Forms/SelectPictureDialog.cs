@@ -1,6 +1,7 @@
 // Stand-in for Microsoft.WindowsMobile.Forms.SelectPictureDialog, the phone's picture picker.
 // Here the user picks the file through the framework's OpenFileDialog, with the given title and
 // filter, starting in the phone's picture folder.
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 
@@ -29,7 +30,7 @@ namespace Microsoft.WindowsMobile.Forms
             using (OpenFileDialog dialog = new OpenFileDialog())
             {
                 dialog.Title = Title;
-                dialog.Filter = Filter;
+                dialog.Filter = AnyCase(Filter);
                 if (Directory.Exists(PictureFolder))
                     dialog.InitialDirectory = Path.GetFullPath(PictureFolder);
                 DialogResult result = Owner == null ? dialog.ShowDialog() : dialog.ShowDialog(Owner);
@@ -37,6 +38,25 @@ namespace Microsoft.WindowsMobile.Forms
                     fileName = dialog.FileName;
                 return result;
             }
+        }
+
+        /// <summary>
+        /// The phone's picker matches extensions in any case, the framework's dialog here only as
+        /// written: each pattern is offered in lower and upper case too.
+        /// </summary>
+        private static string AnyCase(string filter)
+        {
+            string[] parts = filter.Split('|');
+            for (int i = 1; i < parts.Length; i += 2)
+            {
+                List<string> patterns = new List<string>();
+                foreach (string pattern in parts[i].Split(';'))
+                    foreach (string variant in new string[] { pattern, pattern.ToLower(), pattern.ToUpper() })
+                        if (!patterns.Contains(variant))
+                            patterns.Add(variant);
+                parts[i] = string.Join(";", patterns.ToArray());
+            }
+            return string.Join("|", parts);
         }
     }
 }

@@ -269,19 +269,19 @@ namespace Norvonia.Tests
             }
         }
 
-        /// <summary>Media upload: answers the file dialog with the file's path and "Open".</summary>
-        static Selection Upload(Phone phone, string name, out Form host)
+        /// <summary>
+        /// Media upload: a new file in the picture folder, picked in the file dialog's list and
+        /// opened.
+        /// </summary>
+        static Selection Upload(string extension, out Form host, out string file)
         {
-            string file = phone.Storage.PathOf(name);
+            string name = "share-" + Guid.NewGuid().ToString("N").Substring(0, 8) + extension;
+            file = Pictures + name;
             File.WriteAllBytes(file, new byte[] { 1, 2, 3 });
             host = Open(4);
             Form dialog = Ui.WaitFor<Form>(f => f.Text == "Select the file to share");
-            Ui.Begin(dialog, () =>
-            {
-                List<Control> controls = All(dialog).ToList();
-                controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
-            });
+            Ui.Do(dialog, () => All(dialog).OfType<ListView>().Single().Items.Cast<ListViewItem>().Single(i => i.Text == name).Selected = true);
+            Ui.Begin(dialog, () => All(dialog).OfType<Button>().First(b => b.Text == "Open").PerformClick());
             Selection selection = Ui.WaitFor<Selection>();
             Assert.Equal(file, Ui.Field<string>(selection, "recordedFileName"));
             return selection;
@@ -303,26 +303,30 @@ namespace Norvonia.Tests
             using (var phone = new Phone())
             {
                 Form host;
-                Selection selection = Upload(phone, "beach.jpg", out host);
+                string file;
+                Selection selection = Upload(".jpg", out host, out file);
                 // A picked file goes to communities only.
                 Assert.Equal(new[] { "Private [x]", "Friends" }, Texts(selection));
                 Ui.Do(selection, () => Ui.Field<TextBox>(selection, "txtFileName").Text = "Beach");
                 Submit(selection, host);
                 Assert.Equal(new[] { "NorvoniaUpLoadData FormID=200001 ControlID=200005 Name=Beach Total=1" }, Queued());
-                AssertOneCopy(phone, phone.Storage.PathOf("beach.jpg"));
+                AssertOneCopy(phone, file);
             }
         }
 
         [Fact]
-        public void UploadOfAnotherTypeQueuesNothing()
+        public void UploadOfAnUnsortedTypeQueuesNothing()
         {
             using (var phone = new Phone())
             {
                 Form host;
-                Selection selection = Upload(phone, "notes.txt", out host);
+                string file;
+                // The dialog offers .mpeg files, but the sorting by extension knows no .mpeg.
+                Selection selection = Upload(".mpeg", out host, out file);
                 Submit(selection, host);
                 Assert.Empty(Queued());
                 Assert.Empty(phone.Outgoing());
+                Assert.True(File.Exists(file));
             }
         }
     }
