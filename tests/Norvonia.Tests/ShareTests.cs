@@ -298,18 +298,18 @@ namespace Norvonia.Tests
         }
 
         [Fact]
-        public void UploadedPhotoGoesToCommunityPhotos()
+        public void UploadedRecordingGoesToCommunityAudio()
         {
             using (var phone = new Phone())
             {
                 Form host;
                 string file;
-                Selection selection = Upload(".jpg", out host, out file);
+                Selection selection = Upload(".wav", out host, out file);
                 // A picked file goes to communities only.
                 Assert.Equal(new[] { "Private [x]", "Friends" }, Texts(selection));
-                Ui.Do(selection, () => Ui.Field<TextBox>(selection, "txtFileName").Text = "Beach");
+                Ui.Do(selection, () => Ui.Field<TextBox>(selection, "txtFileName").Text = "Song");
                 Submit(selection, host);
-                Assert.Equal(new[] { "NorvoniaUpLoadData FormID=200001 ControlID=200005 Name=Beach Total=1" }, Queued());
+                Assert.Equal(new[] { "NorvoniaUpLoadData FormID=200001 ControlID=200003 Name=Song Total=1" }, Queued());
                 AssertOneCopy(phone, file);
             }
         }

@@ -519,7 +519,7 @@ namespace MivoVex.UI
             dlg.Owner = this;
             dlg.Title = "Select the file to share";
             dlg.CameraAccess = false;
-            dlg.Filter = "All Files(*.BMP;*.JPG;*.GIF;*.PNG;*.MID;*.WAV;*.MP3;*.AMR;*.WMA;*.WMV;*.DAT;*.MPEG;*.3GP;*.3GPP;*.3G2)|*.BMP;*.JPG;*.GIF;*PNG,*.MID;*.MP3;*.AMR;*.WMA;*.WMV;*.DAT;*.MPEG;*.3GP;*.3GPP;*.3G2";
+            dlg.Filter = "All Files(*.BMP;*.JPG;*.GIF;*.PNG;*.MID;*.WAV;*.MP3;*.AMR;*.WMA;*.WMV;*.DAT;*.MPEG;*.3GP;*.3GPP;*.3G2)|*.BMP;*.JPG;*.GIF;*.PNG;*.MID;*.WAV;*.MP3;*.AMR;*.WMA;*.WMV;*.DAT;*.MPEG;*.3GP;*.3GPP;*.3G2";
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
             if (dlg.ShowDialog() == DialogResult.OK)
             {
