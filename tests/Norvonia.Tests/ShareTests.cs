@@ -280,7 +280,14 @@ namespace Norvonia.Tests
             File.WriteAllBytes(file, new byte[] { 1, 2, 3 });
             host = Open(4);
             Form dialog = Ui.WaitFor<Form>(f => f.Text == "Select the file to share");
-            Ui.Do(dialog, () => All(dialog).OfType<ListView>().Single().Items.Cast<ListViewItem>().Single(i => i.Text == name).Selected = true);
+            // The dialog fills its list in the background.
+            Assert.True(SpinWait.SpinUntil(() => Ui.Do(dialog, () =>
+            {
+                ListViewItem item = All(dialog).OfType<ListView>().Single().Items.Cast<ListViewItem>().SingleOrDefault(i => i.Text == name);
+                if (item != null)
+                    item.Selected = true;
+                return item != null;
+            }), 30000), name + " is not listed");
             Ui.Begin(dialog, () => All(dialog).OfType<Button>().First(b => b.Text == "Open").PerformClick());
             Selection selection = Ui.WaitFor<Selection>();
             Assert.Equal(file, Ui.Field<string>(selection, "recordedFileName"));
