@@ -519,7 +519,7 @@ namespace MivoVex.UI
             dlg.Owner = this;
             dlg.Title = "Select the file to share";
             dlg.CameraAccess = false;
-            dlg.Filter = "All Files(*.BMP;*.JPG;*.GIF;*.PNG;*.MID;*.WAV;*.MP3;*.AMR;*.WMA;*.WMV;*.DAT;*.MPEG;*.3GP;*.3GPP;*.3G2)|*.BMP;*.JPG;*.GIF;*PNG,*.MID;*.MP3;*.AMR;*.WMA;*.WMV;*.DAT;*.MPEG;*.3GP;*.3GPP;*.3G2";
+            dlg.Filter = "All Files(*.BMP;*.JPG;*.GIF;*.PNG;*.MID;*.WAV;*.MP3;*.AMR;*.WMA;*.WMV;*.DAT;*.MPEG;*.3GP;*.3GPP;*.3G2)|*.BMP;*.JPG;*.GIF;*.PNG;*.MID;*.WAV;*.MP3;*.AMR;*.WMA;*.WMV;*.DAT;*.MPEG;*.3GP;*.3GPP;*.3G2";
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
             if (dlg.ShowDialog() == DialogResult.OK)
             {
@@ -717,6 +717,7 @@ namespace MivoVex.UI
             // Convert.ToInt32 throws if the text after the spaces is not numeric; callers reach
             // this inside their own try blocks.
             newDetail.formID = Convert.ToInt32(detailFormID);
+            newDetail.currentFormID = Convert.ToInt32(detailFormID);
             newDetail.parentFormID = Convert.ToInt32(parentID);
             newDetail.CommunityServiceOrChannelName = CommunityServiceOrChannelName;
             newDetail.shareFileName = fileName;
