@@ -72,7 +72,7 @@ namespace Norvonia.Tests
 
                 Ui.Do(home, () => Ui.Field<MenuItem>(home, "menuRefresh").PerformClick());
 
-                Assert.Equal(new[] { "Peeps", "Record video", "Click photo", "Record audio", "Media upload", "Contacts", "vMail", "Postcard", "YouTube", "Weather" },
+                Assert.Equal(new[] { "Peeps", "Record video", "Click photo", "Record audio", "Media upload", "Contacts", "vMail", "Postcard", "YouTube", "Snapshot", "Weather" },
                     Ui.Do(home, () => list.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray()));
                 Assert.True(Ui.Do(home, () => list.Items[0].Focused));
                 Assert.Equal("NORVONIA peeps", Ui.Do(home, () => home.Text));

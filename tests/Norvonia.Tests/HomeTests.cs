@@ -92,9 +92,7 @@ namespace Norvonia.Tests
         internal static Thread StartMain()
         {
             MethodInfo main = typeof(Home).Assembly.GetType("MivoVex.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
-            Thread thread = new Thread(() => main.Invoke(null, null));
-            thread.Start();
-            return thread;
+            return Ui.Start(() => main.Invoke(null, null));
         }
 
         /// <summary>

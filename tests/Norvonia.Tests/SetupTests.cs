@@ -42,6 +42,8 @@ namespace Norvonia.Tests
             public void Start()
             {
                 deadline = DateTime.Now.AddSeconds(60);
+                // Mono runs a timer only on a thread with a message queue, which DoEvents makes.
+                Application.DoEvents();
                 timer.Start();
             }
 
@@ -169,6 +171,7 @@ namespace Norvonia.Tests
             {
                 using (answers)
                 {
+                    Ui.AwaitThreads();
                     MainForm form = new MainForm();
                     answers.Start();
                     Application.Run(form);
@@ -262,6 +265,7 @@ namespace Norvonia.Tests
         [Fact]
         public void ScanYesNotAllKeepsOnlyTheCheckedFilesWavAmongThem()
         {
+            Ui.AwaitThreads();
             using (Media media = new Media(".png", ".wav", ".mp3"))
             using (Scan scan = new Scan())
             {

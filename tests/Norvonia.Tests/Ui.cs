@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
@@ -15,16 +16,29 @@ namespace Norvonia.Tests
     public static class Ui
     {
         const int Timeout = 30000;
+        static readonly List<Thread> threads = new List<Thread>();
 
         /// <summary>Runs the form made by create under Application.Run on a new UI thread and returns it once shown.</summary>
         public static T Run<T>(Func<T> create) where T : Form
         {
             T created = null;
-            Thread thread = new Thread(() => { created = create(); Application.Run(created); });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.IsBackground = true;
-            thread.Start();
+            Start(() => { created = create(); Application.Run(created); });
             return WaitFor<T>(f => f == created);
+        }
+
+        /// <summary>Starts a UI thread once the earlier ones have ended.</summary>
+        public static Thread Start(ThreadStart start)
+        {
+            lock (threads)
+            {
+                AwaitThreads();
+                Thread thread = new Thread(start);
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.IsBackground = true;
+                thread.Start();
+                threads.Add(thread);
+                return thread;
+            }
         }
 
         /// <summary>Waits for an open form of type T (that match accepts) whose Load has run, and returns it.</summary>
@@ -56,6 +70,20 @@ namespace Norvonia.Tests
             return text;
         }
 
+        /// <summary>
+        /// Waits for the UI threads started so far to end: with two threads reading Mono's X11
+        /// connection, one may take the event that the other waits for (a scroll waits forever).
+        /// </summary>
+        public static void AwaitThreads()
+        {
+            lock (threads)
+            {
+                foreach (Thread earlier in threads)
+                    earlier.Join(Timeout);
+                threads.Clear();
+            }
+        }
+
         /// <summary>Runs action on the form's UI thread and waits for it.</summary>
         public static void Do(Control control, Action action)
         {
@@ -77,12 +105,29 @@ namespace Norvonia.Tests
         public static void Close(Form form)
         {
             bool modal = form.Modal;
+            Stopwatch watch = Stopwatch.StartNew();
+            // Mono ends a thread's Application.Run with a quit message that a dialog's loop, still
+            // ending on that thread, would take: a main form is closed once only its loop runs.
+            while (!modal && watch.ElapsedMilliseconds < Timeout && Loops(form) > 1)
+                Thread.Sleep(50);
             if (!form.IsDisposed)
                 Begin(form, () => form.Close());
-            Stopwatch watch = Stopwatch.StartNew();
+            watch.Restart();
             // A dialog is hidden at once; its ShowDialog destroys its window when it returns.
             while (!form.IsDisposed && (form.Visible || modal && form.IsHandleCreated) && watch.ElapsedMilliseconds < Timeout)
                 Thread.Sleep(50);
+        }
+
+        static int Loops(Form form)
+        {
+            try
+            {
+                return Do(form, () => new StackTrace().GetFrames().Count(frame => frame.GetMethod().Name == "RunLoop"));
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
         }
 
         /// <summary>The value of a private field of the form, e.g. a designer control.</summary>
