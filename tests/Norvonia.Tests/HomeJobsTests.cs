@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -42,7 +41,7 @@ namespace Norvonia.Tests
 
                 Ui.Do(page, () => list.SelectedIndex = 1);
                 ImageButton view = page.Controls.OfType<ImageButton>().Single(b => b.Text == "View");
-                Ui.Begin(page, () => Click(view));
+                Ui.Begin(page, () => Ui.Click(view));
                 var details = Ui.WaitFor<CommunitiesChannelsServicesDetails>(f => f.formID == 550000);
                 Assert.Equal(new[] { "Ann", "ann@mail.example", "5550111" }, Ui.Do(details, () => new[] { "550001", "550002", "550003" }
                     .Select(id => details.Controls.Find(id, true).Single().Text).ToArray()));
@@ -323,11 +322,6 @@ namespace Norvonia.Tests
         static string Contact(string name, string tag, string control, string data)
         {
             return Item("550000", control, name, data, "<FileNameList><Name>" + tag + "</Name><FileName>" + name + "</FileName></FileNameList>");
-        }
-
-        static void Click(Control control)
-        {
-            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
         }
 
         /// <summary>

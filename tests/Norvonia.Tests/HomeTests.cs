@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -104,20 +103,7 @@ namespace Norvonia.Tests
         {
             Thread main = StartMain();
             List<string> items = null;
-            Home home = null;
-            for (int i = 0; i < 600 && home == null && main.IsAlive; i++)
-            {
-                Thread.Sleep(100);
-                try { home = Application.OpenForms.OfType<Home>().FirstOrDefault(); }
-                catch (InvalidOperationException) { }
-                // Mono lists a form before its window exists (Invoke then runs on the calling
-                // thread), and handles calls from other threads while Home_Load waits for its
-                // windows: Home is ready once its window exists and Load has run.
-                if (home != null && !(home.IsHandleCreated && home.InvokeRequired && (bool)home.Invoke(new Func<bool>(() => home.Visible && home.Enabled
-                    && !new StackTrace().GetFrames().Any(f => f.GetMethod().Name == "Home_Load")))))
-                    home = null;
-            }
-            Assert.NotNull(home);
+            Home home = Ui.WaitFor<Home>();
             home.Invoke(new Action(() =>
             {
                 var list = (ListView)typeof(Home).GetField("listViewHome", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(home);

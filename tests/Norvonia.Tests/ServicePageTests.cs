@@ -72,8 +72,7 @@ namespace Norvonia.Tests
         /// <summary>A user's click on a page button (an ImageButton) or header link.</summary>
         static void Click(Control page, string name)
         {
-            Control control = Find(page, name);
-            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
+            Ui.Click(Find(page, name));
         }
 
         static void Type(Control page, string name, string text)

@@ -124,7 +124,7 @@ namespace Norvonia.Tests
             Check(selection, target, true);
             ContactPicker picker = Ui.Do(selection, () => selection.Controls.OfType<ContactPicker>().Single());
             LinkLabel pick = Ui.Field<LinkLabel>(picker, "btnPick");
-            Ui.Begin(picker, () => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pick, new object[] { EventArgs.Empty }));
+            Ui.Begin(picker, () => Ui.Click(pick));
             SelectionForm contacts = Ui.WaitFor<SelectionForm>();
             Menu(contacts, "menuSelect");
             WaitClosed(contacts);

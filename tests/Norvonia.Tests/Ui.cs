@@ -118,6 +118,12 @@ namespace Norvonia.Tests
                 Thread.Sleep(50);
         }
 
+        /// <summary>A user's click on the control (a button or link that has no PerformClick), run on the calling thread.</summary>
+        public static void Click(Control control)
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
+        }
+
         static int Loops(Form form)
         {
             try
