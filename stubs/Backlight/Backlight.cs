@@ -5,34 +5,22 @@ namespace MivoVex.Class
 {
     public class Backlight
     {
-        /// <summary>
-        /// How many holders keep the backlight on; the phone drops it when the last one releases.
-        /// </summary>
-        private static int holdCount = 0;
         private bool isHeld = false;
 
         /// <summary>
-        /// Holds the backlight on; a second Activate by the same holder changes nothing.
+        /// Holds the backlight on.
         /// </summary>
         public void Activate()
         {
-            if (!isHeld)
-            {
-                isHeld = true;
-                holdCount++;
-            }
+            isHeld = true;
         }
 
         /// <summary>
-        /// Gives this holder's hold back; a Release without Activate changes nothing.
+        /// Gives the hold back.
         /// </summary>
         public void Release()
         {
-            if (isHeld)
-            {
-                isHeld = false;
-                holdCount--;
-            }
+            isHeld = false;
         }
     }
 }

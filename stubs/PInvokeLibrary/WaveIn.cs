@@ -8,13 +8,11 @@ using System.IO;
 namespace PInvokeLibrary
 {
     /// <summary>
-    /// Result of each recorder call; SndErrOk is success, anything else a failure.
+    /// Result of each recorder call: SndErrOk, or SndErrWriteFailed when Save cannot write the file.
     /// </summary>
     public enum WavErr
     {
         SndErrOk = 0,
-        SndErrInvalidParam,
-        SndErrNotReady,
         SndErrWriteFailed
     }
 
@@ -25,10 +23,8 @@ namespace PInvokeLibrary
         private const short BitsPerSample = 16;
 
         private int maxRecordLength = 0;
-        private bool isPreloaded = false;
-        private bool isRecording = false;
         private Stopwatch recordClock = new Stopwatch();
-        private long recordedMilliseconds = -1;
+        private long recordedMilliseconds = 0;
 
         /// <summary>
         /// Readies the recorder for at most maxRecordLength_ms of sound, in buffers of bufferSize
@@ -36,21 +32,13 @@ namespace PInvokeLibrary
         /// </summary>
         public WavErr Preload(int maxRecordLength_ms, int bufferSize)
         {
-            if (maxRecordLength_ms <= 0 || bufferSize <= 0)
-                return WavErr.SndErrInvalidParam;
             maxRecordLength = maxRecordLength_ms;
-            isPreloaded = true;
-            recordedMilliseconds = -1;
             return WavErr.SndErrOk;
         }
 
         public WavErr Start()
         {
-            if (!isPreloaded || isRecording)
-                return WavErr.SndErrNotReady;
-            recordClock.Reset();
-            recordClock.Start();
-            isRecording = true;
+            recordClock.Restart();
             return WavErr.SndErrOk;
         }
 
@@ -59,10 +47,7 @@ namespace PInvokeLibrary
         /// </summary>
         public WavErr Stop()
         {
-            if (!isRecording)
-                return WavErr.SndErrNotReady;
             recordClock.Stop();
-            isRecording = false;
             recordedMilliseconds = Math.Min(recordClock.ElapsedMilliseconds, (long)maxRecordLength);
             return WavErr.SndErrOk;
         }
@@ -72,8 +57,6 @@ namespace PInvokeLibrary
         /// </summary>
         public WavErr Save(string fileName)
         {
-            if (isRecording || recordedMilliseconds < 0)
-                return WavErr.SndErrNotReady;
             int blockAlign = Channels * BitsPerSample / 8;
             int dataLength = (int)(recordedMilliseconds * SamplesPerSec / 1000) * blockAlign;
             try
@@ -109,8 +92,6 @@ namespace PInvokeLibrary
         public void Dispose()
         {
             recordClock.Stop();
-            isRecording = false;
-            isPreloaded = false;
         }
     }
 }

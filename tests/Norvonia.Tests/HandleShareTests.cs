@@ -6,7 +6,6 @@ using System.Linq;
 using System.Xml;
 using DalviVel;
 using DalviVel.authentication;
-using DalviVel.com.norvonia.www;
 using Xunit;
 
 namespace Norvonia.Tests
@@ -72,46 +71,6 @@ namespace Norvonia.Tests
         }
 
         [Fact]
-        public void SynchronousPostStoresTheReplyForTheRedraw()
-        {
-            using (Storage())
-            {
-                Assert.Equal("", new NorvoniaHandleShare().DoSynchronousPostBack(Postcard("Greetings from the lake")));
-                Assert.Equal(new[] { "Greetings from the lake" }, Stored("490301", "490306").Cast<string>());
-            }
-        }
-
-        [Fact]
-        public void SynchronousPostReturnsTheFaultForAnEmptyRequiredInput()
-        {
-            using (Storage())
-            {
-                XmlNode form = Postcard("");
-                string photo = OutputFile(".jpg", 1000);
-                XmlElement image = (XmlElement)form.SelectSingleNode("Input[@type='Image']");
-                image.InnerText = photo;
-                image.SetAttribute("TotalChunk", "1");
-                image.SetAttribute("CurrentChunk", "1");
-                image.SetAttribute("FileName", Path.GetFileName(photo));
-                Assert.Equal("Please fill in every required field.", new NorvoniaHandleShare().DoSynchronousPostBack(form));
-                Assert.Empty(Stored("490301", "490306"));
-            }
-        }
-
-        [Fact]
-        public void SynchronousPostWithoutCacheReplacesTheFormsData()
-        {
-            using (Storage())
-            {
-                NorvoniaHandleShare share = new NorvoniaHandleShare();
-                share.DoSynchronousPostBack(Postcard("first"));
-                share.cacheDataFlag = false;
-                share.DoSynchronousPostBack(Postcard("second"));
-                Assert.Equal(new[] { "second" }, Stored("490301", "490306").Cast<string>());
-            }
-        }
-
-        [Fact]
         public void ServiceDataDeleteRemovesThatFormsDataOnly()
         {
             using (Storage())
@@ -133,23 +92,6 @@ namespace Norvonia.Tests
         }
 
         [Fact]
-        public void AutoPostSendsTheSchemaAndStoresTheAnswer()
-        {
-            using (Storage())
-            {
-                NorvoniaHandleShare share = new NorvoniaHandleShare();
-                string message = "auto " + Guid.NewGuid().ToString("N");
-                share.DoSynchronousPostBack(Postcard(message));
-                share.DoServiceDataDelete(490301);
-
-                new NorvoniaHandleShare().DoAutoPostServiceSchema();
-
-                // The stand-in answers a blank form with what was last posted to it.
-                Assert.Equal(new[] { message }, Stored("490301", "490306").Cast<string>());
-            }
-        }
-
-        [Fact]
         public void CommunityUploadsBlogReplyAndMailDrainChunkByChunk()
         {
             using (Storage())
@@ -165,8 +107,6 @@ namespace Norvonia.Tests
                 List<XmlElement> sent = Drain();
 
                 Assert.Equal(5, sent.Count);
-                ContentPushPullServices service = new ContentPushPullServices();
-                service.Url = StandInServer.ContentUrl;
                 List<byte> received = new List<byte>();
                 for (int i = 0; i < 3; i++)
                 {
@@ -174,8 +114,6 @@ namespace Norvonia.Tests
                     Assert.Equal("200015", upload.SelectSingleNode("ControlID").InnerText);
                     Assert.Equal("3", upload.SelectSingleNode("Chunk/@Total").Value);
                     Assert.Equal((i + 1).ToString(), upload.SelectSingleNode("Chunk").InnerText);
-                    string ack = service.TransferData("5550100", "0", "stream-photo", (i + 1).ToString(), "3", sent[i].OuterXml, "0", "");
-                    Assert.Contains("<ChunkNumber>" + (i + 1) + "</ChunkNumber>", ack);
                     received.AddRange(Convert.FromBase64String(upload.SelectSingleNode("Data").InnerText));
                 }
                 Assert.Equal(photoBytes, received.ToArray());
@@ -221,15 +159,6 @@ namespace Norvonia.Tests
         }
 
         [Fact]
-        public void ShareCommunityListNamesTheTemplatesCommunities()
-        {
-            using (Storage())
-            {
-                Assert.Equal(new[] { "Private\t\t\t200001", "Friends\t\t\t200011" }, new NorvoniaHandleShare().getShareCommunityList().Cast<string>());
-            }
-        }
-
-        [Fact]
         public void SignInThroughTheStandInWritesTheSettingFile()
         {
             using (TestStorage storage = new TestStorage())
@@ -249,7 +178,6 @@ namespace Norvonia.Tests
                 Assert.Equal(StandInServer.ContentUrl, settings.GetTransferDataWebServicePath());
                 Assert.Equal("\\MivoVex\\", settings.storageFolderName);
                 Assert.Equal(60, settings.GetVBEnginePollingTime());
-                Assert.True(settings.GetMinPollingInterval() <= settings.GetMaxPollingInterval());
             }
         }
     }

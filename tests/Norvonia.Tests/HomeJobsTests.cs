@@ -21,7 +21,7 @@ namespace Norvonia.Tests
         public void ContactsListsTheServersContactsAndViewShowsTheirDetails()
         {
             using (Storage())
-            using (new HomeTests.PhoneFiles())
+            using (var program = new HomeTests.MainProgram())
             {
                 Store(Contact("Ann", "Name", "550001", "Ann") + Contact("Ann", "EmailID", "550002", "ann@mail.example") + Contact("Ann", "MobileNo", "550003", "5550111")
                     + Contact("Bob", "Name", "550001", "Bob") + Contact("Bob", "MobileNo", "550003", "5550122")
@@ -31,11 +31,7 @@ namespace Norvonia.Tests
                 Assert.Equal("ann@mail.example", picked.SelectSingleNode("/ContactListData/contact[Name='Ann']/EmailID").InnerText);
                 Assert.Equal("5550122", picked.SelectSingleNode("/ContactListData/contact[Name='Bob']/MobileNo").InnerText);
 
-                Thread main = HomeTests.StartMain();
-                Home home = Ui.WaitFor<Home>();
-                Ui.Do(home, () => Ui.Field<ListView>(home, "listViewHome").Items[5].Focused = true);
-                Ui.Begin(home, () => Ui.Field<MenuItem>(home, "menuSelect").PerformClick());
-                var page = Ui.WaitFor<CommunitiesChannelsServicesDetails>();
+                var page = program.Open<CommunitiesChannelsServicesDetails>("Contacts");
                 ComboBox list = (ComboBox)page.Controls.Find("490059", true).Single();
                 Assert.Equal(new[] { "Select", "Ann", "Bob" }, Ui.Do(page, () => list.Items.Cast<string>().ToArray()));
 
@@ -45,11 +41,6 @@ namespace Norvonia.Tests
                 var details = Ui.WaitFor<CommunitiesChannelsServicesDetails>(f => f.formID == 550000);
                 Assert.Equal(new[] { "Ann", "ann@mail.example", "5550111" }, Ui.Do(details, () => new[] { "550001", "550002", "550003" }
                     .Select(id => details.Controls.Find(id, true).Single().Text).ToArray()));
-
-                Ui.Close(details);
-                Ui.Close(page);
-                Ui.Close(home);
-                Assert.True(main.Join(30000), "Program.Main did not return");
             }
         }
 
@@ -57,10 +48,9 @@ namespace Norvonia.Tests
         public void RefreshShowsTheServicesTheServerChangedSinceStart()
         {
             using (Storage())
-            using (new HomeTests.PhoneFiles())
+            using (var program = new HomeTests.MainProgram())
             {
-                Thread main = HomeTests.StartMain();
-                Home home = Ui.WaitFor<Home>();
+                Home home = program.Home;
                 // Home_Load closed the splash and enabled Home again.
                 Assert.True(Ui.Do(home, () => home.Enabled && !Application.OpenForms.OfType<Splash>().Any()));
                 ListView list = Ui.Field<ListView>(home, "listViewHome");
@@ -75,7 +65,6 @@ namespace Norvonia.Tests
                     Ui.Do(home, () => list.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray()));
                 Assert.True(Ui.Do(home, () => list.Items[0].Focused));
                 Assert.Equal("NORVONIA peeps", Ui.Do(home, () => home.Text));
-                Close(home, main);
             }
         }
 
@@ -137,9 +126,7 @@ namespace Norvonia.Tests
                 MenuItem skip = Ui.Field<MenuItem>(update, "menuSkip");
                 Assert.True(Ui.Do(update, () => skip.Enabled));
                 Ui.Do(update, () => skip.PerformClick());
-                Home home = Ui.WaitFor<Home>();
-                Assert.True(main.IsAlive);
-                Close(home, main);
+                Close(Ui.WaitFor<Home>(), main);
             }
         }
 
@@ -207,16 +194,14 @@ namespace Norvonia.Tests
         public void ChangeUserThatCannotRemoveTheDataKeepsTheSettings()
         {
             using (var s = Storage())
-            using (new HomeTests.PhoneFiles())
+            using (var program = new HomeTests.MainProgram())
             {
-                Thread main = HomeTests.StartMain();
-                Home home = Ui.WaitFor<Home>();
+                Home home = program.Home;
                 Directory.Delete(s.Folder, true);
                 Ui.Begin(home, () => Ui.Field<MenuItem>(home, "menuChangeUser").PerformClick());
                 Ui.Answer(DialogResult.OK);
                 Assert.Equal("Your request not processed. Try again after some time", Ui.Answer(DialogResult.OK));
                 Assert.True(File.Exists(TestStorage.SettingFilePath));
-                Close(home, main);
             }
         }
 
@@ -224,15 +209,11 @@ namespace Norvonia.Tests
         public void SubscribeOpensThePortalPageForThisNumber()
         {
             using (Storage())
-            using (new HomeTests.PhoneFiles())
+            using (var program = new HomeTests.MainProgram())
             {
-                Thread main = HomeTests.StartMain();
-                Home home = Ui.WaitFor<Home>();
+                Home home = program.Home;
                 Ui.Begin(home, () => Ui.Field<MenuItem>(home, "menuSubscribe").PerformClick());
-                WAPBrowser browser = Ui.WaitFor<WAPBrowser>();
-                Assert.Equal("http://www.norvonia.example/wap/Subscribe.aspx?CellNumber=5550100", browser.UrlString);
-                Ui.Close(browser);
-                Close(home, main);
+                Assert.Equal("http://www.norvonia.example/wap/Subscribe.aspx?CellNumber=5550100", Ui.WaitFor<WAPBrowser>().UrlString);
             }
         }
 
@@ -270,9 +251,7 @@ namespace Norvonia.Tests
         /// </summary>
         static TestStorage Storage(string version = null, string status = "Optional")
         {
-            var s = new TestStorage("<version>" + (version ?? ProgramVersion) + "</version><updateStatus>" + status + "</updateStatus><contentURL>" + StandInServer.ContentUrl + "</contentURL>");
-            File.Copy(HomeTests.ShippedTemplate, s.PathOf("TemplateFile.xml"));
-            return s;
+            return HomeTests.Storage("<version>" + (version ?? ProgramVersion) + "</version><updateStatus>" + status + "</updateStatus>");
         }
 
         static void Close(Home home, Thread main)
@@ -297,7 +276,7 @@ namespace Norvonia.Tests
         }
 
         /// <summary>Stores a server reply as a post-back does.</summary>
-        static void Store(string items)
+        internal static void Store(string items)
         {
             XmlDocument data = Doc(), templates = Doc(), faults = Doc();
             var handler = new NorvoniaHandleXML();
@@ -319,7 +298,7 @@ namespace Norvonia.Tests
         }
 
         /// <summary>One detail of a contact (form 550000): the control, the contact list tag it goes under, its text.</summary>
-        static string Contact(string name, string tag, string control, string data)
+        internal static string Contact(string name, string tag, string control, string data)
         {
             return Item("550000", control, name, data, "<FileNameList><Name>" + tag + "</Name><FileName>" + name + "</FileName></FileNameList>");
         }

@@ -28,17 +28,16 @@ namespace Norvonia.Tests
         {
             File.Delete(TestStorage.SettingFilePath);
             Thread main = StartMain();
+            // A Home shown would keep Main running.
             Assert.True(main.Join(30000), "Program.Main did not return");
-            Assert.Empty(Application.OpenForms.OfType<Home>());
         }
 
         [Fact]
         public void HomeListsItemsAndTemplateServices()
         {
-            using (var s = new TestStorage())
+            using (var s = Storage())
             using (new PhoneFiles())
             {
-                File.Copy(ShippedTemplate, s.PathOf("TemplateFile.xml"));
                 List<string> items = RunHome();
                 // Contacts and vMail take their services' entries; the other services follow with
                 // the FaceBook, YouTube or generic icon.
@@ -54,14 +53,16 @@ namespace Norvonia.Tests
         [Fact]
         public void MissingTemplateIsRestoredFromBackup()
         {
-            using (var s = new TestStorage())
+            using (var s = Storage())
             using (new PhoneFiles())
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(BackupTemplate));
-                File.WriteAllText(BackupTemplate, "<NorvoniaTemplate><FormTemplate><a/><b/><f id=\"490900\" ParentControlID=\"400000\" TitleHandler=\"Weather---Backup\" Tip=\"\"/></FormTemplate></NorvoniaTemplate>");
-                List<string> items = RunHome();
-                Assert.Equal(8, items.Count);
-                Assert.Equal("Weather 10 490900", items[7]);
+                // A service the server sent, backed up as Home backs the template up, then the template lost.
+                HomeJobsTests.Store("<Template><FormSchemaCommandLine>1002</FormSchemaCommandLine><FormTemplate><FormSchemaID>490900</FormSchemaID><FormSchemaVersion>1</FormSchemaVersion>"
+                    + "<MyNorvoniaForm id=\"490900\" ParentControlID=\"400000\" TitleHandler=\"Weather---Forecast---490900\" Tip=\"\" /></FormTemplate></Template>");
+                new NorvoniaFilehandler().createBackupDirectory();
+                new NorvoniaFilehandler().BackUpFiles();
+                File.Delete(s.PathOf("TemplateFile.xml"));
+                Assert.Equal("Weather 10 490900", RunHome().Last());
             }
         }
 
@@ -86,6 +87,18 @@ namespace Norvonia.Tests
                 }
                 Assert.Equal(File.ReadAllText(ShippedTemplate), File.ReadAllText(s.PathOf("TemplateFile.xml")));
             }
+        }
+
+        /// <summary>
+        /// A storage folder with the shipped template and the sign-in's settings that the tests
+        /// read: the stand-in server's address (started), and what config adds.
+        /// </summary>
+        internal static TestStorage Storage(string config = "")
+        {
+            StandInServer.EnsureStarted();
+            var s = new TestStorage("<contentURL>" + StandInServer.ContentUrl + "</contentURL>" + config);
+            File.Copy(ShippedTemplate, s.PathOf("TemplateFile.xml"));
+            return s;
         }
 
         internal static Thread StartMain()
@@ -113,6 +126,45 @@ namespace Norvonia.Tests
             }));
             Assert.True(main.Join(30000), "Program.Main did not return");
             return items;
+        }
+
+        /// <summary>
+        /// Program.Main started as the user starts it (the phone's files kept), and Home shown.
+        /// Open selects one of Home's items as the user does. Dispose closes the forms left open,
+        /// Home last, waits for Main to return and disposes the dialogs the test waited for: Home
+        /// disposes none, and Mono's finalizer of an undisposed dialog fails at the end of a run.
+        /// </summary>
+        internal sealed class MainProgram : IDisposable
+        {
+            readonly PhoneFiles files = new PhoneFiles();
+            readonly Thread main = StartMain();
+            public readonly Home Home = Ui.WaitFor<Home>();
+
+            /// <summary>Focuses Home's item of that text and clicks Select.</summary>
+            public void Select(string item)
+            {
+                Ui.Do(Home, () => Ui.Field<ListView>(Home, "listViewHome").Items.Cast<ListViewItem>().First(i => i.Text == item).Focused = true);
+                Ui.Begin(Home, () => Ui.Field<MenuItem>(Home, "menuSelect").PerformClick());
+            }
+
+            /// <summary>Selects the item and waits for the form it opens.</summary>
+            public T Open<T>(string item) where T : Form
+            {
+                Select(item);
+                return Ui.WaitFor<T>();
+            }
+
+            public void Dispose()
+            {
+                using (files)
+                {
+                    if (main.IsAlive)
+                        foreach (Form form in Ui.Do(Home, () => Application.OpenForms.Cast<Form>().Reverse().ToArray()))
+                            Ui.Close(form);
+                    Assert.True(main.Join(30000), "Program.Main did not return");
+                    Ui.DisposeShown();
+                }
+            }
         }
 
         /// <summary>

@@ -9,8 +9,6 @@ namespace Norvonia.Tests
 {
     public class LocalStoreTests
     {
-        const string Backup = "/NorvoniaBackup/TemplateFile.xml";
-
         static XmlDocument Load(string path)
         {
             var doc = new XmlDocument();
@@ -54,40 +52,6 @@ namespace Norvonia.Tests
                 }
                 Assert.NotNull(fh.GetLogFileDom().DocumentElement["Kept"]);
                 Assert.NotNull(fh.GetOutgoingFileDom().DocumentElement["Kept"]);
-            }
-        }
-
-        [Fact]
-        public void TemplateIsBackedUpAndRestored()
-        {
-            // The backup folder is the phone's, shared on this machine: leave it as it was found.
-            bool hadFolder = Directory.Exists("/NorvoniaBackup");
-            byte[] before = File.Exists(Backup) ? File.ReadAllBytes(Backup) : null;
-            try
-            {
-                using (var s = new TestStorage())
-                {
-                    var fh = new NorvoniaFilehandler();
-                    fh.createBackupDirectory();
-                    Assert.True(Directory.Exists("/NorvoniaBackup"));
-                    Assert.Equal(0, fh.BackUpFiles());
-
-                    string template = "<NorvoniaTemplate><FormTemplate><FormSchemaID>" + Guid.NewGuid() + "</FormSchemaID></FormTemplate></NorvoniaTemplate>";
-                    File.WriteAllText(s.PathOf("TemplateFile.xml"), template);
-                    Assert.Equal(2, fh.BackUpFiles());
-                    File.WriteAllText(s.PathOf("TemplateFile.xml"), "broken");
-                    Assert.Equal(2, fh.RestoreBackup());
-                    Assert.Equal(template, File.ReadAllText(s.PathOf("TemplateFile.xml")));
-                }
-            }
-            finally
-            {
-                if (before != null)
-                    File.WriteAllBytes(Backup, before);
-                else
-                    File.Delete(Backup);
-                if (!hadFolder && !Directory.EnumerateFileSystemEntries("/NorvoniaBackup").Any())
-                    Directory.Delete("/NorvoniaBackup");
             }
         }
     }

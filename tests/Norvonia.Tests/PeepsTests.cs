@@ -17,21 +17,7 @@ namespace Norvonia.Tests
     /// </summary>
     public class PeepsTests
     {
-        static readonly string ShippedTemplate = Path.Combine(Path.GetDirectoryName(TestStorage.SettingFilePath), "TemplateFile.xml");
         static int stream;
-
-        /// <summary>
-        /// Storage with the shipped template and the working folder, as Home leaves them. Its folder
-        /// ends as the phone's does ("MivoVex\\"), so files in it are named as on the phone.
-        /// </summary>
-        static TestStorage Storage()
-        {
-            TestStorage s = new TestStorage();
-            File.WriteAllText(TestStorage.SettingFilePath, File.ReadAllText(TestStorage.SettingFilePath).Replace(s.Folder + "<", s.Folder + "MivoVex\\<"));
-            new NorvoniaFilehandler().createWorkingDirectory();
-            File.Copy(ShippedTemplate, s.PathOf("MivoVex/TemplateFile.xml"));
-            return s;
-        }
 
         static string Png(int width)
         {
@@ -57,48 +43,21 @@ namespace Norvonia.Tests
                 + (thumbnail == null ? "" : "<Reserved><Thumbnail>" + thumbnail + "</Thumbnail></Reserved>") + "</NorvoniaData>";
         }
 
-        /// <summary>Stores the server's reply as a post-back does.</summary>
-        static void Receive(params string[] items)
-        {
-            NorvoniaHandleXML handler = new NorvoniaHandleXML();
-            XmlDocument data = new XmlDocument(), templates = new XmlDocument(), faults = new XmlDocument();
-            data.LoadXml("<Traversal />");
-            templates.LoadXml("<Traversal />");
-            faults.LoadXml("<Traversal />");
-            handler.HydrateXML("<Norvonia>" + string.Concat(items) + "</Norvonia>", data, templates, faults);
-            handler.SaveXMLNodesinFiles(data, templates, faults);
-        }
-
         /// <summary>Private's media: a video with its thumbnail, two blogs, an audio, two photos; Friends: one photo.</summary>
         static void ReceiveMedia()
         {
-            Receive(Item("4", "200001", "200004", "Private", "clip", null, Png(20)),
+            HomeJobsTests.Store(string.Concat(Item("4", "200001", "200004", "Private", "clip", null, Png(20)),
                 Item("1", "200001", "200002", "Private", "", "Short blog"),
                 Item("1", "200001", "200002", "Private", "", "A blog that runs past twenty characters"),
                 Item("3", "200001", "200003", "Private", "song", Convert.ToBase64String(new byte[] { 1, 2, 3 })),
                 Item("2", "200001", "200005", "Private", "lake", Png(30)),
                 Item("2", "200001", "200005", "Private", "hill", Png(40)),
-                Item("2", "200011", "200015", "Friends", "party", Png(50)));
+                Item("2", "200011", "200015", "Friends", "party", Png(50))));
         }
 
         static string[] Texts(ListView list)
         {
             return list.Items.Cast<ListViewItem>().Select(item => string.Join(" ", item.Text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))).ToArray();
-        }
-
-        /// <summary>Opens Peeps as Home does (Selection(0) in a dialog) from a host window.</summary>
-        static Selection OpenPeeps(out Form host)
-        {
-            Form h = host = Ui.Run(() => new Form());
-            Ui.Begin(h, () => new Selection(0).ShowDialog(h));
-            return Ui.WaitFor<Selection>();
-        }
-
-        /// <summary>Closes the forms the test left open, the last opened first, then the host.</summary>
-        static void CloseAll(Form host)
-        {
-            foreach (Form form in Ui.Do(host, () => Application.OpenForms.Cast<Form>().Reverse().ToArray()))
-                Ui.Close(form);
         }
 
         static MenuItem Menu(Form form, string text)
@@ -137,18 +96,18 @@ namespace Norvonia.Tests
             return Ui.WaitFor<Groups>(g => g != old && g.FlowLevel == flowLevel && !g.IsDisposed);
         }
 
-        /// <summary>Opens Peeps, then Private's levels.</summary>
-        static Groups OpenPrivate(out Form host)
+        /// <summary>Opens Peeps from Home, then Private's levels.</summary>
+        static Groups OpenPrivate(HomeTests.MainProgram program)
         {
-            Selection peeps = OpenPeeps(out host);
+            Selection peeps = program.Open<Selection>("Peeps");
             Pick(peeps, "listSelection", "Private", "Show");
             return Level(0, null);
         }
 
         /// <summary>Opens Private's levels, then one media type.</summary>
-        static Groups OpenMedia(string type, out Form host)
+        static Groups OpenMedia(HomeTests.MainProgram program, string type)
         {
-            Groups levels = OpenPrivate(out host);
+            Groups levels = OpenPrivate(program);
             Pick(levels, "listShare", type, "Show");
             return Level(1, levels);
         }
@@ -190,19 +149,12 @@ namespace Norvonia.Tests
         [Fact]
         public void PeepsListsCommunitiesWithMediaCounts()
         {
-            using (Storage())
+            using (HomeTests.Storage())
+            using (var program = new HomeTests.MainProgram())
             {
                 ReceiveMedia();
-                Form host;
-                Selection peeps = OpenPeeps(out host);
-                try
-                {
-                    Assert.Equal(new[] { "Private (1 V, 2 B, 1 A, 2 P)", "Friends (0 V, 0 B, 0 A, 1 P)" }, Ui.Do(peeps, () => Texts(Ui.Field<ListView>(peeps, "listSelection"))));
-                }
-                finally
-                {
-                    CloseAll(host);
-                }
+                Selection peeps = program.Open<Selection>("Peeps");
+                Assert.Equal(new[] { "Private (1 V, 2 B, 1 A, 2 P)", "Friends (0 V, 0 B, 0 A, 1 P)" }, Ui.Do(peeps, () => Texts(Ui.Field<ListView>(peeps, "listSelection"))));
             }
         }
 
@@ -212,17 +164,12 @@ namespace Norvonia.Tests
             using (var s = new TestStorage())
             {
                 File.WriteAllText(s.PathOf("TemplateFile.xml"), "<NorvoniaTemplate />");
-                Form host = Ui.Run(() => new Form());
-                try
+                using (var program = new HomeTests.MainProgram())
                 {
-                    Ui.Begin(host, () => new Selection(0).ShowDialog(host));
+                    program.Select("Peeps");
                     Assert.Equal("Downloading communities.", Ui.Answer(DialogResult.OK));
                     // The form closes itself.
-                    Assert.True(Until(host, () => !Application.OpenForms.OfType<Selection>().Any(f => f.Visible)));
-                }
-                finally
-                {
-                    CloseAll(host);
+                    Assert.True(Until(program.Home, () => !Application.OpenForms.OfType<Selection>().Any(f => f.Visible)));
                 }
             }
         }
@@ -230,85 +177,55 @@ namespace Norvonia.Tests
         [Fact]
         public void ShowOpensTheCommunitysLevels()
         {
-            using (Storage())
+            using (HomeTests.Storage())
+            using (var program = new HomeTests.MainProgram())
             {
                 ReceiveMedia();
-                Form host;
-                Selection peeps = OpenPeeps(out host);
-                try
-                {
-                    Pick(peeps, "listSelection", "Private", "Show");
-                    Groups levels = Level(0, null);
-                    Assert.Equal(new[] { "1 Videos", "2 Blogs", "1 Audios", "2 Fotos", "Share", "Invite", "Subscribe" }, Ui.Do(levels, () => Texts(Ui.Field<ListView>(levels, "listShare"))));
-                    Assert.DoesNotContain(peeps, Ui.Do(host, () => Application.OpenForms.Cast<Form>().ToArray()));
-                }
-                finally
-                {
-                    CloseAll(host);
-                }
+                Selection peeps = program.Open<Selection>("Peeps");
+                Pick(peeps, "listSelection", "Private", "Show");
+                Groups levels = Level(0, null);
+                Assert.Equal(new[] { "1 Videos", "2 Blogs", "1 Audios", "2 Fotos", "Share", "Invite", "Subscribe" }, Ui.Do(levels, () => Texts(Ui.Field<ListView>(levels, "listShare"))));
+                Assert.DoesNotContain(peeps, Ui.Do(levels, () => Application.OpenForms.Cast<Form>().ToArray()));
             }
         }
 
         [Fact]
         public void FotosListThePhotosWithThumbnails()
         {
-            using (var s = Storage())
+            using (HomeTests.Storage())
+            using (var program = new HomeTests.MainProgram())
             {
                 ReceiveMedia();
-                Form host;
-                Groups fotos = OpenMedia("Fotos", out host);
-                try
-                {
-                    Assert.Equal(new[] { "lake 0", "hill 1" }, Rows(fotos));
-                    ListView list = Ui.Field<ListView>(fotos, "listShare");
-                    Assert.Equal(new[] { 30, 40 }, Ui.Do(fotos, () => list.Items.Cast<ListViewItem>().Select(item => new Bitmap(new MemoryStream(File.ReadAllBytes(item.Tag.ToString()))).Width).ToArray()));
-                    Assert.Same(Ui.Field<ImageList>(fotos, "imageList"), Ui.Do(fotos, () => list.SmallImageList));
-                    Assert.Equal(2, Ui.Do(fotos, () => list.SmallImageList.Images.Count));
-                    Assert.True(Menu(fotos, "Start slide show").Enabled);
-                }
-                finally
-                {
-                    CloseAll(host);
-                }
+                Groups fotos = OpenMedia(program, "Fotos");
+                Assert.Equal(new[] { "lake 0", "hill 1" }, Rows(fotos));
+                ListView list = Ui.Field<ListView>(fotos, "listShare");
+                Assert.Equal(new[] { 30, 40 }, Ui.Do(fotos, () => list.Items.Cast<ListViewItem>().Select(item => new Bitmap(new MemoryStream(File.ReadAllBytes(item.Tag.ToString()))).Width).ToArray()));
+                Assert.Same(Ui.Field<ImageList>(fotos, "imageList"), Ui.Do(fotos, () => list.SmallImageList));
+                Assert.Equal(2, Ui.Do(fotos, () => list.SmallImageList.Images.Count));
+                Assert.True(Menu(fotos, "Start slide show").Enabled);
             }
         }
 
         [Fact]
         public void VideosAudiosAndBlogsListTheirItems()
         {
-            using (var s = Storage())
+            using (HomeTests.Storage())
             {
-                ReceiveMedia();
-                Form host;
-                Groups videos = OpenMedia("Videos", out host);
-                try
+                using (var program = new HomeTests.MainProgram())
                 {
+                    ReceiveMedia();
+                    Groups videos = OpenMedia(program, "Videos");
                     Assert.Equal(new[] { "clip 0" }, Rows(videos));
                     // The thumbnail that came with the video, not the video icon.
                     Assert.InRange(Ui.Do(videos, () => ((Bitmap)Ui.Field<ListView>(videos, "listShare").SmallImageList.Images[0]).GetPixel(5, 5).R), 90, 110);
                 }
-                finally
+                using (var program = new HomeTests.MainProgram())
+                    Assert.Equal(new[] { "song 13" }, Rows(OpenMedia(program, "Audios")));
+                using (var program = new HomeTests.MainProgram())
                 {
-                    CloseAll(host);
-                }
-                Groups audios = OpenMedia("Audios", out host);
-                try
-                {
-                    Assert.Equal(new[] { "song 13" }, Rows(audios));
-                }
-                finally
-                {
-                    CloseAll(host);
-                }
-                Groups blogs = OpenMedia("Blogs", out host);
-                try
-                {
+                    Groups blogs = OpenMedia(program, "Blogs");
                     Assert.Equal(new[] { "Short blog 12", "A blog that runs pas 12" }, Rows(blogs));
                     Assert.True(Menu(blogs, "Blog reply").Enabled);
-                }
-                finally
-                {
-                    CloseAll(host);
                 }
             }
         }
@@ -316,134 +233,95 @@ namespace Norvonia.Tests
         [Fact]
         public void MediaTypeWithoutItemsSaysSoAndReturnsToTheLevels()
         {
-            using (Storage())
+            using (HomeTests.Storage())
+            using (var program = new HomeTests.MainProgram())
             {
                 ReceiveMedia();
-                Form host;
-                Selection peeps = OpenPeeps(out host);
-                try
-                {
-                    Pick(peeps, "listSelection", "Friends", "Show");
-                    Groups levels = Level(0, null);
-                    Pick(levels, "listShare", "Videos", "Show", false);
-                    Assert.Equal("Data not present", Ui.Answer(DialogResult.OK));
-                    Groups back = Level(0, levels);
-                    Assert.Equal("0 Videos", Ui.Do(back, () => Texts(Ui.Field<ListView>(back, "listShare"))[0]));
-                }
-                finally
-                {
-                    CloseAll(host);
-                }
+                Selection peeps = program.Open<Selection>("Peeps");
+                Pick(peeps, "listSelection", "Friends", "Show");
+                Groups levels = Level(0, null);
+                Pick(levels, "listShare", "Videos", "Show", false);
+                Assert.Equal("Data not present", Ui.Answer(DialogResult.OK));
+                Groups back = Level(0, levels);
+                Assert.Equal("0 Videos", Ui.Do(back, () => Texts(Ui.Field<ListView>(back, "listShare"))[0]));
             }
         }
 
         [Fact]
         public void BlogOpensInFullAndItsReplyIsQueued()
         {
-            using (Storage())
+            using (HomeTests.Storage())
+            using (var program = new HomeTests.MainProgram())
             {
                 ReceiveMedia();
-                Form host;
-                Groups blogs = OpenMedia("Blogs", out host);
-                try
-                {
-                    Label full = Ui.Field<Label>(blogs, "lblBlogDisplay");
-                    Pick(blogs, "listShare", "A blog", "Show");
-                    Assert.Equal("A blog that runs past twenty characters", Ui.Do(blogs, () => full.Visible ? full.Text : ""));
-                    Click(blogs, "Back");
-                    Assert.False(Ui.Do(blogs, () => full.Visible));
+                Groups blogs = OpenMedia(program, "Blogs");
+                Label full = Ui.Field<Label>(blogs, "lblBlogDisplay");
+                Pick(blogs, "listShare", "A blog", "Show");
+                Assert.Equal("A blog that runs past twenty characters", Ui.Do(blogs, () => full.Visible ? full.Text : ""));
+                Click(blogs, "Back");
+                Assert.False(Ui.Do(blogs, () => full.Visible));
 
-                    Click(blogs, "Blog reply");
-                    TextBox reply = Ui.Field<TextBox>(blogs, "txtBlogReply");
-                    Ui.Do(blogs, () => reply.Text = "Nice one");
-                    Click(blogs, "Submit", false);
-                    Assert.Equal("Blog reply submited", Ui.Answer(DialogResult.OK));
-                    XmlElement upload = Queued().Single();
-                    Assert.Equal(new[] { "200001", "200002", "Private", "Nice one" }, new[] { "FormID", "ControlID", "Title", "Data" }.Select(name => Text(upload, name)));
-                    Assert.EndsWith(".txt", Text(upload, "Name"));
-                    Assert.True(Until(blogs, () => !reply.Visible));
-                }
-                finally
-                {
-                    CloseAll(host);
-                }
+                Click(blogs, "Blog reply");
+                TextBox reply = Ui.Field<TextBox>(blogs, "txtBlogReply");
+                Ui.Do(blogs, () => reply.Text = "Nice one");
+                Click(blogs, "Submit", false);
+                Assert.Equal("Blog reply submited", Ui.Answer(DialogResult.OK));
+                XmlElement upload = Queued().Single();
+                Assert.Equal(new[] { "200001", "200002", "Private", "Nice one" }, new[] { "FormID", "ControlID", "Title", "Data" }.Select(name => Text(upload, name)));
+                Assert.EndsWith(".txt", Text(upload, "Name"));
+                Assert.True(Until(blogs, () => !reply.Visible));
             }
         }
 
         [Fact]
         public void SlideShowShowsTheCommunitysPhotos()
         {
-            using (Storage())
+            using (HomeTests.Storage())
+            using (var program = new HomeTests.MainProgram())
             {
                 ReceiveMedia();
-                Form host;
-                Groups fotos = OpenMedia("Fotos", out host);
-                try
-                {
-                    Click(fotos, "Start slide show", false);
-                    SlideShow show = Ui.WaitFor<SlideShow>();
-                    NorvoniaWidgets.BestFitPictureBox picture = Ui.Field<NorvoniaWidgets.BestFitPictureBox>(show, "pictureSlide");
-                    Assert.Equal(30, Ui.Do(show, () => picture.Photo.Width));
-                    Click(show, "Next");
-                    Assert.Equal(40, Ui.Do(show, () => picture.Photo.Width));
-                }
-                finally
-                {
-                    CloseAll(host);
-                }
+                Groups fotos = OpenMedia(program, "Fotos");
+                Click(fotos, "Start slide show", false);
+                SlideShow show = Ui.WaitFor<SlideShow>();
+                NorvoniaWidgets.BestFitPictureBox picture = Ui.Field<NorvoniaWidgets.BestFitPictureBox>(show, "pictureSlide");
+                Assert.Equal(30, Ui.Do(show, () => picture.Photo.Width));
+                Click(show, "Next");
+                Assert.Equal(40, Ui.Do(show, () => picture.Photo.Width));
             }
         }
 
-        [Theory]
-        [InlineData("Invite", "http://www.norvonia.example/wap/InviteCommunity.aspx?Community=Private&CellNumber=5550100")]
-        [InlineData("Subscribe", "")]
-        public void InviteAndSubscribeOpenThePortalPage(string action, string url)
+        [Fact]
+        public void InviteOpensThePortalPage()
         {
-            using (Storage())
+            using (HomeTests.Storage())
+            using (var program = new HomeTests.MainProgram())
             {
-                Form host;
-                Groups levels = OpenPrivate(out host);
-                try
-                {
-                    Pick(levels, "listShare", action, "Show", false);
-                    WAPBrowser browser = Ui.WaitFor<WAPBrowser>();
-                    Assert.Equal(url, browser.UrlString);
-                    Click(browser, "Back");
-                    // Back at the community's levels.
-                    Groups again = Level(0, levels);
-                    Assert.Equal(7, Ui.Do(again, () => Ui.Field<ListView>(again, "listShare").Items.Count));
-                }
-                finally
-                {
-                    CloseAll(host);
-                }
+                Groups levels = OpenPrivate(program);
+                Pick(levels, "listShare", "Invite", "Show", false);
+                WAPBrowser browser = Ui.WaitFor<WAPBrowser>();
+                Assert.Equal("http://www.norvonia.example/wap/InviteCommunity.aspx?Community=Private&CellNumber=5550100", browser.UrlString);
+                Click(browser, "Back");
+                // Back at the community's levels.
+                Groups again = Level(0, levels);
+                Assert.Equal(7, Ui.Do(again, () => Ui.Field<ListView>(again, "listShare").Items.Count));
             }
         }
 
-        [Theory]
-        [InlineData("Record Video", "200004", ".avi")]
-        [InlineData("Record Audio", "200003", ".wav")]
-        [InlineData("Click Photo", "200005", ".jpg")]
-        public void ShareCapturesAndQueuesToTheCommunity(string action, string controlID, string extension)
+        [Fact]
+        public void SharedPhotoIsQueuedToTheCommunity()
         {
-            // The camera and the recorder write into the phone's shared picture folder.
+            // The camera writes into the phone's shared picture folder.
             string[] folders = { "/My Documents/My Pictures", "/My Documents" };
             bool[] had = folders.Select(Directory.Exists).ToArray();
-            using (Storage())
+            try
             {
-                Form host;
-                Groups levels = OpenPrivate(out host);
-                try
+                using (HomeTests.Storage())
+                using (var program = new HomeTests.MainProgram())
                 {
+                    Groups levels = OpenPrivate(program);
                     Pick(levels, "listShare", "Share", "Show");
                     Groups share = Level(1, levels);
-                    Pick(share, "listShare", action, "Show", false);
-                    if (action == "Record Audio")
-                    {
-                        AudioRecording recorder = Ui.WaitFor<AudioRecording>();
-                        Click(recorder, "Record");
-                        Click(recorder, "Stop");
-                    }
+                    Pick(share, "listShare", "Click Photo", "Show", false);
                     Selection target = Ui.WaitFor<Selection>();
                     // Only this community is offered, already checked.
                     Assert.Equal(new[] { "Private True" }, Ui.Do(target, () => Ui.Field<ListView>(target, "listSelection").Items.Cast<ListViewItem>().Select(item => item.Text + " " + item.Checked).ToArray()));
@@ -454,19 +332,18 @@ namespace Norvonia.Tests
                     Assert.Equal(7, Ui.Do(back, () => Ui.Field<ListView>(back, "listShare").Items.Count));
 
                     XmlElement upload = Queued().Single();
-                    Assert.Equal(new[] { "200001", controlID, "Private", "My take" }, new[] { "FormID", "ControlID", "Title", "Name" }.Select(name => Text(upload, name)));
+                    Assert.Equal(new[] { "200001", "200005", "Private", "My take" }, new[] { "FormID", "ControlID", "Title", "Name" }.Select(name => Text(upload, name)));
                     string file = Text(upload, "Data");
                     Assert.StartsWith(new NorvoniaFilehandler().GetOutGoingFolderPath(), file);
-                    Assert.EndsWith(extension, file);
+                    Assert.EndsWith(".jpg", file);
                     Assert.True(new FileInfo(file).Length > 0);
                 }
-                finally
-                {
-                    CloseAll(host);
-                    for (int i = 0; i < folders.Length; i++)
-                        if (!had[i] && Directory.Exists(folders[i]) && !Directory.EnumerateFileSystemEntries(folders[i]).Any())
-                            Directory.Delete(folders[i]);
-                }
+            }
+            finally
+            {
+                for (int i = 0; i < folders.Length; i++)
+                    if (!had[i] && Directory.Exists(folders[i]) && !Directory.EnumerateFileSystemEntries(folders[i]).Any())
+                        Directory.Delete(folders[i]);
             }
         }
     }

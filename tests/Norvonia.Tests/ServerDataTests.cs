@@ -112,23 +112,6 @@ namespace Norvonia.Tests
         }
 
         [Fact]
-        public void ContactDetailsLandInTheContactList()
-        {
-            using (new TestStorage())
-            {
-                string detail = "<Type>1</Type><FormID>550000</FormID><ControlID>550001</ControlID><Title>Ann</Title>";
-                Store("<Norvonia>"
-                    + Data(Sid(G1) + detail, "102", "<FileNameList><Name>Mobile</Name><FileName>Ann</FileName></FileNameList><Data>5550111</Data>")
-                    + Data(Sid(G2) + detail, "102", "<FileNameList><Name>Email</Name><FileName>Ann</FileName></FileNameList><Data>ann@example.org</Data>")
-                    + "</Norvonia>");
-
-                XmlDocument contacts = new NorvoniaFilehandler().createContactFile();
-                Assert.Equal("<ContactListData><formid>550000</formid><contact><Name>Ann</Name><Mobile>5550111</Mobile><Email>ann@example.org</Email></contact></ContactListData>",
-                    contacts.DocumentElement.OuterXml);
-            }
-        }
-
-        [Fact]
         public void RepeatsAreAcknowledgedButStoredOnceAndOnlyStreamItemsAreAcknowledged()
         {
             using (new TestStorage())

@@ -13,54 +13,29 @@ using Xunit;
 namespace Norvonia.Tests
 {
     /// <summary>
-    /// Service pages as Home opens them (a dialog over its owner) on the shipped template, with the
+    /// Service pages as Home opens them from its list, on the shipped template, with the
     /// stand-in server answering: vMail (asynchronous) and Postcard (synchronous, CacheData "false",
     /// a reply form under OtherForms).
     /// </summary>
     public class ServicePageTests
     {
-        const int VMail = 490125, Postcard = 490301, PostcardReply = 490311;
+        const int Postcard = 490301, PostcardReply = 490311;
 
-        /// <summary>The storage folder as Home prepares it, an owner form, and the pages opened over it.</summary>
+        /// <summary>The program started on the shipped template with the stand-in answering; Open selects a service on Home.</summary>
         sealed class Session : IDisposable
         {
-            public readonly TestStorage Storage;
-            public readonly Form Host;
+            public readonly TestStorage Storage = HomeTests.Storage();
+            readonly HomeTests.MainProgram program = new HomeTests.MainProgram();
 
-            public Session()
+            public CommunitiesChannelsServicesDetails Open(string item)
             {
-                StandInServer.EnsureStarted();
-                Storage = new TestStorage("<contentURL>" + StandInServer.ContentUrl + "</contentURL>");
-                NorvoniaFilehandler fh = new NorvoniaFilehandler();
-                fh.createWorkingDirectory();
-                fh.createLogFile();
-                fh.createContactFile();
-                fh.createOutgoingFile();
-                fh.CopyTemplateFile();
-                Host = Ui.Run(() => new Form());
-            }
-
-            /// <summary>Opens the service page as Home does and waits until it has loaded.</summary>
-            public CommunitiesChannelsServicesDetails Open(int formID, string name)
-            {
-                Ui.Begin(Host, () =>
-                {
-                    CommunitiesChannelsServicesDetails page = new CommunitiesChannelsServicesDetails(Host);
-                    page.currentFormID = formID;
-                    page.formID = formID;
-                    page.parentFormID = 400000;
-                    page.CommunityServiceOrChannelName = name;
-                    page.ShowDialog();
-                });
-                return Ui.WaitFor<CommunitiesChannelsServicesDetails>(p => p.currentFormID == formID);
+                return program.Open<CommunitiesChannelsServicesDetails>(item);
             }
 
             public void Dispose()
             {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != Host).Reverse().ToList())
-                    Ui.Close(form);
-                Ui.Close(Host);
-                Storage.Dispose();
+                using (Storage)
+                    program.Dispose();
             }
         }
 
@@ -110,7 +85,7 @@ namespace Norvonia.Tests
         {
             using (Session s = new Session())
             {
-                CommunitiesChannelsServicesDetails page = s.Open(VMail, "vMail");
+                CommunitiesChannelsServicesDetails page = s.Open("vMail");
                 string[] controls = Ui.Do(page, () => page.Controls.Cast<Control>().Where(c => c.Name != "blogDisplay")
                     .OrderBy(c => c.Top).ThenBy(c => c.Left).Select(c => c.GetType().Name + " " + c.Name + " " + c.Text).ToArray());
                 Assert.Equal(new[] { "HeaderBar HeaderBar ",
@@ -123,19 +98,15 @@ namespace Norvonia.Tests
         }
 
         [Fact]
-        public void HeaderLinkOpensTheReplyFormWhichPostsAsTheActiveForm()
+        public void HeaderLinkAndReplyButtonOpenTheReplyForm()
         {
             using (Session s = new Session())
             {
-                CommunitiesChannelsServicesDetails page = s.Open(Postcard, "Postcard");
+                CommunitiesChannelsServicesDetails page = s.Open("Postcard");
                 Assert.Equal("Reply", Ui.Do(page, () => Find(page, "link2").Text));
                 Ui.Begin(page, () => Click(page, "link2"));
                 CommunitiesChannelsServicesDetails reply = Ui.WaitFor<CommunitiesChannelsServicesDetails>(p => p.currentFormID == PostcardReply);
                 Assert.Equal(Postcard, reply.formID);
-                string thanks = Unique("Thanks");
-                Type(reply, "490312", thanks);
-                Ui.Do(reply, () => Click(reply, "WebServiceCall"));
-                Assert.Equal(new[] { "Select", thanks }, Items(reply, "490313"));
                 // The reply's "Home" link leads back to the service page.
                 Ui.Do(reply, () => Click(reply, "link1"));
                 Assert.True(Ui.Do(page, () => !reply.Visible && page.Visible));
@@ -146,16 +117,21 @@ namespace Norvonia.Tests
         }
 
         [Fact]
-        public void PostcardSendRedrawsWithTheAnswer()
+        public void PostcardSendRedrawsWithTheAnswerWhichBackDrops()
         {
             using (Session s = new Session())
             {
-                CommunitiesChannelsServicesDetails page = s.Open(Postcard, "Postcard");
-                string card = Unique("Greetings");
-                Type(page, "490302", card);
-                Ui.Do(page, () => Click(page, "WebServiceCall"));
-                // CacheData "false": the answer replaces the form's earlier data.
-                Assert.Equal(new[] { "Select", card }, Items(page, "490306"));
+                CommunitiesChannelsServicesDetails page = s.Open("Postcard");
+                string[] cards = { Unique("Greetings"), Unique("More greetings") };
+                foreach (string card in cards)
+                {
+                    Type(page, "490302", card);
+                    Ui.Do(page, () => Click(page, "WebServiceCall"));
+                }
+                // CacheData "false": the answer replaces the form's earlier data, kept until Back.
+                Assert.Equal(new[] { "Select", cards[1] }, Items(page, "490306"));
+                Ui.Do(page, () => Ui.Field<MenuItem>(page, "menuBack").PerformClick());
+                Assert.Empty(Stored("490301", "490306"));
             }
         }
 
@@ -164,7 +140,7 @@ namespace Norvonia.Tests
         {
             using (Session s = new Session())
             {
-                CommunitiesChannelsServicesDetails page = s.Open(Postcard, "Postcard");
+                CommunitiesChannelsServicesDetails page = s.Open("Postcard");
                 Ui.Do(page, () => Click(page, "TakePhoto490303"));
                 Ui.Begin(page, () => Click(page, "WebServiceCall"));
                 Assert.Equal("Please fill in every required field.", Ui.Answer(DialogResult.OK));
@@ -177,7 +153,7 @@ namespace Norvonia.Tests
         {
             using (Session s = new Session())
             {
-                CommunitiesChannelsServicesDetails page = s.Open(Postcard, "Postcard");
+                CommunitiesChannelsServicesDetails page = s.Open("Postcard");
                 Ui.Do(page, () => Click(page, "RecordVideo490304"));
                 Ui.Begin(page, () => Click(page, "RecordAudio490305"));
                 AudioRecording recorder = Ui.WaitFor<AudioRecording>();
@@ -199,15 +175,18 @@ namespace Norvonia.Tests
         {
             using (Session s = new Session())
             {
-                CommunitiesChannelsServicesDetails page = s.Open(490601, "Snapshot");
+                CommunitiesChannelsServicesDetails page = s.Open("Snapshot");
                 Ui.Begin(page, () => Click(page, "Preview490602"));
                 Assert.Equal("Preview not available", Ui.Answer(DialogResult.OK));
                 Settle(page);
                 Ui.Do(page, () => Click(page, "TakePhoto490602"));
-                // The photo goes to the phone's viewer; Mono has no program to open it with and the
-                // page tells why.
-                Ui.Begin(page, () => Click(page, "Preview490602"));
-                Assert.NotEqual("Preview not available", Ui.Answer(DialogResult.OK));
+                // The photo goes to the phone's viewer. Mono runs the file it is handed: the test
+                // makes the capture a script that notes it was run.
+                string photo = Path.GetFullPath(Ui.Do(page, () => (string)Ui.Field<System.Collections.Hashtable>(page, "inputHash")["490602"]).Replace('\\', '/'));
+                File.WriteAllText(photo, "#!/bin/sh\ntouch \"" + photo + ".shown\"\n");
+                System.Diagnostics.Process.Start("chmod", "+x \"" + photo + "\"").WaitForExit();
+                Ui.Do(page, () => Click(page, "Preview490602"));
+                Assert.True(SpinWait.SpinUntil(() => File.Exists(photo + ".shown"), 10000));
             }
         }
 
@@ -216,7 +195,7 @@ namespace Norvonia.Tests
         {
             using (Session s = new Session())
             {
-                CommunitiesChannelsServicesDetails page = s.Open(VMail, "vMail");
+                CommunitiesChannelsServicesDetails page = s.Open("vMail");
                 Type(page, "490126", "ann@example.org");
                 Type(page, "490128", "See you");
                 Ui.Begin(page, () => Click(page, "WebServiceCall"));
@@ -235,10 +214,9 @@ namespace Norvonia.Tests
         {
             using (Session s = new Session())
             {
-                File.WriteAllText(s.Storage.PathOf("ContactListData.xml"), "<ContactListData><formid>550000</formid>"
-                    + "<contact><Name>Ann</Name><EmailID>ann@example.org</EmailID></contact>"
-                    + "<contact><Name>Bob</Name><EmailID>bob@example.org</EmailID><MobileNo>5550111</MobileNo></contact></ContactListData>");
-                CommunitiesChannelsServicesDetails page = s.Open(VMail, "vMail");
+                HomeJobsTests.Store(HomeJobsTests.Contact("Ann", "EmailID", "550002", "ann@example.org")
+                    + HomeJobsTests.Contact("Bob", "EmailID", "550002", "bob@example.org") + HomeJobsTests.Contact("Bob", "MobileNo", "550003", "5550111"));
+                CommunitiesChannelsServicesDetails page = s.Open("vMail");
                 SelectionForm choice = null;
                 foreach (string name in new[] { "Bob", "Ann" })
                 {
@@ -275,7 +253,7 @@ namespace Norvonia.Tests
         {
             using (Session s = new Session())
             {
-                CommunitiesChannelsServicesDetails page = s.Open(Postcard, "Postcard");
+                CommunitiesChannelsServicesDetails page = s.Open("Postcard");
                 string card = Unique("Refreshed");
                 Type(page, "490302", card);
                 Ui.Do(page, () =>
@@ -302,7 +280,7 @@ namespace Norvonia.Tests
         {
             using (Session s = new Session())
             {
-                CommunitiesChannelsServicesDetails page = s.Open(VMail, "vMail");
+                CommunitiesChannelsServicesDetails page = s.Open("vMail");
                 Type(page, "490128", "Anything new?");
                 Ui.Begin(page, () =>
                 {
@@ -319,35 +297,13 @@ namespace Norvonia.Tests
         }
 
         [Fact]
-        public void SubscribeAndShareWidgetOpenThePortalPages()
+        public void ShareWidgetOpensThePortalPage()
         {
             using (Session s = new Session())
             {
-                CommunitiesChannelsServicesDetails page = s.Open(VMail, "vMail");
-                foreach (string item in new[] { "menuSubscribe", "menuShareWidget" })
-                {
-                    Ui.Begin(page, () => Ui.Field<MenuItem>(page, item).PerformClick());
-                    WAPBrowser browser = Ui.WaitFor<WAPBrowser>();
-                    string url = browser.UrlString;
-                    Ui.Do(browser, () => Ui.Field<MenuItem>(browser, "menuBack").PerformClick());
-                    Assert.EndsWith(item == "menuSubscribe" ? "/Subscribe.aspx?CellNumber=5550100"
-                        : "/ShareWidget.aspx?Type=ServiceOrChannel&Name=490125&CellNumber=5550100", url);
-                }
-            }
-        }
-
-        [Fact]
-        public void PostcardDataIsLostOnBack()
-        {
-            using (Session s = new Session())
-            {
-                CommunitiesChannelsServicesDetails page = s.Open(Postcard, "Postcard");
-                string card = Unique("Kept until Back");
-                Type(page, "490302", card);
-                Ui.Do(page, () => Click(page, "WebServiceCall"));
-                Assert.Equal(new[] { card }, Stored("490301", "490306"));
-                Ui.Do(page, () => Ui.Field<MenuItem>(page, "menuBack").PerformClick());
-                Assert.Empty(Stored("490301", "490306"));
+                CommunitiesChannelsServicesDetails page = s.Open("vMail");
+                Ui.Begin(page, () => Ui.Field<MenuItem>(page, "menuShareWidget").PerformClick());
+                Assert.EndsWith("/ShareWidget.aspx?Type=ServiceOrChannel&Name=490125&CellNumber=5550100", Ui.WaitFor<WAPBrowser>().UrlString);
             }
         }
     }

@@ -22,31 +22,20 @@ namespace Norvonia.Tests
         const string Pictures = "/My Documents/My Pictures/";
 
         /// <summary>
-        /// The working folder with the shipped template (contentURL: the stand-in) and the phone's
-        /// picture folder. Dispose closes what a failed test left open and removes the files it
-        /// left there.
+        /// The program started on the shipped template (contentURL: the stand-in), and the phone's
+        /// picture folder. Open selects one of Home's share items. Dispose ends the program and
+        /// removes the files the test left in the picture folder.
         /// </summary>
         sealed class Phone : IDisposable
         {
-            public readonly TestStorage Storage;
+            public readonly TestStorage Storage = HomeTests.Storage();
             readonly bool hadPictures = Directory.Exists(Pictures);
-            readonly string[] pictures;
-
-            public Phone()
-            {
-                StandInServer.EnsureStarted();
-                Storage = new TestStorage("<contentURL>" + StandInServer.ContentUrl + "</contentURL>");
-                NorvoniaFilehandler fh = new NorvoniaFilehandler();
-                fh.createWorkingDirectory();
-                fh.CopyTemplateFile();
-                Directory.CreateDirectory(Pictures);
-                pictures = Directory.GetFiles(Pictures);
-            }
+            readonly string[] pictures = Directory.CreateDirectory(Pictures).GetFiles().Select(f => f.FullName).ToArray();
+            public readonly HomeTests.MainProgram Program = new HomeTests.MainProgram();
 
             public void Dispose()
             {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Reverse().ToArray())
-                    Ui.Close(form);
+                Program.Dispose();
                 if (Directory.Exists(Pictures))
                 {
                     foreach (string file in Directory.GetFiles(Pictures).Except(pictures))
@@ -62,21 +51,6 @@ namespace Norvonia.Tests
             {
                 return Directory.GetFiles(Storage.PathOf("Norvonia_OutputFiles"));
             }
-        }
-
-        /// <summary>
-        /// Opens Selection(choice) as Home does (ShowDialog), from a form of its own, and disposes
-        /// it when closed: under Mono the finalizer of an undisposed dialog fails when the run ends.
-        /// </summary>
-        static Form Open(int choice)
-        {
-            Form host = Ui.Run(() => new Form());
-            Ui.Begin(host, () =>
-            {
-                using (Selection selection = new Selection(choice))
-                    selection.ShowDialog();
-            });
-            return host;
         }
 
         static ListViewItem[] Targets(Selection selection)
@@ -107,12 +81,11 @@ namespace Norvonia.Tests
         }
 
         /// <summary>Submits, answers "Data submitted", and sees Selection close.</summary>
-        static void Submit(Selection selection, Form host)
+        static void Submit(Selection selection)
         {
             Menu(selection, "menuSubmit");
             Assert.Equal("Data submitted", Ui.Answer(DialogResult.OK));
             WaitClosed(selection);
-            Ui.Close(host);
         }
 
         /// <summary>
@@ -129,19 +102,6 @@ namespace Norvonia.Tests
             Menu(contacts, "menuSelect");
             WaitClosed(contacts);
             Ui.Do(selection, () => Ui.Field<MenuItem>(selection, "menuBack").PerformClick());
-        }
-
-        /// <summary>A contact's field as the server sends it (contact form 550000), stored as a reply is.</summary>
-        static void Contact(string name, string field, string value)
-        {
-            XmlDocument data = new XmlDocument(), templates = new XmlDocument(), faults = new XmlDocument();
-            foreach (XmlDocument doc in new[] { data, templates, faults })
-                doc.LoadXml("<Traversal />");
-            NorvoniaHandleXML handler = new NorvoniaHandleXML();
-            handler.HydrateXML("<Norvonia><NorvoniaData><StreamID>" + Guid.NewGuid() + "</StreamID><Type>3</Type><SubType>1</SubType><FormID>550000</FormID>"
-                + "<ControlID>550001</ControlID><Title>Contacts</Title><PayLoad><Commandline>102</Commandline><FileNameList><Name>" + field + "</Name><FileName>"
-                + name + "</FileName></FileNameList><Data>" + value + "</Data></PayLoad></NorvoniaData></Norvonia>", data, templates, faults);
-            handler.SaveXMLNodesinFiles(data, templates, faults);
         }
 
         /// <summary>The outgoing queue, one line per item: its name and the texts/attributes that tell where it goes.</summary>
@@ -169,15 +129,14 @@ namespace Norvonia.Tests
         {
             using (var phone = new Phone())
             {
-                Form host = Open(1);
-                Selection selection = Ui.WaitFor<Selection>();
+                Selection selection = phone.Program.Open<Selection>("Record video");
                 string capture = Ui.Field<string>(selection, "recordedFileName");
                 Assert.True(File.Exists(capture));
                 // Services that take a video (not FaceBook), mail and phone, the communities.
                 Assert.Equal(new[] { "Postcard 490301", "YouTube 490501", "Email address(s)(separated by comma)", "Phone numbers(with country code)", "Private [x]", "Friends" },
                     Texts(selection));
                 Check(selection, "YouTube", true);
-                Submit(selection, host);
+                Submit(selection);
                 // YouTube has no required field: its form goes with the clip; Private's video list
                 // takes it too, as a further destination of the same file.
                 Assert.Equal(new[] { "NorvoniaPostBack id=490501 Multidestination=true ipid=490503 TotalChunk=1",
@@ -191,8 +150,7 @@ namespace Norvonia.Tests
         {
             using (var phone = new Phone())
             {
-                Form host = Open(2);
-                Selection selection = Ui.WaitFor<Selection>();
+                Selection selection = phone.Program.Open<Selection>("Click photo");
                 string capture = Ui.Field<string>(selection, "recordedFileName");
                 Assert.Equal(new[] { "Postcard 490301", "FaceBook 490401", "Email address(s)(separated by comma)", "Phone numbers(with country code)", "Private [x]", "Friends" },
                     Texts(selection));
@@ -219,7 +177,6 @@ namespace Norvonia.Tests
                 Ui.Close(page);
                 Assert.Equal("Data submitted", Ui.Answer(DialogResult.OK));
                 WaitClosed(selection);
-                Ui.Close(host);
                 Assert.Empty(Queued());
                 Assert.False(File.Exists(capture));
             }
@@ -230,10 +187,8 @@ namespace Norvonia.Tests
         {
             using (var phone = new Phone())
             {
-                Contact("Ann", "EmailID", "ann@example.com");
-                Contact("Ann", "MobileNo", "+15550123");
-                Form host = Open(3);
-                AudioRecording recorder = Ui.WaitFor<AudioRecording>();
+                HomeJobsTests.Store(HomeJobsTests.Contact("Ann", "EmailID", "550002", "ann@example.com") + HomeJobsTests.Contact("Ann", "MobileNo", "550003", "+15550123"));
+                AudioRecording recorder = phone.Program.Open<AudioRecording>("Record audio");
                 Menu(recorder, "menuStart");
                 Menu(recorder, "menuCancel");
                 Selection selection = Ui.WaitFor<Selection>();
@@ -245,7 +200,7 @@ namespace Norvonia.Tests
                 Pick(selection, "Phone");
                 Check(selection, "Private", false);
                 Check(selection, "Friends", true);
-                Submit(selection, host);
+                Submit(selection);
                 // Mail and phone go out in one item; Friends' audio list takes the recording.
                 Assert.Equal(new[] { "NorvoniaUpLoadData Aggregate=True FormID=490125 EmailID=ann@example.com MobileNo=+15550123 SubType=3 Name=" + Path.GetFileName(phone.Outgoing().Single()) + " Total=1",
                     "NorvoniaUpLoadData Aggregate=True FormID=200011 ControlID=200013 Name= Total=1" }, Queued());
@@ -258,11 +213,10 @@ namespace Norvonia.Tests
         {
             using (var phone = new Phone())
             {
-                Form host = Open(2);
-                Selection selection = Ui.WaitFor<Selection>();
+                Selection selection = phone.Program.Open<Selection>("Click photo");
                 string capture = Ui.Field<string>(selection, "recordedFileName");
                 Check(selection, "Private", false);
-                Submit(selection, host);
+                Submit(selection);
                 Assert.Empty(Queued());
                 Assert.Empty(phone.Outgoing());
                 Assert.True(File.Exists(capture));
@@ -273,12 +227,12 @@ namespace Norvonia.Tests
         /// Media upload: a new file in the picture folder, picked in the file dialog's list and
         /// opened.
         /// </summary>
-        static Selection Upload(string extension, out Form host, out string file)
+        static Selection Upload(Phone phone, string extension, out string file)
         {
             string name = "share-" + Guid.NewGuid().ToString("N").Substring(0, 8) + extension;
             file = Pictures + name;
             File.WriteAllBytes(file, new byte[] { 1, 2, 3 });
-            host = Open(4);
+            phone.Program.Select("Media upload");
             Form dialog = Ui.WaitFor<Form>(f => f.Text == "Select the file to share");
             // The dialog fills its list in the background.
             Assert.True(SpinWait.SpinUntil(() => Ui.Do(dialog, () =>
@@ -309,13 +263,12 @@ namespace Norvonia.Tests
         {
             using (var phone = new Phone())
             {
-                Form host;
                 string file;
-                Selection selection = Upload(".wav", out host, out file);
+                Selection selection = Upload(phone, ".wav", out file);
                 // A picked file goes to communities only.
                 Assert.Equal(new[] { "Private [x]", "Friends" }, Texts(selection));
                 Ui.Do(selection, () => Ui.Field<TextBox>(selection, "txtFileName").Text = "Song");
-                Submit(selection, host);
+                Submit(selection);
                 Assert.Equal(new[] { "NorvoniaUpLoadData FormID=200001 ControlID=200003 Name=Song Total=1" }, Queued());
                 AssertOneCopy(phone, file);
             }
@@ -326,11 +279,10 @@ namespace Norvonia.Tests
         {
             using (var phone = new Phone())
             {
-                Form host;
                 string file;
                 // The dialog offers .mpeg files, but the sorting by extension knows no .mpeg.
-                Selection selection = Upload(".mpeg", out host, out file);
-                Submit(selection, host);
+                Selection selection = Upload(phone, ".mpeg", out file);
+                Submit(selection);
                 Assert.Empty(Queued());
                 Assert.Empty(phone.Outgoing());
                 Assert.True(File.Exists(file));

@@ -17,14 +17,7 @@ namespace Norvonia.Tests
     {
         const int Timeout = 30000;
         static readonly List<Thread> threads = new List<Thread>();
-
-        /// <summary>Runs the form made by create under Application.Run on a new UI thread and returns it once shown.</summary>
-        public static T Run<T>(Func<T> create) where T : Form
-        {
-            T created = null;
-            Start(() => { created = create(); Application.Run(created); });
-            return WaitFor<T>(f => f == created);
-        }
+        static readonly List<Form> shown = new List<Form>();
 
         /// <summary>Starts a UI thread once the earlier ones have ended.</summary>
         public static Thread Start(ThreadStart start)
@@ -51,7 +44,11 @@ namespace Norvonia.Tests
                 try { form = Application.OpenForms.OfType<T>().LastOrDefault(f => match == null || match(f)); }
                 catch (InvalidOperationException) { }
                 if (form != null && IsReady(form))
+                {
+                    lock (shown)
+                        shown.Add(form);
                     return form;
+                }
                 Thread.Sleep(50);
             }
             throw new TimeoutException("no " + typeof(T).Name + " opened");
@@ -81,6 +78,18 @@ namespace Norvonia.Tests
                 foreach (Thread earlier in threads)
                     earlier.Join(Timeout);
                 threads.Clear();
+            }
+        }
+
+        /// <summary>Disposes the forms WaitFor has returned, once their UI threads have ended.</summary>
+        public static void DisposeShown()
+        {
+            AwaitThreads();
+            lock (shown)
+            {
+                foreach (Form form in shown)
+                    form.Dispose();
+                shown.Clear();
             }
         }
 
