@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -15,33 +14,23 @@ namespace Norvonia.Tests
         /// <summary>Storage whose contentURL is the stand-in, with the working folder and the shipped template.</summary>
         static TestStorage Storage()
         {
-            StandInServer.EnsureStarted();
-            TestStorage storage = new TestStorage("<contentURL>" + StandInServer.ContentUrl + "</contentURL>");
-            try
-            {
-                NorvoniaFilehandler fh = new NorvoniaFilehandler();
-                fh.createWorkingDirectory();
-                fh.CopyTemplateFile();
-                return storage;
-            }
-            catch (Exception)
-            {
-                storage.Dispose();
-                throw;
-            }
+            TestStorage storage = HomeTests.Storage();
+            new NorvoniaFilehandler().createWorkingDirectory();
+            return storage;
         }
 
         /// <summary>The Postcard service's blank form with its message typed in.</summary>
-        static XmlNode Postcard(string message)
+        internal static XmlNode Postcard(string message)
         {
             XmlNode form = new NorvoniaHandleShare().GetBlankServiceSchema(new NorvoniaHandleDynamicPages().getServiceNode(490301).ChildNodes[2]);
             form.SelectSingleNode("Input[@ipid='490302']").InnerText = message;
             return form;
         }
 
-        static ArrayList Stored(string formID, string controlID)
+        /// <summary>What a service's output control lists, as its page reads it.</summary>
+        internal static string[] Stored(string formID, string controlID)
         {
-            return new NorvoniaHandleDynamicPages().getControlData("LogFile.xml", formID, controlID, "400000");
+            return new NorvoniaHandleDynamicPages().getControlData("LogFile.xml", formID, controlID, "400000").Cast<string>().ToArray();
         }
 
         static string OutputFile(string extension, int length)
@@ -87,7 +76,7 @@ namespace Norvonia.Tests
                 share.DoServiceDataDelete(490301);
 
                 Assert.Empty(Stored("490301", "490306"));
-                Assert.Equal(new[] { "thanks" }, Stored("490311", "490313").Cast<string>());
+                Assert.Equal(new[] { "thanks" }, Stored("490311", "490313"));
             }
         }
 

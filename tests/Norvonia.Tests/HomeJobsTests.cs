@@ -80,21 +80,19 @@ namespace Norvonia.Tests
                 // An earlier postcard: the stand-in answers the blank schema with it.
                 string message = "auto " + Guid.NewGuid().ToString("N");
                 var share = new NorvoniaHandleShare();
-                XmlNode postcard = share.GetBlankServiceSchema(new NorvoniaHandleDynamicPages().getServiceNode(490301).ChildNodes[2]);
-                postcard.SelectSingleNode("Input[@ipid='490302']").InnerText = message;
-                share.DoSynchronousPostBack(postcard);
+                share.DoSynchronousPostBack(HandleShareTests.Postcard(message));
                 share.DoServiceDataDelete(490301);
 
                 Thread main = HomeTests.StartMain();
                 Close(Ui.WaitFor<Home>(), main);
                 Assert.True(File.Exists(flag));
-                Assert.Equal(new[] { message }, Sent().Cast<string>());
+                Assert.Equal(new[] { message }, HandleShareTests.Stored("490301", "490306"));
 
                 // Today's flag is there now: the next start posts nothing.
                 share.DoServiceDataDelete(490301);
                 main = HomeTests.StartMain();
                 Close(Ui.WaitFor<Home>(), main);
-                Assert.Empty(Sent());
+                Assert.Empty(HandleShareTests.Stored("490301", "490306"));
             }
         }
 
@@ -264,31 +262,15 @@ namespace Norvonia.Tests
         const string NewVersion = "9.1.0.0";
 
         /// <summary>A flag file beside the program.</summary>
-        static string FlagFile(string name)
+        internal static string FlagFile(string name)
         {
             return Path.Combine(Path.GetDirectoryName(TestStorage.SettingFilePath), name);
-        }
-
-        /// <summary>What the postcard page lists as sent.</summary>
-        static System.Collections.ArrayList Sent()
-        {
-            return new NorvoniaHandleDynamicPages().getControlData("LogFile.xml", "490301", "490306", "400000");
         }
 
         /// <summary>Stores a server reply as a post-back does.</summary>
         internal static void Store(string items)
         {
-            XmlDocument data = Doc(), templates = Doc(), faults = Doc();
-            var handler = new NorvoniaHandleXML();
-            handler.HydrateXML("<Norvonia>" + items + "</Norvonia>", data, templates, faults);
-            handler.SaveXMLNodesinFiles(data, templates, faults);
-        }
-
-        static XmlDocument Doc()
-        {
-            var doc = new XmlDocument();
-            doc.LoadXml("<Traversal />");
-            return doc;
+            ServerDataTests.Store("<Norvonia>" + items + "</Norvonia>");
         }
 
         static string Item(string form, string control, string title, string data, string fileNames = "")
@@ -301,6 +283,13 @@ namespace Norvonia.Tests
         internal static string Contact(string name, string tag, string control, string data)
         {
             return Item("550000", control, name, data, "<FileNameList><Name>" + tag + "</Name><FileName>" + name + "</FileName></FileNameList>");
+        }
+
+        /// <summary>Makes path a program that creates marker when run.</summary>
+        internal static void MarkingScript(string path, string marker)
+        {
+            File.WriteAllText(path, "#!/bin/sh\ntouch \"" + marker + "\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x \"" + path + "\"").WaitForExit();
         }
 
         /// <summary>
@@ -318,16 +307,13 @@ namespace Norvonia.Tests
             {
                 string script = Path.Combine(folder, Address.Replace("//", "/"));
                 Directory.CreateDirectory(Path.GetDirectoryName(script));
-                File.WriteAllText(script, "#!/bin/sh\ntouch \"" + folder + "/opened\"\n");
-                System.Diagnostics.Process.Start("chmod", "+x \"" + script + "\"").WaitForExit();
+                MarkingScript(script, folder + "/opened");
                 Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
             }
 
             public bool WaitOpened()
             {
-                for (int i = 0; i < 200 && !File.Exists(Path.Combine(folder, "opened")); i++)
-                    Thread.Sleep(50);
-                return File.Exists(Path.Combine(folder, "opened"));
+                return SpinWait.SpinUntil(() => File.Exists(Path.Combine(folder, "opened")), 10000);
             }
 
             public void Dispose()

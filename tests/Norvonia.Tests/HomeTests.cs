@@ -119,7 +119,7 @@ namespace Norvonia.Tests
             Home home = Ui.WaitFor<Home>();
             home.Invoke(new Action(() =>
             {
-                var list = (ListView)typeof(Home).GetField("listViewHome", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(home);
+                var list = Ui.Field<ListView>(home, "listViewHome");
                 items = list.Items.Cast<ListViewItem>().Select(item => item.Text + " " + item.ImageIndex
                     + (item.Tag is Hashtable ? " " + ((Hashtable)item.Tag)["Id"] : "")).ToList();
                 home.Close();

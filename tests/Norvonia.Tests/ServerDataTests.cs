@@ -45,7 +45,7 @@ namespace Norvonia.Tests
         }
 
         // What a post-back does with the server's reply: split it, store it, answer with the acknowledgement.
-        static string Store(string reply, XmlDocument faults = null)
+        internal static string Store(string reply, XmlDocument faults = null)
         {
             var handler = new NorvoniaHandleXML();
             XmlDocument data = Doc(), templates = Doc();

@@ -60,11 +60,6 @@ namespace Norvonia.Tests
             return Ui.Do(page, () => ((ComboBox)Find(page, name)).Items.Cast<object>().Select(item => item.ToString()).ToArray());
         }
 
-        static string[] Stored(string formID, string controlID)
-        {
-            return new NorvoniaHandleDynamicPages().getControlData("LogFile.xml", formID, controlID, "400000").Cast<string>().ToArray();
-        }
-
         /// <summary>
         /// Waits until no handler of the page runs any more (one that showed a dialog goes on
         /// after the dialog closes, while calls from the test may already run in its loop).
@@ -131,7 +126,7 @@ namespace Norvonia.Tests
                 // CacheData "false": the answer replaces the form's earlier data, kept until Back.
                 Assert.Equal(new[] { "Select", cards[1] }, Items(page, "490306"));
                 Ui.Do(page, () => Ui.Field<MenuItem>(page, "menuBack").PerformClick());
-                Assert.Empty(Stored("490301", "490306"));
+                Assert.Empty(HandleShareTests.Stored("490301", "490306"));
             }
         }
 
@@ -144,7 +139,7 @@ namespace Norvonia.Tests
                 Ui.Do(page, () => Click(page, "TakePhoto490303"));
                 Ui.Begin(page, () => Click(page, "WebServiceCall"));
                 Assert.Equal("Please fill in every required field.", Ui.Answer(DialogResult.OK));
-                Assert.Empty(Stored("490301", "490306").Where(item => item.EndsWith(".jpg")));
+                Assert.Empty(HandleShareTests.Stored("490301", "490306").Where(item => item.EndsWith(".jpg")));
             }
         }
 
@@ -183,8 +178,7 @@ namespace Norvonia.Tests
                 // The photo goes to the phone's viewer. Mono runs the file it is handed: the test
                 // makes the capture a script that notes it was run.
                 string photo = Path.GetFullPath(Ui.Do(page, () => (string)Ui.Field<System.Collections.Hashtable>(page, "inputHash")["490602"]).Replace('\\', '/'));
-                File.WriteAllText(photo, "#!/bin/sh\ntouch \"" + photo + ".shown\"\n");
-                System.Diagnostics.Process.Start("chmod", "+x \"" + photo + "\"").WaitForExit();
+                HomeJobsTests.MarkingScript(photo, photo + ".shown");
                 Ui.Do(page, () => Click(page, "Preview490602"));
                 Assert.True(SpinWait.SpinUntil(() => File.Exists(photo + ".shown"), 10000));
             }
@@ -271,7 +265,7 @@ namespace Norvonia.Tests
                     OpenMenu(page);
                     Ui.Field<MenuItem>(page, "menuRefreshControl").PerformClick();
                 });
-                Assert.Equal(new[] { card }, Stored("490301", "490306"));
+                Assert.Equal(new[] { card }, HandleShareTests.Stored("490301", "490306"));
             }
         }
 

@@ -25,7 +25,7 @@ namespace Norvonia.Tests
         public void FlagFilesAreCreatedCheckedAndDeleted()
         {
             var fh = new NorvoniaFilehandler();
-            string flag = Path.Combine(Path.GetDirectoryName(TestStorage.SettingFilePath), "Stop.txt");
+            string flag = HomeJobsTests.FlagFile("Stop.txt");
             File.Delete(flag);
             try
             {

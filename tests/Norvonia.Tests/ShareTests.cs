@@ -172,8 +172,7 @@ namespace Norvonia.Tests
                     Control send = All(page).Single(c => c.Name == "WebServiceCall");
                     typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(send, new object[] { new KeyEventArgs(Keys.Return) });
                 });
-                ArrayList sent = new NorvoniaHandleDynamicPages().getControlData("LogFile.xml", "490301", "490306", "400000");
-                Assert.Equal("Hello, " + Path.GetFileName(copy), string.Join("|", sent.Cast<object>()));
+                Assert.Equal("Hello, " + Path.GetFileName(copy), string.Join("|", HandleShareTests.Stored("490301", "490306")));
                 Ui.Close(page);
                 Assert.Equal("Data submitted", Ui.Answer(DialogResult.OK));
                 WaitClosed(selection);
