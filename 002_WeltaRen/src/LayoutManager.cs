@@ -250,6 +250,8 @@ namespace WeltaRen
             // Counts the NewLine tags seen so far. NewLine tags have no control, so tag i maps to
             // child control i - NewLine.
             int NewLine = 0;
+            // The tags of the child controls so far: control c's tag is controlTags[c].
+            ArrayList controlTags = new ArrayList();
             #endregion
 
             #region Start Processing ... Panels
@@ -306,6 +308,7 @@ namespace WeltaRen
 
                     continue;
                 }
+                controlTags.Add(PanelTagsList[i]);
 
                 // Standalone controls are not Panels, so their tags are walked but nothing is
                 // positioned.
@@ -606,9 +609,11 @@ namespace WeltaRen
                                         #region
                                         {
                                             // Pushes the control against the form's right edge
-                                            // using its current width. This branch sets no top or
-                                            // height, so those stay 0.
+                                            // in the current row, keeping its current size.
                                             param_X = maxWidth - ipanel.Controls[i - NewLine].Width;
+                                            param_Top = param_Y + TagPanelSpacing;
+                                            param_Height = ipanel.Controls[i - NewLine].Height;
+                                            param_Width = ipanel.Controls[i - NewLine].Width;
                                             //Check for negative spacing so that controls don't overlap each other. Some controls
                                             //use the entire screen length and thus it's left align will overlap the other control.
                                             //Hence, the left align will be moved back to zero position.
@@ -806,13 +811,13 @@ namespace WeltaRen
                     // height of the control before the last one instead.
                     if (i == PanelTagsList.Count - 1)
                     {
-                        if (i > 0)
+                        if (i - NewLine > 0)
                         {
-                            if (Convert.ToString(((Hashtable)PanelTagsList[i - NewLine - 1])["controlType"]) == "Logo")
+                            if (Convert.ToString(((Hashtable)controlTags[i - NewLine - 1])["controlType"]) == "Logo")
                             {
                                 param_Y = param_Y + ipanel.Controls[i - NewLine - 1].Height;
                             }
-                            else if (Convert.ToString(((Hashtable)PanelTagsList[i - NewLine])["controlType"]) == "ImageBox")
+                            else if (Convert.ToString(((Hashtable)controlTags[i - NewLine])["controlType"]) == "ImageBox")
                             {
                                 param_Y = param_Y + ipanel.Controls[i - NewLine - 1].Height;
                             }
@@ -824,7 +829,7 @@ namespace WeltaRen
                                 {
                                     // A Logo two or three controls back replaces param_Y with that
                                     // logo's height rather than adding to it.
-                                    if (Convert.ToString(((Hashtable)PanelTagsList[i - NewLine - 2])["controlType"]) == "Logo")
+                                    if (Convert.ToString(((Hashtable)controlTags[i - NewLine - 2])["controlType"]) == "Logo")
                                     {
                                         param_Y = ipanel.Controls[i - NewLine - 2].Height;
                                     }
@@ -832,7 +837,7 @@ namespace WeltaRen
 
                                 if (i - NewLine - 3 >= 0)
                                 {
-                                    if (Convert.ToString(((Hashtable)PanelTagsList[i - NewLine - 3])["controlType"]) == "Logo")
+                                    if (Convert.ToString(((Hashtable)controlTags[i - NewLine - 3])["controlType"]) == "Logo")
                                     {
                                         param_Y = ipanel.Controls[i - NewLine - 3].Height;
                                     }

@@ -55,5 +55,29 @@ namespace Norvonia.Tests
             Assert.Equal(new Rectangle(2, 52, 236, 48), top.Bounds);
             Assert.Equal(new Rectangle(2, 102, 236, 24), bottom.Bounds);
         }
+
+        [Fact]
+        public void PanelsAfterANewLineKeepTheirControlsAndFitTheirRows()
+        {
+            Control right = new Label { Size = new Size(60, 22) }, name = new Label(), logo = new PictureBox(), place = new Label();
+            // A NewLine opening the first panel; in the second, a logo beside a label one row down.
+            var layout = new LayoutManager
+            {
+                FormWidth = 240,
+                FormTopMargin = 50,
+                ServiceAttributes = new ArrayList { Row("Panel"), Row("NewLine"), Row("Label", "2", "Right"),
+                    Row("Panel"), Row("Label", "1", "Left"), Row("NewLine"), Row("Logo", "1", "Right"), Row("Label", "2", "Left") },
+                ServiceControlArray = new ArrayList { new Panel(), right, new Panel(), name, logo, place },
+            };
+
+            ArrayList result = layout.CreateLayout();
+
+            // Against the right edge at its own size; the panel as tall as the label.
+            Assert.Equal(new Rectangle(180, 2, 60, 22), right.Bounds);
+            Assert.Equal(new Rectangle(2, 52, 236, 26), ((Control)result[0]).Bounds);
+            // The logo, 106 tall from the second row, sets the second panel's height.
+            Assert.Equal(new Rectangle(2, 24, 78, 106), logo.Bounds);
+            Assert.Equal(new Rectangle(2, 80, 236, 132), ((Control)result[1]).Bounds);
+        }
     }
 }
