@@ -12,13 +12,14 @@ namespace CybeNia
         [MTAThread]
         static void Main()
         {
-            // Any exception that escapes the main form ends the process silently, with no message.
+            // Any exception that escapes the main form is shown before the process ends.
             try
             {
                 Application.Run(new MainForm());
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("NORVONIA setup has stopped. Error details are " + ex.Message, "NORVONIA Error Message", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
             }
         }
 	}

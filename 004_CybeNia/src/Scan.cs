@@ -279,11 +279,12 @@ namespace CybeNia
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Scan));
-            this.timer1 = new System.Windows.Forms.Timer();
+            this.components = new System.ComponentModel.Container();
+            this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.label1 = new System.Windows.Forms.Label();
             this.fileView = new System.Windows.Forms.ListView();
-            this.ScanIconList = new System.Windows.Forms.ImageList();
+            this.ScanIconList = new System.Windows.Forms.ImageList(this.components);
             this.SuspendLayout();
             // 
             // timer1

@@ -138,12 +138,13 @@ namespace CybeNia
             // 
             // ucTerms
             // 
-            this.ucTerms.Dock = System.Windows.Forms.DockStyle.Top;
+            this.ucTerms.Dock = System.Windows.Forms.DockStyle.Fill;
             this.ucTerms.Location = new System.Drawing.Point(0, 0);
             this.ucTerms.MaxLength = 500000;
             this.ucTerms.Multiline = true;
             this.ucTerms.Name = "ucTerms";
             this.ucTerms.ReadOnly = true;
+            this.ucTerms.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.ucTerms.Size = new System.Drawing.Size(176, 23);
             this.ucTerms.TabIndex = 0;
             // 

@@ -198,8 +198,14 @@ namespace Norvonia.Tests
             using (Media media = new Media(".png", ".wav"))
             {
                 Answers answers = null;
+                TextBox terms = null;
+                int termsHeight = 0;
                 answers = new Answers(
-                    AcceptTerms,
+                    Click<Terms>(t => t.Menu.MenuItems[0], t =>
+                    {
+                        terms = (TextBox)t.Controls.Find("ucTerms", true).Single();
+                        termsHeight = t.ClientSize.Height;
+                    }),
                     Choose("New User"),
                     Login("alice", "secret"),
                     Choose("Storage Card"),
@@ -209,6 +215,9 @@ namespace Norvonia.Tests
                 {
                     Assert.True(form.IsDisposed);
                     Assert.Contains("complete", answers.Messages.Single());
+                    // The terms show several lines at once within their screen, and scroll.
+                    Assert.InRange(terms.Height, 5 * terms.Font.Height, termsHeight);
+                    Assert.Equal(ScrollBars.Vertical, terms.ScrollBars);
 
                     XmlDocument settings = new XmlDocument();
                     settings.Load(TestStorage.SettingFilePath);
