@@ -259,7 +259,8 @@ namespace Norvonia.Tests
         }
 
         static readonly string ProgramVersion = typeof(Home).Assembly.GetName().Version.ToString();
-        const string NewVersion = "9.1.0.0";
+        // Newer than the program's; its parts, run together, pass Int32's range.
+        const string NewVersion = "1.0.3514.21745";
 
         /// <summary>A flag file beside the program.</summary>
         internal static string FlagFile(string name)

@@ -89,19 +89,22 @@ namespace Norvonia.Tests
         }
 
         /// <summary>
-        /// Checks Email or Phone, picks the first contact in the picker's list and confirms it with
-        /// the left key (then "OK").
+        /// Checks Email or Phone, picks the contact at index (the first by default) in the picker's
+        /// list and confirms it with the left key (then "OK"); returns the names the list showed.
         /// </summary>
-        static void Pick(Selection selection, string target)
+        static string[] Pick(Selection selection, string target, int index = 0)
         {
             Check(selection, target, true);
             ContactPicker picker = Ui.Do(selection, () => selection.Controls.OfType<ContactPicker>().Single());
             LinkLabel pick = Ui.Field<LinkLabel>(picker, "btnPick");
             Ui.Begin(picker, () => Ui.Click(pick));
             SelectionForm contacts = Ui.WaitFor<SelectionForm>();
+            ListBox names = Ui.Field<ListBox>(contacts, "listNames");
+            string[] shown = Ui.Do(contacts, () => { names.SelectedIndex = index; return names.Items.Cast<string>().ToArray(); });
             Menu(contacts, "menuSelect");
             WaitClosed(contacts);
             Ui.Do(selection, () => Ui.Field<MenuItem>(selection, "menuBack").PerformClick());
+            return shown;
         }
 
         /// <summary>The outgoing queue, one line per item: its name and the texts/attributes that tell where it goes.</summary>
@@ -204,6 +207,19 @@ namespace Norvonia.Tests
                 Assert.Equal(new[] { "NorvoniaUpLoadData Aggregate=True FormID=490125 EmailID=ann@example.com MobileNo=+15550123 SubType=3 Name=" + Path.GetFileName(phone.Outgoing().Single()) + " Total=1",
                     "NorvoniaUpLoadData Aggregate=True FormID=200011 ControlID=200013 Name= Total=1" }, Queued());
                 AssertOneCopy(phone, capture);
+            }
+        }
+
+        [Fact]
+        public void ContactsOfOneNameAreBothOffered()
+        {
+            using (var phone = new Phone())
+            {
+                File.WriteAllText(phone.Storage.PathOf("ContactListData.xml"), "<ContactListData><formid>550000</formid><contact><Name>Ann</Name><EmailID>ann@one.example</EmailID></contact>"
+                    + "<contact><Name>Ann</Name><EmailID>ann@two.example</EmailID></contact></ContactListData>");
+                Selection selection = phone.Program.Open<Selection>("Click photo");
+                Assert.Equal(new[] { "Ann", "Ann (ann@two.example)" }, Pick(selection, "Email", 1));
+                Assert.Equal("ann@two.example", Ui.Field<string>(selection, "selectionEmailvalue"));
             }
         }
 

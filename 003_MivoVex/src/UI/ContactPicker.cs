@@ -87,7 +87,11 @@ namespace MivoVex.UI
                         if (chkName)
                         {
                             if ((chknodeType == true) && (node.SelectSingleNode("Name") != null) && (node.SelectSingleNode(nodeType) != null))
-                                ht.Add(node.SelectSingleNode("Name").InnerText, node.SelectSingleNode(nodeType).InnerText);
+                            {
+                                // A second contact of the same name is listed with its value after the name.
+                                string name = node.SelectSingleNode("Name").InnerText;
+                                ht[ht.ContainsKey(name) ? name + " (" + node.SelectSingleNode(nodeType).InnerText + ")" : name] = node.SelectSingleNode(nodeType).InnerText;
+                            }
                         }
                     }
                     if (ht.Count > 0)
@@ -104,6 +108,7 @@ namespace MivoVex.UI
                                 txtSelection.Text = selectionForm.selectedItemText;                                
                             }
                         }
+                        selectionForm.Dispose();
                     }
                     else
                     {

@@ -196,7 +196,7 @@ namespace MivoVex.UI
                     string VaaooFileVersion = objNorvoniaFilehandler.GetVersion();
                     string NorvoniaAppVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
                     string VerUpdStatus = objNorvoniaFilehandler.GetVersionUpdateStatus();
-                    if (Convert.ToInt32(NorvoniaAppVersion.Replace(".", "")) < Convert.ToInt32(VaaooFileVersion.Replace(".", "")))
+                    if (new Version(NorvoniaAppVersion) < new Version(VaaooFileVersion))
                     {
                         Update frmUpdate = new Update(NorvoniaAppVersion, VaaooFileVersion, VerUpdStatus);
                         if (DialogResult.OK == frmUpdate.ShowDialog())
