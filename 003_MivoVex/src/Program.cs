@@ -26,7 +26,7 @@ namespace MivoVex
                     Application.Exit();
                 }
             }
-            catch (System.Exception ex) { }
+            catch (System.Exception ex) { MessageBox.Show("Error while loading NORVONIA. Error details are " + ex.Message, "NORVONIA Error Message", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1); }
         }
     }
 }

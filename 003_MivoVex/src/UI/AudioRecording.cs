@@ -33,6 +33,7 @@ namespace MivoVex.UI
                 {
                     components.Dispose();
                 }
+                wi.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -140,11 +141,14 @@ namespace MivoVex.UI
                 {
                     System.Windows.Forms.MessageBox.Show("FAILURE: Failed to start recording.");
                     this.Close();
+                    return;
                 }
                 AudioTimer.Enabled = true;
             }
             catch (Exception)
             {
+                System.Windows.Forms.MessageBox.Show("FAILURE: Failed to start recording.");
+                this.Close();
             }
         }
 

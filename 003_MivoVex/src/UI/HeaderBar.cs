@@ -87,6 +87,7 @@ namespace MivoVex.UI
 				//show form tip in scrolling style
 				_FormTip = value;
                 str = new System.Text.StringBuilder(_FormTip + spaces);
+                i = 0;
 				if (_FormTip != null)
 				{
 					// Calculate the number of loops required depending upon the width of title
@@ -163,6 +164,7 @@ namespace MivoVex.UI
                 this.Height = 40;
 
                 leftLink.Visible = true;
+                leftPicture.Click -= new EventHandler(leftLink_Click);
                 leftPicture.Click += new EventHandler(leftLink_Click);
 
                 //set the width of lable lblTitle
@@ -202,6 +204,7 @@ namespace MivoVex.UI
                             rightLink.Tag = _FormIDArray[(index + 1)].ToString();
                             rightPicture.Visible = true;
                             rightPicture.Tag = _FormIDArray[(index + 1)].ToString();
+                            rightPicture.Click -= new EventHandler(link1_Click);
                             rightPicture.Click += new EventHandler(link1_Click);
                             Point photoPosition = new Point(_ParentForm.Width - 29, 1);
                             rightPicture.Location = photoPosition;
@@ -225,6 +228,7 @@ namespace MivoVex.UI
             communityServiceForm.parentFormID = Convert.ToInt32(_ParentFormID);
             communityServiceForm.CommunityServiceOrChannelName = _ServiceName;            
 			communityServiceForm.ShowDialog();			
+            communityServiceForm.Dispose();
 		}
         #endregion
 
@@ -336,6 +340,8 @@ namespace MivoVex.UI
                 {
                     components.Dispose();
                 }
+                statusTimer.Dispose();
+                statusIconList.Dispose();
             }
             base.Dispose( disposing );
         }

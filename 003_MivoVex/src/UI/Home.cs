@@ -76,7 +76,7 @@ namespace MivoVex.UI
                     {
                         CommunitiesChannelsServicesDetails objCommunitiesChannelsServicesDetails = new CommunitiesChannelsServicesDetails(this);
                         // The control ID is used as both the current and own form ID. A
-                        // non-numeric ID throws here and the page silently does not open.
+                        // non-numeric ID throws here and the page does not open.
                         objCommunitiesChannelsServicesDetails.currentFormID = Convert.ToInt32(ControlID);
                         objCommunitiesChannelsServicesDetails.formID = Convert.ToInt32(ControlID);
                         objCommunitiesChannelsServicesDetails.parentFormID = Convert.ToInt32(FormID);
@@ -85,7 +85,7 @@ namespace MivoVex.UI
                     }
                     catch (System.Exception ex)
                     {
-
+                        MessageBox.Show("Your request not processed. Try again after some time", "NORVONIA", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
                     }
                 }
 
@@ -334,10 +334,13 @@ namespace MivoVex.UI
 
         private void menuRefresh_Click(object sender, System.EventArgs e)
         {
-            // Unlike Home_Load, nothing here catches an exception from rebuilding the list.
-            showServiceIcons();
-            listViewHome.Items[0].Focused = true;
-            this.Text = listViewHome.Items[0].Tag.ToString();
+            try
+            {
+                showServiceIcons();
+                listViewHome.Items[0].Focused = true;
+                this.Text = listViewHome.Items[0].Tag.ToString();
+            }
+            catch (System.Exception ex) { MessageBox.Show("Your request not processed. Try again after some time", "NORVONIA", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1); }
         }
     }
 }
