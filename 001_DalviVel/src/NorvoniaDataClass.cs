@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Security;
 using System.Xml;
 
 namespace DalviVel
@@ -164,7 +165,7 @@ namespace DalviVel
                 }
 
                 XmlNode nodeSubType = objXmlNorvoniaData.SelectSingleNode("NorvoniaData/SubType");
-                if (nodeSubType != null)
+                if (nodeSubType != null && nodeSubType.InnerText != "")
                 {
                     SubType = Convert.ToInt32(nodeSubType.InnerText);
                     objXmLogData.SelectSingleNode("NorvoniaData/SubType").InnerText = nodeSubType.InnerText;
@@ -244,7 +245,7 @@ namespace DalviVel
                         }
                         if (Flag == false)
                         {
-                            string sInnerText = "<contact><Name>" + FileName + "</Name></contact>";
+                            string sInnerText = "<contact><Name>" + SecurityElement.Escape(FileName) + "</Name></contact>";
                             objXmlContact.LoadXml(sInnerText);
                             XmlNode xNode = objXmlContacts.ImportNode(objXmlContact.DocumentElement, true);
                             objXmlContacts.DocumentElement.AppendChild(xNode);
@@ -256,16 +257,14 @@ namespace DalviVel
 
                         foreach (XmlNode person in PeopleList)
                         {
-                            string sText;
                             if (person.SelectSingleNode("Name").InnerText == FileName)
                             {
                                 if (ContentName != "Name")
                                 {
                                     XmlNode person1 = person;
-                                    sText = "<" + ContentName + ">" + Data + "</" + ContentName + ">";
-                                    objXmlContact.LoadXml(sText);
+                                    XmlNode xNode = objXmlContacts.CreateElement(ContentName);
+                                    xNode.InnerText = Data;
 
-                                    XmlNode xNode = objXmlContacts.ImportNode(objXmlContact.DocumentElement, true);
                                     person.AppendChild(xNode);
                                     XmlNode importNode = objXmlContacts.ImportNode(person, true);
                                     objXmlContacts.DocumentElement.ReplaceChild(importNode, person1);
@@ -279,7 +278,7 @@ namespace DalviVel
 
                     }
                 }
-                if ((StreamID.ToString() != "") && (Data != "") && (SubType != 0))
+                if ((StreamID.ToString() != "") && !String.IsNullOrEmpty(Data) && (SubType != 0))
                 {
                     string streamData = objFileHandler.storageFolderName + Type + "__" + SubType + "__" + DateTime.Now.Day + DateTime.Now.Month + DateTime.Now.Year + "__" + DateTime.Now.Hour + DateTime.Now.Minute + DateTime.Now.Second + "__" + Path.GetFileName(FileName);
 
@@ -304,7 +303,7 @@ namespace DalviVel
                     else
                     {
                         objXmLogData.SelectSingleNode("NorvoniaData/PayLoad/Data").InnerText = Data;
-                        UpdateInboxXml("<![CDATA["+Data+"]]>");
+                        UpdateInboxXml(Data);
                     }
                 }
                 strLogFileNode = objXmLogData.OuterXml;
@@ -317,7 +316,7 @@ namespace DalviVel
         /// <param name="streamData"></param>
         private void UpdateInboxXml(string streamData)
         {
-            string inboxData = "<Item><Type>" + Type.ToString() + "</Type><SubType>" + SubType.ToString() + "</SubType><TargetName>" + Title + "</TargetName><DataName>" + ContentName + "</DataName><DataPath>" + streamData + "</DataPath></Item>";
+            string inboxData = "<Item><Type>" + Type.ToString() + "</Type><SubType>" + SubType.ToString() + "</SubType><TargetName>" + SecurityElement.Escape(Title) + "</TargetName><DataName>" + SecurityElement.Escape(ContentName) + "</DataName><DataPath>" + SecurityElement.Escape(streamData) + "</DataPath></Item>";
             XmlDocument objXmlNode = new XmlDocument();
             objXmlNode.LoadXml(inboxData);
             XmlDocument objXmlInbox = new XmlDocument();
@@ -507,7 +506,7 @@ namespace DalviVel
                     if (nodeChunk.Attributes["Total"].Value == nodeChunk.InnerText)
                     {
                         objXmLDoc.ChildNodes[0].RemoveChild(node);
-                        objXmLDoc.Save(objFilehandler.GetOutgoingFileName());
+                        objXmLDoc.Save(transferType == "Sync" ? objFilehandler.GetSyncFileName() : objFilehandler.GetOutgoingFileName());
 
                         XmlNode nodeData = node.SelectSingleNode("Data");
                         if (nodeData.InnerText.StartsWith(objFilehandler.storageFolderName))
@@ -522,7 +521,7 @@ namespace DalviVel
                         node.ReplaceChild(nodeChunk, node.SelectSingleNode("Chunk"));
                         objXmLDoc.ChildNodes[0].ReplaceChild(node, nodeList[0]);
 
-                        objXmLDoc.Save(objFilehandler.GetOutgoingFileName());
+                        objXmLDoc.Save(transferType == "Sync" ? objFilehandler.GetSyncFileName() : objFilehandler.GetOutgoingFileName());
                     }
 
                 }
@@ -531,6 +530,8 @@ namespace DalviVel
                     bool canReallyDeleteTheNode = false;
 
                     XmlNode node1 = node.FirstChild;
+                    // The entry goes, with its files, only once every file in it is at its last chunk.
+                    bool fileLeft = node1.SelectSingleNode("*[@CurrentChunk != @TotalChunk] | OtherForms/*/*[@CurrentChunk != @TotalChunk]") != null;
                     XmlNodeList mynodeList = node1.ChildNodes;
                     foreach (XmlNode element in mynodeList)
                     {
@@ -546,9 +547,10 @@ namespace DalviVel
                                         canReallyDeleteTheNode = true;
                                         string totalChunk = elementInForm.Attributes["TotalChunk"].Value;
                                         string currentChunk = elementInForm.Attributes["CurrentChunk"].Value;
-                                        if (currentChunk == totalChunk)
+                                        if (currentChunk == totalChunk && !fileLeft)
                                         {
-                                            objXmLDoc.ChildNodes[0].RemoveChild(node);
+                                            if (node.ParentNode != null)
+                                                objXmLDoc.ChildNodes[0].RemoveChild(node);
                                             if (transferType == "Sync")
                                                 objXmLDoc.Save(objFilehandler.GetSyncFileName());
                                             else
@@ -556,7 +558,7 @@ namespace DalviVel
 
                                             File.Delete(elementInForm.InnerText);
                                         }
-                                        else
+                                        else if (currentChunk != totalChunk)
                                         {
                                             XmlNode importNode = elementInForm;
                                             string newCurrentStrField = elementInForm.Attributes["CurrentChunk"].Value;
@@ -584,9 +586,10 @@ namespace DalviVel
                             canReallyDeleteTheNode = true;
                             string totalChunk = element.Attributes["TotalChunk"].Value;
                             string currentChunk = element.Attributes["CurrentChunk"].Value;
-                            if (currentChunk == totalChunk)
+                            if (currentChunk == totalChunk && !fileLeft)
                             {
-                                objXmLDoc.ChildNodes[0].RemoveChild(node);
+                                if (node.ParentNode != null)
+                                    objXmLDoc.ChildNodes[0].RemoveChild(node);
                                 if (transferType == "Sync")
                                     objXmLDoc.Save(objFilehandler.GetSyncFileName());
                                 else
@@ -594,7 +597,7 @@ namespace DalviVel
 
                                 File.Delete(element.InnerText);
                             }
-                            else
+                            else if (currentChunk != totalChunk)
                             {
                                 XmlNode importNode = element;
                                 string newCurrentStrField = element.Attributes["CurrentChunk"].Value;

@@ -44,8 +44,9 @@ namespace DalviVel
                     loadXmlFile(fileName);
                     objXmlNodeList = objXmlDocument.GetElementsByTagName("FormTemplate");
                     bool done = false;
-                    // The done flag lets the search leave both nested loops after the first form
-                    // whose "id" matches formID. Reassigning objXmlNodeList inside the loop does
+                    // The search returns at the first form whose "id" matches formID: LoadXml
+                    // reloads the document whose live list the outer loop enumerates, so a further
+                    // step of that loop would throw. Reassigning objXmlNodeList inside the loop does
                     // not change the collection already being enumerated.
                     foreach(XmlNode main in objXmlNodeList) {
                         if(done)
@@ -62,7 +63,7 @@ namespace DalviVel
                                     GetNodeAttributes(attributesNodeList, false);
                                     coreServiceNode = objNode;
                                     done = true;
-                                    break;
+                                    return objArrayList;
                                 }
                             }
                         }
@@ -426,6 +427,7 @@ namespace DalviVel
 
         public ArrayList getInboxItems() {
             ArrayList tasksArray = new ArrayList();
+             objFileHandler.createInboxFile();
              loadXmlFile("InboxLog.xml");
             // Each inbox entry must contain Type, SubType, TargetName, DataName and DataPath
             // elements, because each is read without a null check.
@@ -550,9 +552,7 @@ namespace DalviVel
                                             // FormHandler controls take their "id" from the
                                             // handler's Formid attribute, which replaces the
                                             // control's own id. tiedtoInput is then dropped.
-                                            // Adding "id" here requires that the control's
-                                            // attributes did not already include an "id" key.
-                                            objHashtableObj.Add("id", objNode.FirstChild.Attributes["Formid"].Value);
+                                            objHashtableObj["id"] = objNode.FirstChild.Attributes["Formid"].Value;
                                             objHashtableObj.Remove("tiedtoInput");
                                         }
                                     }

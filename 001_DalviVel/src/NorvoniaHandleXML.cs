@@ -153,7 +153,7 @@ namespace DalviVel
                     else
                     {
                         strStreamID = xmllistNorvoniaData.DocumentElement.ChildNodes[i].SelectSingleNode("StreamID").InnerText.ToString();
-                        if (!isDataExist(strStreamID, true))
+                        if ((strCommandLine != "102" && strCommandLine != "1002") || !isDataExist(strStreamID, true))
                         {
                             if (SaveDataInLogFile(objNorvoniaData))
                             {
@@ -191,7 +191,7 @@ namespace DalviVel
             {
                 #region check if the streamID exists in LogFiles.xml
                 domLogFile = objFileHandle.GetLogFileDom();
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < domLogFile.DocumentElement.ChildNodes.Count; i++)
                 {
                     XmlNodeList liststreamID = domLogFile.DocumentElement.ChildNodes[i].SelectNodes("FormID/ControlID/NorvoniaData/StreamID");
                     foreach (XmlNode logStreamID in liststreamID)
@@ -377,8 +377,13 @@ namespace DalviVel
                 XmlNode nodeMyLogFilesControlID = nodeMyLogFilesFormID.SelectSingleNode(s2, xmlNSManager);
                 if (nodeMyLogFilesControlID == null)
                     return true;
-                string s3 = "NorvoniaData/PayLoad/Data[.='" + objNorvoniaData.Data + "']";
-                XmlNode nodeMyLogFilesData = nodeMyLogFilesControlID.SelectSingleNode(s3, xmlNSManager);
+                string s3 = "NorvoniaData/PayLoad/Data";
+                XmlNode nodeMyLogFilesData = null;
+                foreach (XmlNode nodeData in nodeMyLogFilesControlID.SelectNodes(s3, xmlNSManager))
+                {
+                    if (nodeMyLogFilesData == null && nodeData.InnerText == objNorvoniaData.Data)
+                        nodeMyLogFilesData = nodeData;
+                }
                 //If node with matching Data found, then save a remove that node in the XML, else return
                 if (nodeMyLogFilesData != null)
                 {

@@ -81,6 +81,31 @@ namespace Norvonia.Tests
         }
 
         [Fact]
+        public void PostcardWithFilesOfDifferentSizesIsSentWhole()
+        {
+            using (Storage())
+            {
+                NorvoniaHandleShare share = new NorvoniaHandleShare();
+                XmlNode card = Postcard("card");
+                string[] files = { OutputFile(".jpg", 150000), OutputFile(".3gp", 150000), OutputFile(".wav", 5000) };
+                string[] types = { "Image", "Video", "Music" };
+                for (int i = 0; i < 3; i++)
+                {
+                    XmlElement input = (XmlElement)card.SelectSingleNode("Input[@type='" + types[i] + "']");
+                    input.InnerText = files[i];
+                    input.SetAttribute("TotalChunk", share.getTotalChunk(files[i]));
+                    input.SetAttribute("CurrentChunk", "1");
+                    input.SetAttribute("FileName", Path.GetFileName(files[i]));
+                }
+
+                Assert.Equal("", share.DoSynchronousPostBack(card));
+
+                Assert.Equal(new[] { "card, " + string.Join(", ", files.Select(Path.GetFileName)) }, Stored("490301", "490306"));
+                Assert.DoesNotContain(files, File.Exists);
+            }
+        }
+
+        [Fact]
         public void CommunityUploadsBlogReplyAndMailDrainChunkByChunk()
         {
             using (Storage())
