@@ -502,7 +502,7 @@ namespace DalviVel
       
 			// Get the directory that the assembly resides in
 			BaseDir = Path.GetDirectoryName(BaseDir);
-			BaseDir = BaseDir + Path.DirectorySeparatorChar + "AutoPost_" + DateTime.Today.Day.ToString() + DateTime.Today.Month.ToString() + DateTime.Today.Year.ToString() + ".txt";
+			BaseDir = BaseDir + Path.DirectorySeparatorChar + "AutoPost_" + DateTime.Today.ToString("dd") + DateTime.Today.ToString("MM") + DateTime.Today.Year.ToString() + ".txt";
 
 			return BaseDir;
 
@@ -681,6 +681,7 @@ namespace DalviVel
 			Rectangle drect = new Rectangle(0,0,origimage.Width/width ,origimage.Height/height );
 			Rectangle srect = new Rectangle(0,0,origimage.Width,origimage.Height);
 			g.DrawImage(origimage, drect, srect, GraphicsUnit.Pixel);
+			g.Dispose();
 			origimage.Dispose();
 			
 			return newsizeimage;
@@ -740,6 +741,7 @@ namespace DalviVel
 					procInfo.FileName = BaseDir;
 
 					isStarted =  proc.Start();
+					proc.WaitForInputIdle();
 
 					ShowWindow(proc.MainWindowHandle, SW_HIDE);
 				}
