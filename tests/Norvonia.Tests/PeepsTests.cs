@@ -19,7 +19,7 @@ namespace Norvonia.Tests
     {
         static int stream;
 
-        static string Png(int width)
+        internal static string Png(int width)
         {
             using (Bitmap picture = new Bitmap(width, 10))
             using (Graphics graphics = Graphics.FromImage(picture))
@@ -32,7 +32,7 @@ namespace Norvonia.Tests
         }
 
         /// <summary>One community item (command 102) as the server sends it.</summary>
-        static string Item(string subType, string formID, string controlID, string title, string name, string data, string thumbnail = null)
+        internal static string Item(string subType, string formID, string controlID, string title, string name, string data, string thumbnail = null)
         {
             string id = "3f2504e0-4f89-11d3-9a0c-0305e82c" + (++stream).ToString("x4");
             if (data == null)

@@ -191,7 +191,7 @@ namespace Norvonia.Tests
             {
                 CommunitiesChannelsServicesDetails page = s.Open("vMail");
                 Type(page, "490126", "ann@example.org");
-                Type(page, "490128", "See you");
+                Type(page, "490128", "See you at Tom & Ann's <3");
                 Ui.Begin(page, () => Click(page, "WebServiceCall"));
                 Assert.Equal("Submitted", Ui.Answer(DialogResult.OK));
                 XmlDocument outgoing = new XmlDocument();
@@ -199,7 +199,7 @@ namespace Norvonia.Tests
                 XmlNode form = outgoing.SelectSingleNode("//NorvoniaPostBack/MyNorvoniaForm[@id='490125']");
                 Assert.Equal("ann@example.org", form.SelectSingleNode("Input[@ipid='490126']").InnerText);
                 Assert.Equal("", form.SelectSingleNode("Input[@ipid='490127']").InnerText);
-                Assert.Equal("See you", form.SelectSingleNode("Input[@ipid='490128']").InnerText);
+                Assert.Equal("See you at Tom & Ann's <3", form.SelectSingleNode("Input[@ipid='490128']").InnerText);
             }
         }
 
@@ -287,6 +287,44 @@ namespace Norvonia.Tests
                 outgoing.Load(s.Storage.PathOf("outgoingFile.xml"));
                 Assert.Equal("Anything new?", outgoing.SelectSingleNode("//MyNorvoniaForm[@id='490125']/Input[@ipid='490128']").InnerText);
                 Assert.Equal("", Ui.Do(page, () => Find(page, "490128").Text));
+            }
+        }
+
+        /// <summary>A synchronous service added to the shipped template: two lists, a blog view of the second, a slideshow.</summary>
+        const string Notes = "<FormTemplate><FormSchemaID>490701</FormSchemaID><FormSchemaVersion>1</FormSchemaVersion>"
+            + "<MyNorvoniaForm id=\"490701\" ParentControlID=\"400000\" TitleHandler=\"Notes---Read notes---490701\" Tip=\"Notes\"><ProviderWebService Async=\"0\" />"
+            + "<ListBox id=\"490702\" AutoPost=\"false\" /><ListBox id=\"490703\" AutoPost=\"false\" /><CommandButton><Handler>BlogDisplay</Handler>Read</CommandButton>"
+            + "<ImageBox id=\"490704\" /><CommandButton><Handler>NextImage</Handler></CommandButton></MyNorvoniaForm></FormTemplate>";
+
+        [Fact]
+        public void NotesKeepSelectionsAndBlogViewOverRedrawsAndShowNewImages()
+        {
+            using (TestStorage s = HomeTests.Storage())
+            {
+                string template = s.PathOf("TemplateFile.xml");
+                File.WriteAllText(template, File.ReadAllText(template).Replace("</NorvoniaTemplate>", Notes + "</NorvoniaTemplate>"));
+                using (var program = new HomeTests.MainProgram())
+                {
+                    HomeJobsTests.Store(PeepsTests.Item("1", "490701", "490702", "Notes", "", "a1") + PeepsTests.Item("1", "490701", "490703", "Notes", "", "b1")
+                        + PeepsTests.Item("1", "490701", "490703", "Notes", "", "b2") + PeepsTests.Item("2", "490701", "490704", "Notes", "lake", PeepsTests.Png(30)));
+                    CommunitiesChannelsServicesDetails page = program.Open<CommunitiesChannelsServicesDetails>("Notes");
+                    // The first list left at "Select", the second at b2: a refresh keeps both.
+                    Ui.Do(page, () =>
+                    {
+                        ((ComboBox)Find(page, "490703")).SelectedIndex = 2;
+                        OpenMenu(page);
+                        Ui.Field<MenuItem>(page, "menuRefreshService").PerformClick();
+                    });
+                    Assert.Equal(new[] { "Select", "b2" }, Ui.Do(page, () => new[] { Find(page, "490702").Text, Find(page, "490703").Text }));
+                    // The blog view still opens after the redraws.
+                    Ui.Do(page, () => Click(page, "BlogDisplay"));
+                    TextBox blog = Ui.Field<TextBox>(page, "blogDisplay");
+                    Assert.Equal("b2", Ui.Do(page, () => blog.Parent == page && blog.Visible ? blog.Text : ""));
+                    // An image that arrived after the last one shown comes next.
+                    HomeJobsTests.Store(PeepsTests.Item("2", "490701", "490704", "Notes", "hill", PeepsTests.Png(40)));
+                    Ui.Do(page, () => Click(page, "NextImage"));
+                    Assert.Equal(40, Ui.Do(page, () => ((NorvoniaWidgets.BestFitPictureBox)Find(page, "490704").Controls[0]).Photo.Width));
+                }
             }
         }
 

@@ -335,6 +335,9 @@ namespace MivoVex.UI
                 }
             }
             ManageLayout();
+            // The blog view is a control of the designer's: a redraw that cleared the controls
+            // adds it again.
+            this.Controls.Add(this.blogDisplay);
         }
 
         private void ManageLayout()
@@ -645,6 +648,15 @@ namespace MivoVex.UI
             bool isPersited = false;
             addOutPutArrayList("ListBox", id);
             createdComboLstControl.Items.Add("Select");
+            // persistList holds the values saved by SavePersistData in output order, one per list
+            // box: each list box takes the head entry, "Select" when it was left at the
+            // placeholder, which keeps the placeholder selected.
+            string persistedValue = "Select";
+            if (persistList.Count > 0)
+            {
+                persistedValue = persistList[0].ToString();
+                persistList.RemoveAt(0);
+            }
             ArrayList arrOutputList = new ArrayList();
             arrOutputList = objNorvoniaHandleDynamicPages.getControlData("LogFile.xml", currentFormID.ToString(), id, parentFormID.ToString());
             int arrOutLstCnt = arrOutputList.Count;
@@ -660,16 +672,13 @@ namespace MivoVex.UI
                         selectedValue = selectedValue.Replace("\t\t\t" + "550000", "");
                     }
                     createdComboLstControl.Items.Add(selectedValue);
-                    // persistList holds the values saved by SavePersistData in output order. Each
-                    // list box consumes at most the head entry, and only when one of its items
-                    // equals it.
+                    // The item that equals the list box's saved value is selected.
                     if (!isPersited)
                     {
-                        if (persistList.Count > 0)
+                        if (persistedValue != "Select")
                         {
-                            if (selectedValue == persistList[0].ToString())
+                            if (selectedValue == persistedValue)
                             {
-                                persistList.RemoveAt(0);
                                 isPersited = true;
                                 createdComboLstControl.SelectedIndex = iLstcnt + 1;
                             }
@@ -1326,8 +1335,9 @@ namespace MivoVex.UI
 						}
 					}
 					// The element is closed with controlTag; if the input had no controlType entry
-					// the tag is empty and LoadXml throws.
-					inpValue = inpValue + " >" + inputValue + "</" + controlTag + ">";
+					// the tag is empty and LoadXml throws. The text is escaped so that it is sent as
+					// typed.
+					inpValue = inpValue + " >" + System.Security.SecurityElement.Escape(inputValue) + "</" + controlTag + ">";
 					XmlDocument inpXmlDoc = new XmlDocument();
 					inpXmlDoc.LoadXml(inpValue);
 					XmlNode inpXmlNode = outXmlDoc.ImportNode(inpXmlDoc.FirstChild, true);
@@ -1921,8 +1931,8 @@ namespace MivoVex.UI
 
                         case "NextImage":
                             // At the end of the list the data is reloaded, in case new images have
-                            // arrived, before moving on; a reload error is ignored and the old
-                            // list kept.
+                            // arrived, before moving on to the first new one; a reload error is
+                            // ignored and the old list kept.
                             if (objCommChanSerArrayList.Count == currentImageIndex)
                             {
                                 try
@@ -1932,10 +1942,6 @@ namespace MivoVex.UI
                                 catch (Exception)
                                 {
 
-                                }
-                                if (objCommChanSerArrayList.Count > currentImageIndex)
-                                {
-                                    currentImageIndex = currentImageIndex + 1;
                                 }
                             }
                             if (objCommChanSerArrayList.Count > currentImageIndex)
@@ -2283,8 +2289,8 @@ namespace MivoVex.UI
                 outPutArrayList.Clear();
                 objNorvoniaHandleDynamicPages.inputArrayList.Clear();
                 drawControlsAndBindData();
-                // Focus goes to the first control after the redraw; this throws if the redraw
-                // added none.
+                // Focus goes to the first control after the redraw; the blog view is added after
+                // the others.
                 this.Controls[0].Focus();
                 this.ResumeLayout();
                 Cursor.Current = Cursors.Default;
