@@ -908,6 +908,7 @@ namespace MivoVex.UI
                 Rectangle rect = new Rectangle(0, 0, (org_bm.Width / widthRatio), (org_bm.Height / heightRatio));
                 Rectangle rect1 = new Rectangle(0, 0, (org_bm.Width), (org_bm.Height));
                 graphics.DrawImage(org_bm, rect, rect1, GraphicsUnit.Pixel);
+                graphics.Dispose();
                 org_bm.Dispose();
                 createdControl.Image = new Bitmap(new_bm);
                 new_bm.Dispose();
@@ -954,6 +955,7 @@ namespace MivoVex.UI
                 Rectangle rect = new Rectangle(0, 0, (org_bm.Width / widthRatio), (org_bm.Height / heightRatio));
                 Rectangle rect1 = new Rectangle(0, 0, (org_bm.Width), (org_bm.Height));
                 graphics.DrawImage(org_bm, rect, rect1, GraphicsUnit.Pixel);
+                graphics.Dispose();
                 org_bm.Dispose();
                 createdControl = new ImageBox(new_bm);
                 createdControl.Name = id;
@@ -1599,6 +1601,13 @@ namespace MivoVex.UI
                 rtnMsg = objNorvoniaHandleShare.DoSynchronousPostBack(syncServiceNode);
                 // The controls and both output and input registries must be cleared before
                 // redrawing; otherwise drawControlsAndBindData appends duplicates to them.
+                for (int i = this.Controls.Count - 1; i >= 0; i--)
+                {
+                    if (this.Controls[i] != blogDisplay)
+                    {
+                        this.Controls[i].Dispose();
+                    }
+                }
                 this.Controls.Clear();
                 outPutArrayList.Clear();
                 objNorvoniaHandleDynamicPages.inputArrayList.Clear();
@@ -1919,6 +1928,7 @@ namespace MivoVex.UI
                                 Rectangle rect = new Rectangle(0, 0, (org_bm.Width / widthRatio), (org_bm.Height / heightRatio));
                                 Rectangle rect1 = new Rectangle(0, 0, (org_bm.Width), (org_bm.Height));
                                 graphics.DrawImage(org_bm, rect, rect1, GraphicsUnit.Pixel);
+                                graphics.Dispose();
                                 org_bm.Dispose();
 
                                 pictureBox.Photo = new Bitmap(new_bm);
@@ -1966,6 +1976,7 @@ namespace MivoVex.UI
                                 Rectangle rect = new Rectangle(0, 0, (org_bm.Width / widthRatio), (org_bm.Height / heightRatio));
                                 Rectangle rect1 = new Rectangle(0, 0, (org_bm.Width), (org_bm.Height));
                                 graphics.DrawImage(org_bm, rect, rect1, GraphicsUnit.Pixel);
+                                graphics.Dispose();
                                 org_bm.Dispose();
                                 pictureBox.Photo = new Bitmap(new_bm);
                                 new_bm.Dispose();
@@ -2029,8 +2040,10 @@ namespace MivoVex.UI
                                     addToInputHash(contactEnum, filename);
                                 }
                             }
-                            catch (Exception)
+                            catch (Exception ex)
                             {
+                                MessageBox.Show("Event error. Error details are " + ex.Message, "NORVONIA Error Message", MessageBoxButtons.OK,
+                                MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
                             }
                             break;
 
@@ -2077,6 +2090,13 @@ namespace MivoVex.UI
                                 string rtnMsg1 = "";
                                 rtnMsg1 = objNorvoniaHandleShare.DoSynchronousPostBack(wsServiceNode);
                                 SavePersistData();
+                                for (int i = this.Controls.Count - 1; i >= 0; i--)
+                                {
+                                    if (this.Controls[i] != blogDisplay)
+                                    {
+                                        this.Controls[i].Dispose();
+                                    }
+                                }
                                 this.Controls.Clear();
                                 outPutArrayList.Clear();
                                 objNorvoniaHandleDynamicPages.inputArrayList.Clear();
@@ -2285,6 +2305,13 @@ namespace MivoVex.UI
                 // Selections must be saved before Controls.Clear, since SavePersistData reads them
                 // from the live controls.
                 SavePersistData();
+                for (int i = this.Controls.Count - 1; i >= 0; i--)
+                {
+                    if (this.Controls[i] != blogDisplay)
+                    {
+                        this.Controls[i].Dispose();
+                    }
+                }
                 this.Controls.Clear();
                 outPutArrayList.Clear();
                 objNorvoniaHandleDynamicPages.inputArrayList.Clear();
@@ -2323,6 +2350,13 @@ namespace MivoVex.UI
                 objNorvoniaHandleShare.cacheDataFlag = getCacheDataFlag(syncServiceNode);
                 rtnMsg = objNorvoniaHandleShare.DoSynchronousPostBack(syncServiceNode);
                 SavePersistData();
+                for (int i = this.Controls.Count - 1; i >= 0; i--)
+                {
+                    if (this.Controls[i] != blogDisplay)
+                    {
+                        this.Controls[i].Dispose();
+                    }
+                }
                 this.Controls.Clear();
                 outPutArrayList.Clear();
                 objNorvoniaHandleDynamicPages.inputArrayList.Clear();
