@@ -335,6 +335,9 @@ namespace MivoVex.UI
                 }
             }
             ManageLayout();
+            // The blog view is a control of the designer's: a redraw that cleared the controls
+            // adds it again.
+            this.Controls.Add(this.blogDisplay);
         }
 
         private void ManageLayout()
@@ -645,6 +648,15 @@ namespace MivoVex.UI
             bool isPersited = false;
             addOutPutArrayList("ListBox", id);
             createdComboLstControl.Items.Add("Select");
+            // persistList holds the values saved by SavePersistData in output order, one per list
+            // box: each list box takes the head entry, "Select" when it was left at the
+            // placeholder, which keeps the placeholder selected.
+            string persistedValue = "Select";
+            if (persistList.Count > 0)
+            {
+                persistedValue = persistList[0].ToString();
+                persistList.RemoveAt(0);
+            }
             ArrayList arrOutputList = new ArrayList();
             arrOutputList = objNorvoniaHandleDynamicPages.getControlData("LogFile.xml", currentFormID.ToString(), id, parentFormID.ToString());
             int arrOutLstCnt = arrOutputList.Count;
@@ -660,16 +672,13 @@ namespace MivoVex.UI
                         selectedValue = selectedValue.Replace("\t\t\t" + "550000", "");
                     }
                     createdComboLstControl.Items.Add(selectedValue);
-                    // persistList holds the values saved by SavePersistData in output order. Each
-                    // list box consumes at most the head entry, and only when one of its items
-                    // equals it.
+                    // The item that equals the list box's saved value is selected.
                     if (!isPersited)
                     {
-                        if (persistList.Count > 0)
+                        if (persistedValue != "Select")
                         {
-                            if (selectedValue == persistList[0].ToString())
+                            if (selectedValue == persistedValue)
                             {
-                                persistList.RemoveAt(0);
                                 isPersited = true;
                                 createdComboLstControl.SelectedIndex = iLstcnt + 1;
                             }
@@ -899,6 +908,7 @@ namespace MivoVex.UI
                 Rectangle rect = new Rectangle(0, 0, (org_bm.Width / widthRatio), (org_bm.Height / heightRatio));
                 Rectangle rect1 = new Rectangle(0, 0, (org_bm.Width), (org_bm.Height));
                 graphics.DrawImage(org_bm, rect, rect1, GraphicsUnit.Pixel);
+                graphics.Dispose();
                 org_bm.Dispose();
                 createdControl.Image = new Bitmap(new_bm);
                 new_bm.Dispose();
@@ -945,6 +955,7 @@ namespace MivoVex.UI
                 Rectangle rect = new Rectangle(0, 0, (org_bm.Width / widthRatio), (org_bm.Height / heightRatio));
                 Rectangle rect1 = new Rectangle(0, 0, (org_bm.Width), (org_bm.Height));
                 graphics.DrawImage(org_bm, rect, rect1, GraphicsUnit.Pixel);
+                graphics.Dispose();
                 org_bm.Dispose();
                 createdControl = new ImageBox(new_bm);
                 createdControl.Name = id;
@@ -1326,8 +1337,9 @@ namespace MivoVex.UI
 						}
 					}
 					// The element is closed with controlTag; if the input had no controlType entry
-					// the tag is empty and LoadXml throws.
-					inpValue = inpValue + " >" + inputValue + "</" + controlTag + ">";
+					// the tag is empty and LoadXml throws. The text is escaped so that it is sent as
+					// typed.
+					inpValue = inpValue + " >" + System.Security.SecurityElement.Escape(inputValue) + "</" + controlTag + ">";
 					XmlDocument inpXmlDoc = new XmlDocument();
 					inpXmlDoc.LoadXml(inpValue);
 					XmlNode inpXmlNode = outXmlDoc.ImportNode(inpXmlDoc.FirstChild, true);
@@ -1589,6 +1601,13 @@ namespace MivoVex.UI
                 rtnMsg = objNorvoniaHandleShare.DoSynchronousPostBack(syncServiceNode);
                 // The controls and both output and input registries must be cleared before
                 // redrawing; otherwise drawControlsAndBindData appends duplicates to them.
+                for (int i = this.Controls.Count - 1; i >= 0; i--)
+                {
+                    if (this.Controls[i] != blogDisplay)
+                    {
+                        this.Controls[i].Dispose();
+                    }
+                }
                 this.Controls.Clear();
                 outPutArrayList.Clear();
                 objNorvoniaHandleDynamicPages.inputArrayList.Clear();
@@ -1909,6 +1928,7 @@ namespace MivoVex.UI
                                 Rectangle rect = new Rectangle(0, 0, (org_bm.Width / widthRatio), (org_bm.Height / heightRatio));
                                 Rectangle rect1 = new Rectangle(0, 0, (org_bm.Width), (org_bm.Height));
                                 graphics.DrawImage(org_bm, rect, rect1, GraphicsUnit.Pixel);
+                                graphics.Dispose();
                                 org_bm.Dispose();
 
                                 pictureBox.Photo = new Bitmap(new_bm);
@@ -1921,8 +1941,8 @@ namespace MivoVex.UI
 
                         case "NextImage":
                             // At the end of the list the data is reloaded, in case new images have
-                            // arrived, before moving on; a reload error is ignored and the old
-                            // list kept.
+                            // arrived, before moving on to the first new one; a reload error is
+                            // ignored and the old list kept.
                             if (objCommChanSerArrayList.Count == currentImageIndex)
                             {
                                 try
@@ -1932,10 +1952,6 @@ namespace MivoVex.UI
                                 catch (Exception)
                                 {
 
-                                }
-                                if (objCommChanSerArrayList.Count > currentImageIndex)
-                                {
-                                    currentImageIndex = currentImageIndex + 1;
                                 }
                             }
                             if (objCommChanSerArrayList.Count > currentImageIndex)
@@ -1960,6 +1976,7 @@ namespace MivoVex.UI
                                 Rectangle rect = new Rectangle(0, 0, (org_bm.Width / widthRatio), (org_bm.Height / heightRatio));
                                 Rectangle rect1 = new Rectangle(0, 0, (org_bm.Width), (org_bm.Height));
                                 graphics.DrawImage(org_bm, rect, rect1, GraphicsUnit.Pixel);
+                                graphics.Dispose();
                                 org_bm.Dispose();
                                 pictureBox.Photo = new Bitmap(new_bm);
                                 new_bm.Dispose();
@@ -2023,8 +2040,10 @@ namespace MivoVex.UI
                                     addToInputHash(contactEnum, filename);
                                 }
                             }
-                            catch (Exception)
+                            catch (Exception ex)
                             {
+                                MessageBox.Show("Event error. Error details are " + ex.Message, "NORVONIA Error Message", MessageBoxButtons.OK,
+                                MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
                             }
                             break;
 
@@ -2071,6 +2090,13 @@ namespace MivoVex.UI
                                 string rtnMsg1 = "";
                                 rtnMsg1 = objNorvoniaHandleShare.DoSynchronousPostBack(wsServiceNode);
                                 SavePersistData();
+                                for (int i = this.Controls.Count - 1; i >= 0; i--)
+                                {
+                                    if (this.Controls[i] != blogDisplay)
+                                    {
+                                        this.Controls[i].Dispose();
+                                    }
+                                }
                                 this.Controls.Clear();
                                 outPutArrayList.Clear();
                                 objNorvoniaHandleDynamicPages.inputArrayList.Clear();
@@ -2279,12 +2305,19 @@ namespace MivoVex.UI
                 // Selections must be saved before Controls.Clear, since SavePersistData reads them
                 // from the live controls.
                 SavePersistData();
+                for (int i = this.Controls.Count - 1; i >= 0; i--)
+                {
+                    if (this.Controls[i] != blogDisplay)
+                    {
+                        this.Controls[i].Dispose();
+                    }
+                }
                 this.Controls.Clear();
                 outPutArrayList.Clear();
                 objNorvoniaHandleDynamicPages.inputArrayList.Clear();
                 drawControlsAndBindData();
-                // Focus goes to the first control after the redraw; this throws if the redraw
-                // added none.
+                // Focus goes to the first control after the redraw; the blog view is added after
+                // the others.
                 this.Controls[0].Focus();
                 this.ResumeLayout();
                 Cursor.Current = Cursors.Default;
@@ -2317,6 +2350,13 @@ namespace MivoVex.UI
                 objNorvoniaHandleShare.cacheDataFlag = getCacheDataFlag(syncServiceNode);
                 rtnMsg = objNorvoniaHandleShare.DoSynchronousPostBack(syncServiceNode);
                 SavePersistData();
+                for (int i = this.Controls.Count - 1; i >= 0; i--)
+                {
+                    if (this.Controls[i] != blogDisplay)
+                    {
+                        this.Controls[i].Dispose();
+                    }
+                }
                 this.Controls.Clear();
                 outPutArrayList.Clear();
                 objNorvoniaHandleDynamicPages.inputArrayList.Clear();
