@@ -1601,13 +1601,6 @@ namespace MivoVex.UI
                 rtnMsg = objNorvoniaHandleShare.DoSynchronousPostBack(syncServiceNode);
                 // The controls and both output and input registries must be cleared before
                 // redrawing; otherwise drawControlsAndBindData appends duplicates to them.
-                for (int i = this.Controls.Count - 1; i >= 0; i--)
-                {
-                    if (this.Controls[i] != blogDisplay)
-                    {
-                        this.Controls[i].Dispose();
-                    }
-                }
                 this.Controls.Clear();
                 outPutArrayList.Clear();
                 objNorvoniaHandleDynamicPages.inputArrayList.Clear();
@@ -1828,10 +1821,11 @@ namespace MivoVex.UI
                                 {
                                     if (tagPresent)
                                     {
-                                        // Hashtable.Add throws on two contacts with the same Name,
-                                        // and contacts lacking Name or the wanted tag are left
-                                        // out.
-                                        thisTagValue.Add(childXmlNode.SelectSingleNode("Name").InnerText, childXmlNode.SelectSingleNode(xmlTag).InnerText);
+                                        // A second contact of the same name is listed with its
+                                        // value after the name; contacts lacking Name or the
+                                        // wanted tag are left out.
+                                        string name = childXmlNode.SelectSingleNode("Name").InnerText;
+                                        thisTagValue[thisTagValue.ContainsKey(name) ? name + " (" + childXmlNode.SelectSingleNode(xmlTag).InnerText + ")" : name] = childXmlNode.SelectSingleNode(xmlTag).InnerText;
                                     }
                                 }
 
@@ -2090,13 +2084,6 @@ namespace MivoVex.UI
                                 string rtnMsg1 = "";
                                 rtnMsg1 = objNorvoniaHandleShare.DoSynchronousPostBack(wsServiceNode);
                                 SavePersistData();
-                                for (int i = this.Controls.Count - 1; i >= 0; i--)
-                                {
-                                    if (this.Controls[i] != blogDisplay)
-                                    {
-                                        this.Controls[i].Dispose();
-                                    }
-                                }
                                 this.Controls.Clear();
                                 outPutArrayList.Clear();
                                 objNorvoniaHandleDynamicPages.inputArrayList.Clear();
@@ -2305,13 +2292,6 @@ namespace MivoVex.UI
                 // Selections must be saved before Controls.Clear, since SavePersistData reads them
                 // from the live controls.
                 SavePersistData();
-                for (int i = this.Controls.Count - 1; i >= 0; i--)
-                {
-                    if (this.Controls[i] != blogDisplay)
-                    {
-                        this.Controls[i].Dispose();
-                    }
-                }
                 this.Controls.Clear();
                 outPutArrayList.Clear();
                 objNorvoniaHandleDynamicPages.inputArrayList.Clear();
@@ -2350,13 +2330,6 @@ namespace MivoVex.UI
                 objNorvoniaHandleShare.cacheDataFlag = getCacheDataFlag(syncServiceNode);
                 rtnMsg = objNorvoniaHandleShare.DoSynchronousPostBack(syncServiceNode);
                 SavePersistData();
-                for (int i = this.Controls.Count - 1; i >= 0; i--)
-                {
-                    if (this.Controls[i] != blogDisplay)
-                    {
-                        this.Controls[i].Dispose();
-                    }
-                }
                 this.Controls.Clear();
                 outPutArrayList.Clear();
                 objNorvoniaHandleDynamicPages.inputArrayList.Clear();
