@@ -109,19 +109,22 @@ namespace Norvonia.Tests
         {
             XmlDocument queue = new NorvoniaFilehandler().GetOutgoingFileDom();
             return queue.DocumentElement.ChildNodes.OfType<XmlElement>().Select(item => item.Name + " " + string.Join(" ",
-                item.SelectNodes("@* | */@id | */@Multidestination | */Input[text()]/@ipid | */Input[text()]/@TotalChunk | FormID | ControlID | EmailID | MobileNo | SubType | Name | Chunk/@Total")
+                item.SelectNodes("@* | */@id | */@Multidestination | */Input[text()]/@ipid | */Input[text()]/@TotalChunk | */Input[text()]/@Aggregate | FormID | ControlID | EmailID | MobileNo | SubType | Name | Chunk/@Total")
                 .Cast<XmlNode>().Select(n => n.Name + "=" + (n is XmlAttribute ? n.Value : n.InnerText)))).ToArray();
         }
 
-        /// <summary>Every item's file: the one copy of the capture in the outgoing folder.</summary>
-        static void AssertOneCopy(Phone phone, string capture)
+        /// <summary>
+        /// Every item's file: the one copy of the capture in the outgoing folder. The program's own
+        /// capture is moved there; a file the user picked stays where it was.
+        /// </summary>
+        static void AssertOneCopy(Phone phone, string capture, bool picked = false)
         {
             string copy = phone.Outgoing().Single();
             Assert.Equal(Path.GetExtension(capture), Path.GetExtension(copy));
             XmlDocument queue = new NorvoniaFilehandler().GetOutgoingFileDom();
             foreach (XmlNode data in queue.SelectNodes("//Data | //Input[@type!='Text']"))
                 Assert.Equal(copy, Path.GetFullPath(data.InnerText.Replace('\\', '/')));
-            Assert.False(File.Exists(capture), "the capture stays in the picture folder");
+            Assert.Equal(picked, File.Exists(capture));
         }
 
         [Fact]
@@ -137,9 +140,9 @@ namespace Norvonia.Tests
                     Texts(selection));
                 Check(selection, "YouTube", true);
                 Submit(selection);
-                // YouTube has no required field: its form goes with the clip; Private's video list
-                // takes it too, as a further destination of the same file.
-                Assert.Equal(new[] { "NorvoniaPostBack id=490501 Multidestination=true ipid=490503 TotalChunk=1",
+                // YouTube has no required field: its form goes with the clip, in one piece as the
+                // first of two destinations; Private's video list takes it too, as a further one.
+                Assert.Equal(new[] { "NorvoniaPostBack id=490501 ipid=490503 TotalChunk=1 Aggregate=True",
                     "NorvoniaUpLoadData Aggregate=True FormID=200001 ControlID=200004 Name= Total=1" }, Queued());
                 AssertOneCopy(phone, capture);
             }
@@ -155,9 +158,9 @@ namespace Norvonia.Tests
                 Assert.Equal(new[] { "Postcard 490301", "FaceBook 490401", "Email address(s)(separated by comma)", "Phone numbers(with country code)", "Private [x]", "Friends" },
                     Texts(selection));
                 Check(selection, "Postcard", true);
-                Check(selection, "Private", false);
                 Menu(selection, "menuSubmit");
-                // Postcard needs its message: its page opens with the photo in its Photo input.
+                // Postcard needs its message: its page opens with the photo in its Photo input,
+                // the first of two destinations (Private's photo list the other).
                 CommunitiesChannelsServicesDetails page = Ui.WaitFor<CommunitiesChannelsServicesDetails>();
                 Assert.Equal(490301, page.formID);
                 string attached = Ui.Do(page, () => (string)Ui.Field<Hashtable>(page, "inputHash")["490303"]);
@@ -176,7 +179,9 @@ namespace Norvonia.Tests
                 Ui.Close(page);
                 Assert.Equal("Data submitted", Ui.Answer(DialogResult.OK));
                 WaitClosed(selection);
-                Assert.Empty(Queued());
+                Assert.True(page.isAggregate);
+                Assert.False(page.isMultidestination);
+                Assert.Equal(new[] { "NorvoniaUpLoadData Aggregate=True FormID=200001 ControlID=200005 Name= Total=1" }, Queued());
                 Assert.False(File.Exists(capture));
             }
         }
@@ -269,22 +274,21 @@ namespace Norvonia.Tests
                 Ui.Do(selection, () => Ui.Field<TextBox>(selection, "txtFileName").Text = "Song");
                 Submit(selection);
                 Assert.Equal(new[] { "NorvoniaUpLoadData FormID=200001 ControlID=200003 Name=Song Total=1" }, Queued());
-                AssertOneCopy(phone, file);
+                AssertOneCopy(phone, file, true);
             }
         }
 
         [Fact]
-        public void UploadOfAnUnsortedTypeQueuesNothing()
+        public void UploadedMpegGoesToCommunityVideo()
         {
             using (var phone = new Phone())
             {
                 string file;
-                // The dialog offers .mpeg files, but the sorting by extension knows no .mpeg.
+                // The dialog offers .mpeg files: a video.
                 Selection selection = Upload(phone, ".mpeg", out file);
                 Submit(selection);
-                Assert.Empty(Queued());
-                Assert.Empty(phone.Outgoing());
-                Assert.True(File.Exists(file));
+                Assert.Equal(new[] { "NorvoniaUpLoadData FormID=200001 ControlID=200004 Name= Total=1" }, Queued());
+                AssertOneCopy(phone, file, true);
             }
         }
     }

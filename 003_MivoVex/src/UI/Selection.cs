@@ -316,7 +316,7 @@ namespace MivoVex.UI
             item1.Tag = "Phone";
             item1.ImageIndex = 10;
             listSelection.Items.Add(item1);
-            item.BackColor = Color.AliceBlue;
+            item1.BackColor = Color.AliceBlue;
             // The handler is added each time this method runs. It should run once per form, or one
             // check would open the picker more than once.
             listSelection.ItemCheck +=new ItemCheckEventHandler(listSelection_ItemCheck);
@@ -499,6 +499,7 @@ namespace MivoVex.UI
                     }
                     doShareViewChanges();
                 }
+                _audioRecord.Dispose();
                 objBackLight.Release();
             }
             catch (Exception ex)
@@ -569,13 +570,17 @@ namespace MivoVex.UI
                         // timestamp name.
                         string fileNameWithPath = objfilehandler.GetOutGoingFolderPath() + objHandleShare.getTimeStamp() + objHandleShare.getFileExtension(recordedFileName);
                         fileName = fileNameWithPath;
-                        // Copy overwrites any existing file of the same name. The source is
-                        // deleted only after the copy succeeds. A failed delete is swallowed, so
+                        // Copy overwrites any existing file of the same name. A capture of the
+                        // program's own is deleted only after the copy succeeds; a file the user
+                        // picked (choice 4) stays where it was. A failed delete is swallowed, so
                         // the share still goes ahead with the copy in place.
                         File.Copy(recordedFileName, fileNameWithPath, true);
                         try
                         {
-                            File.Delete(recordedFileName);
+                            if (choice != 4)
+                            {
+                                File.Delete(recordedFileName);
+                            }
                         }
                         catch (Exception ex)
                         {
@@ -661,12 +666,12 @@ namespace MivoVex.UI
                                 isAggregate = false;
                                 break;
                             case "True":
-                                showDetailPage(item.Text, fileName, shareType, isMultidestination, isAggregate);
+                                showDetailPage(item.Text, fileName, shareType, isAggregate, isMultidestination);
                                 fileNameCount++;
                                 isAggregate = false;
                                 break;
                             case "False":
-                                DoServiceShare(item.Text, fileName, shareType, isMultidestination, isAggregate);
+                                DoServiceShare(item.Text, fileName, shareType, isAggregate, isMultidestination);
                                 fileNameCount++;
                                 isAggregate = false;
                                 break;
@@ -684,9 +689,10 @@ namespace MivoVex.UI
             }
             catch (Exception ex)
             {
-                // Any exception aborts the remaining targets and returns false. The file copy and
-                // the dispatches already made are not undone.
+                // Any exception aborts the remaining targets, is reported and returns false. The
+                // file copy and the dispatches already made are not undone.
                 string s = ex.Message;
+                MessageBox.Show("Your request not processed. Try again after some time", "NORVONIA", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
                 return false;
             }
             return true;
@@ -1100,6 +1106,7 @@ namespace MivoVex.UI
         {
             try
             {
+                bool isShared = false;
                 switch (choice)
                 {
                     case 0:
@@ -1119,57 +1126,72 @@ namespace MivoVex.UI
                         break;
                     case 1:
                         System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-                        // The result of doShareOperation is not checked; showMessage runs and
-                        // closes the form even after a failure.
-                        doShareOperation("4");
+                        // showMessage runs and closes the form only after doShareOperation
+                        // succeeded; after a failure the form stays open.
+                        isShared = doShareOperation("4");
                         System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
-                        showMessage();
+                        if (isShared)
+                        {
+                            showMessage();
+                        }
                         break;
                     case 2:
                         System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-                        doShareOperation("2");
+                        isShared = doShareOperation("2");
                         System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
-                        showMessage();
+                        if (isShared)
+                        {
+                            showMessage();
+                        }
                         break;
                     case 3:
                         System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-                        doShareOperation("3");
+                        isShared = doShareOperation("3");
                         System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
-                        showMessage();
+                        if (isShared)
+                        {
+                            showMessage();
+                        }
                         break;
                     case 4:
                         System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
                         NorvoniaHandleShare objHandleShare = new NorvoniaHandleShare();
                         // Files picked in choice 4 are sorted into share types by extension: "2"
                         // for images, "3" for audio and "4" for video. These match the types
-                        // passed for choices 2, 3 and 1. An unlisted extension shares nothing, yet
-                        // "Data submitted" is still shown.
+                        // passed for choices 2, 3 and 1. An unlisted extension shares nothing, and
+                        // "Data submitted" is not shown.
                         switch (objHandleShare.getFileExtension(recordedFileName).ToUpper())
                         {
                             case ".BMP":
                             case ".JPG":
                             case ".GIF":
                             case ".PNG":
-                                doShareOperation("2");
+                                isShared = doShareOperation("2");
                                 break;
                             case ".MID":
                             case ".WAV":
                             case ".MP3":
                             case ".AMR":
                             case ".WMA":
-                                doShareOperation("3");
+                                isShared = doShareOperation("3");
                                 break;
                             case ".WMV":
+                            case ".DAT":
+                            case ".MPEG":
                             case ".MP4":
                             case ".3GP":
+                            case ".3GPP":
                             case ".3G2":
-                                doShareOperation("4");
+                                isShared = doShareOperation("4");
                                 break;
                             default:
                                 break;
                         }
                         System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
-                        showMessage();
+                        if (isShared)
+                        {
+                            showMessage();
+                        }
                         break;
                     case 6:
                         ListViewItem vMailitem = new ListViewItem();
