@@ -160,7 +160,7 @@ namespace MivoVex.UI
                 case "Invite":
                     WAPBrowser objWB2 = new WAPBrowser();
                     DalviVel.NorvoniaFilehandler objVH2 = new DalviVel.NorvoniaFilehandler();
-                    objWB2.UrlString = "http://www.norvonia.example/wap/InviteCommunity.aspx?Community=" + CommunityName + "&CellNumber=" + objVH2.GetCellNumber();
+                    objWB2.UrlString = "http://www.norvonia.example/wap/InviteCommunity.aspx?Community=" + Uri.EscapeDataString(CommunityName) + "&CellNumber=" + objVH2.GetCellNumber();
                     objWB2.ShowDialog();
                     // Marker that makes the code after the loop reopen the list level once the
                     // browser closes.
@@ -453,9 +453,11 @@ namespace MivoVex.UI
                     catch (Exception ex)
                     {
                         ex.Message.ToString();
+                        MessageBox.Show("Your request not processed. Try again after some time", "NORVONIA", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
+                        return;
                     }
-                    // The confirmation is shown even if saving threw, because that exception is
-                    // caught above.
+                    // The confirmation is shown only once the reply is saved; after a failure the
+                    // reply stays in its box for another try.
                     if (DialogResult.OK == MessageBox.Show("Blog reply submited"))
                     {
                         txtBlogReply.Text = "";
