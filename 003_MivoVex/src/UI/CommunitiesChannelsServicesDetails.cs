@@ -2033,6 +2033,7 @@ namespace MivoVex.UI
                                     inputHash.Clear();
                                     addToInputHash(contactEnum, filename);
                                 }
+                                audioRecord.Dispose();
                             }
                             catch (Exception ex)
                             {
