@@ -150,7 +150,7 @@ namespace CybeNia
 
             NorvoniaFilehandler norvoniaFilehandler = new NorvoniaFilehandler();
             int numberOfTypes = objArrayList.Count;
-            Hashtable mdata = new Hashtable();
+            Hashtable mdata;
             int arraySize = 0;
 
             fileView.SmallImageList = ScanIconList;

@@ -230,7 +230,7 @@ namespace DalviVel
 
                         NorvoniaFilehandler objFilehandler = new NorvoniaFilehandler();
 
-                        XmlDocument objXmlContacts = new XmlDocument();
+                        XmlDocument objXmlContacts;
                         XmlDocument objXmlContact = new XmlDocument();
 
                         objXmlContacts = objFilehandler.createContactFile();
@@ -319,7 +319,7 @@ namespace DalviVel
             string inboxData = "<Item><Type>" + Type.ToString() + "</Type><SubType>" + SubType.ToString() + "</SubType><TargetName>" + SecurityElement.Escape(Title) + "</TargetName><DataName>" + SecurityElement.Escape(ContentName) + "</DataName><DataPath>" + SecurityElement.Escape(streamData) + "</DataPath></Item>";
             XmlDocument objXmlNode = new XmlDocument();
             objXmlNode.LoadXml(inboxData);
-            XmlDocument objXmlInbox = new XmlDocument();
+            XmlDocument objXmlInbox;
             NorvoniaFilehandler objVaayoofilehandler = new NorvoniaFilehandler();
             objXmlInbox = objVaayoofilehandler.createInboxFile();
             XmlNode xNode = objXmlInbox.ImportNode(objXmlNode.ChildNodes[0], true);
@@ -340,7 +340,7 @@ namespace DalviVel
         {
             string strXMLToSend = "";
             NorvoniaFilehandler objFilehandler = new NorvoniaFilehandler();
-            XmlDocument objXmLDoc = new XmlDocument();
+            XmlDocument objXmLDoc;
             if (transferType == "Async")
             {
                 objXmLDoc =  objFilehandler.createOutgoingFile();
@@ -426,9 +426,7 @@ namespace DalviVel
         {
             string strXMLToSend = "";
             NorvoniaFilehandler objFilehandler = new NorvoniaFilehandler();
-            XmlDocument objXmLDoc = new XmlDocument();
-           
-            objXmLDoc = objFilehandler.createOutgoingFile();
+            XmlDocument objXmLDoc = objFilehandler.createOutgoingFile();
  
             XmlNodeList nodeList = objXmLDoc.GetElementsByTagName("NorvoniaPostBackXML");
             if (nodeList.Count != 0)
@@ -485,7 +483,7 @@ namespace DalviVel
         public void doUpdateOutgoingXml(string transferType)
         {
             NorvoniaFilehandler objFilehandler = new NorvoniaFilehandler();
-            XmlDocument objXmLDoc = new XmlDocument();
+            XmlDocument objXmLDoc;
             if (transferType == "Sync")
             {
                 objXmLDoc = objFilehandler.GetSyncFileDom();

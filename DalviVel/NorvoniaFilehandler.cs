@@ -296,8 +296,6 @@ namespace DalviVel
 
 		public string GetTemplateFileName()
 		{
-			string strPath;
-
 			if(File.Exists(storageFolderName + "TemplateFile.xml") == false)
 			{
 				XmlDocument myDom = new XmlDocument() ;
@@ -307,19 +305,12 @@ namespace DalviVel
 				myDom.Save(storageFolderName + "TemplateFile.xml") ;
 			}
 
-			strPath = storageFolderName + "TemplateFile.xml";
-
-			return strPath;
+			return storageFolderName + "TemplateFile.xml";
 		}
 
 		public string GetInboxFileName()
 		{
-			
-			string strPath;
-
-			strPath = storageFolderName + "InboxLog.xml";
-
-			return strPath;
+			return storageFolderName + "InboxLog.xml";
 		}
 
 		public XmlDocument GetTemplateFileDom()
@@ -348,8 +339,6 @@ namespace DalviVel
 
 		public string GetLogFileName()
 		{
-			string strPath;
-
 			if(File.Exists(storageFolderName + "LogFile.xml") == false)
 			{
 				XmlDocument myDom = new XmlDocument() ;
@@ -359,21 +348,16 @@ namespace DalviVel
 				myDom.Save(storageFolderName + "LogFile.xml") ;
 			}
 
-			strPath = storageFolderName + "LogFile.xml";
-
-			return strPath;
+			return storageFolderName + "LogFile.xml";
 		}
 
 		public string GetContactFileName()
 		{
-			string strPath;
 			if(File.Exists(storageFolderName + "ContactListData.xml") == false)
 			{
 				createContactFile();
 			}
-			strPath = storageFolderName + "ContactListData.xml";
-
-			return strPath;
+			return storageFolderName + "ContactListData.xml";
 		}
 
 		public XmlDocument GetLogFileDom()
@@ -395,8 +379,6 @@ namespace DalviVel
 
 		public string GetOutgoingFileName()
 		{
-			string strPath;
-
 			if(File.Exists(storageFolderName + "outgoingFile.xml") == false)
 			{
 				XmlDocument myDom = new XmlDocument() ;
@@ -406,9 +388,7 @@ namespace DalviVel
 				myDom.Save(storageFolderName + "outgoingFile.xml") ;
 			}
 
-			strPath = storageFolderName + "outgoingFile.xml";
-
-			return strPath;
+			return storageFolderName + "outgoingFile.xml";
 		}
 
 		public XmlDocument GetOutgoingFileDom()
@@ -430,8 +410,6 @@ namespace DalviVel
 
 		public string GetSyncFileName()
 		{
-			string strPath;
-
 			if(File.Exists(storageFolderName + "SyncFile.xml") == false)
 			{
 				XmlDocument myDom = new XmlDocument() ;
@@ -441,9 +419,7 @@ namespace DalviVel
 				myDom.Save(storageFolderName + "SyncFile.xml") ;
 			}
 
-			strPath = storageFolderName + "SyncFile.xml";
-
-			return strPath;
+			return storageFolderName + "SyncFile.xml";
 		}
 
 		public XmlDocument GetSyncFileDom()
@@ -538,7 +514,7 @@ namespace DalviVel
 				string sXML = "<applicationFolder>" + path + "</applicationFolder>";
 
 				nDom.LoadXml(sXML) ;
-				XmlNode myNode = (XmlNode)(mDom.ImportNode(nDom.FirstChild, true));
+				XmlNode myNode = mDom.ImportNode(nDom.FirstChild, true);
 				mDom.DocumentElement.LastChild.AppendChild(myNode);
 				mDom.Save(strPath);
 			}
@@ -691,9 +667,9 @@ namespace DalviVel
 			try
 			{
 				string dd;
-				dd = Convert.ToString(DateTime.Today.Day.ToString());
-				dd = dd+"-"+Convert.ToString(DateTime.Today.Month.ToString());
-				dd = dd+"-"+Convert.ToString(DateTime.Today.Year.ToString());
+				dd = DateTime.Today.Day.ToString();
+				dd = dd+"-"+DateTime.Today.Month.ToString();
+				dd = dd+"-"+DateTime.Today.Year.ToString();
 			
 				string filePath = "\\NorvoniaMobileLog-"+dd+".txt"; 
 				if(File.Exists(filePath))

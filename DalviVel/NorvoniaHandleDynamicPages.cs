@@ -86,7 +86,7 @@ namespace DalviVel
                     objXmlNodeList = objXmlDocument.GetElementsByTagName("MyNorvoniaForm");
                     // Only the first MyNorvoniaForm element is checked. If its "id" differs from
                     // formID, objArrayList is returned unchanged from the previous call.
-                    XmlNode experiments = (XmlNode)objXmlNodeList[0];
+                    XmlNode experiments = objXmlNodeList[0];
                     for (int i = 0; i < experiments.Attributes.Count; i++)
                     {
                         if (experiments.Attributes[i].Name == "id" && experiments.Attributes[i].Value == formID.ToString())
@@ -161,8 +161,7 @@ namespace DalviVel
                 objArr = getChannelServiceControlData(fileName, formID, controlID);
             }
             else {
-                XmlDocument xmlDom = new XmlDocument();
-                xmlDom = loadXmlFile(fileName);
+                XmlDocument xmlDom = loadXmlFile(fileName);
                 XmlNodeList formFileIDXmlNodeList = xmlDom.GetElementsByTagName("FormID");
                 if (formFileIDXmlNodeList != null) {
                     int formFileIDXmlNodeListCount = formFileIDXmlNodeList.Count;
@@ -240,8 +239,7 @@ namespace DalviVel
 		
 		public ArrayList getAlbumData(String fileName, string subType) {
             ArrayList objArr = new ArrayList();
-            XmlDocument xmlDom = new XmlDocument();
-            xmlDom = loadXmlFile(fileName);
+            XmlDocument xmlDom = loadXmlFile(fileName);
             XmlNodeList formFileIDXmlNodeList = xmlDom.GetElementsByTagName("FormID");
             if (formFileIDXmlNodeList != null)
             {
@@ -294,19 +292,19 @@ namespace DalviVel
                             Hashtable objparObj = new Hashtable();
                             // TitleHandler and id are read unconditionally, so every form with a
                             // matching ParentControlID must carry both attributes.
-                            objparObj["TitleHandler"] = parentNode.Attributes["TitleHandler"].Value.ToString();
+                            objparObj["TitleHandler"] = parentNode.Attributes["TitleHandler"].Value;
                             // Tip defaults to "" and is overwritten only when a Tip attribute is
                             // present. If the node has no attributes at all, the key is never set,
                             // although ParentControlID matching means at least one attribute
                             // exists.
                             for(int j = 0; j < parentNode.Attributes.Count; j++) {
                                 if(parentNode.Attributes[j].Name == "Tip") {
-                                    objparObj["Tip"] = parentNode.Attributes["Tip"].Value.ToString();
+                                    objparObj["Tip"] = parentNode.Attributes["Tip"].Value;
                                     break;
                                 }
                                 objparObj["Tip"] = "";
                             }
-                            objparObj["Id"] = parentNode.Attributes["id"].Value.ToString();
+                            objparObj["Id"] = parentNode.Attributes["id"].Value;
                             tasksArray.Add(objparObj);
                             break;
                         }
@@ -401,7 +399,7 @@ namespace DalviVel
                                 if (!found) {
                                     break;
                                 }
-                                objparObj["ServiceName"] = parentNode.Attributes["TitleHandler"].Value.ToString();
+                                objparObj["ServiceName"] = parentNode.Attributes["TitleHandler"].Value;
                                 if (found2) {
                                     objparObj["Required"] = "True";
                                 }
@@ -414,7 +412,7 @@ namespace DalviVel
                             // For controls other than 400000, the value of the attribute right
                             // after ParentControlID is added. This depends on attribute order in
                             // the template.
-                            tasksArray.Add(parentNode.Attributes[i + 1].Value.ToString());
+                            tasksArray.Add(parentNode.Attributes[i + 1].Value);
                             break;
                         }
                     }
@@ -488,8 +486,7 @@ namespace DalviVel
         /// </summary>
         private XmlDocument loadXmlFileFromXml(String startTag, ArrayList varSchemaArrayList, String endTag) {
             string xmlCode = "";
-            Hashtable schemaHashtable = new Hashtable();
-            schemaHashtable = (Hashtable)varSchemaArrayList[0];
+            Hashtable schemaHashtable = (Hashtable)varSchemaArrayList[0];
             foreach(DictionaryEntry schemaRow in schemaHashtable) {
                 if(schemaRow.Key.ToString() == "innerXml") {
                     xmlCode = startTag + schemaRow.Value.ToString() + endTag;
@@ -622,8 +619,7 @@ namespace DalviVel
         public string GetCommunityControlID(string formID, string subType)
         {
             string controlID = "";
-            XmlDocument xmlDoc = new XmlDocument();
-            xmlDoc = objFileHandler.GetTemplateFileDom();
+            XmlDocument xmlDoc = objFileHandler.GetTemplateFileDom();
             XmlNodeList objXmlNodeList = xmlDoc.SelectNodes("NorvoniaTemplate/FormTemplate");
             bool done = false;
             foreach (XmlNode mainNode in objXmlNodeList)

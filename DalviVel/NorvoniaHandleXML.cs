@@ -142,7 +142,7 @@ namespace DalviVel
                     //Create new NorvoniaDataClass Node Doc and hydrate the node with the Class instance
                     NorvoniaDataClass objNorvoniaData = new NorvoniaDataClass();
                     objNorvoniaData.HydrateNorvoniaDataClass(xmllistNorvoniaData.DocumentElement.ChildNodes[i].OuterXml);
-                    string strCommandLine = xmllistNorvoniaData.DocumentElement.ChildNodes[i].SelectSingleNode("PayLoad/Commandline").InnerText.ToString();
+                    string strCommandLine = xmllistNorvoniaData.DocumentElement.ChildNodes[i].SelectSingleNode("PayLoad/Commandline").InnerText;
                     string strStreamID = "";
                     //If node does not have streamID then Append to the nodes already existing in the logfiles
                     if (xmllistNorvoniaData.DocumentElement.ChildNodes[i].ChildNodes[0].Name != "StreamID")
@@ -152,7 +152,7 @@ namespace DalviVel
                     //If node has StreamID then do a Duplicate check, then append else replace based on the command value.
                     else
                     {
-                        strStreamID = xmllistNorvoniaData.DocumentElement.ChildNodes[i].SelectSingleNode("StreamID").InnerText.ToString();
+                        strStreamID = xmllistNorvoniaData.DocumentElement.ChildNodes[i].SelectSingleNode("StreamID").InnerText;
                         if ((strCommandLine != "102" && strCommandLine != "1002") || !isDataExist(strStreamID, true))
                         {
                             if (SaveDataInLogFile(objNorvoniaData))
@@ -185,7 +185,7 @@ namespace DalviVel
         {
             Boolean isExist = false;
             NorvoniaFilehandler objFileHandle = new NorvoniaFilehandler();
-            XmlDocument domLogFile = new XmlDocument();
+            XmlDocument domLogFile;
 
             if (IsData)
             {

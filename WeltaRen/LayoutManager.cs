@@ -111,10 +111,8 @@ namespace WeltaRen
             for (int i = 0; i < parseControlCount; i++)
             {
 
-                // Only the element read from the list is kept, and a non-Control element throws
-                // InvalidCastException here.
-                Control childCtrl = new Control();
-                childCtrl = (Control)_ServiceControlArray[i];
+                // A non-Control element throws InvalidCastException here.
+                Control childCtrl = (Control)_ServiceControlArray[i];
                 System.Type childCtrlType = childCtrl.GetType();
 
                 //Add the buffered panel to the _ProcessList
@@ -244,8 +242,7 @@ namespace WeltaRen
             #endregion
 
             #region Controlling Local Variables
-            Control ctrl = new Control();
-            ctrl = (Control)_ProcessList[processCount];
+            Control ctrl = (Control)_ProcessList[processCount];
             System.Type ctrlType = ctrl.GetType();
             // Counts the NewLine tags seen so far. NewLine tags have no control, so tag i maps to
             // child control i - NewLine.
@@ -315,8 +312,7 @@ namespace WeltaRen
                 if (ctrlType.Name == "Panel")
                 {
                     //get the panel
-                    Panel ipanel = new Panel();
-                    ipanel = (Panel)ctrl;
+                    Panel ipanel = (Panel)ctrl;
 
                     //Check if there is anything to be processed - eg. empty Panels might cause Exceptions as there is nothing to be worked on!!!                
                     if (ipanel.Controls.Count > 0)

@@ -174,7 +174,7 @@ namespace MivoVex.UI
                 yPoint = 45;
             }
             
-            Hashtable tempHashTable = new Hashtable();
+            Hashtable tempHashTable;
 
             for (int i = 0; i < countAttribute; i++)
             {
@@ -221,8 +221,7 @@ namespace MivoVex.UI
                             // throw.
                             if (handler == "ContactChoice")
                             {
-                                Hashtable tempHashTable1 = new Hashtable();
-                                tempHashTable1 = (Hashtable)objArrayList[i - 1];
+                                Hashtable tempHashTable1 = (Hashtable)objArrayList[i - 1];
                                 if (tempHashTable1.ContainsKey("enum"))
                                 {
                                     // handler becomes "ContactChoice" + enum, and drawButton
@@ -369,13 +368,12 @@ namespace MivoVex.UI
             // Form 550000 uses the core service node itself; every other form uses its third
             // child, so the template must have at least three children.
             if (formID != 550000)
-                clonedServiceNode = (XmlNode)objNorvoniaHandleDynamicPages.coreServiceNode.ChildNodes[2].CloneNode(true);
+                clonedServiceNode = objNorvoniaHandleDynamicPages.coreServiceNode.ChildNodes[2].CloneNode(true);
             else
-                clonedServiceNode = (XmlNode)objNorvoniaHandleDynamicPages.coreServiceNode.CloneNode(true);
+                clonedServiceNode = objNorvoniaHandleDynamicPages.coreServiceNode.CloneNode(true);
             if (clonedServiceNode.SelectSingleNode("Toolbar") != null)
             {
-                XmlDocument logDom = new XmlDocument();
-                logDom = objFileHandler.GetLogFileDom();
+                XmlDocument logDom = objFileHandler.GetLogFileDom();
                 XmlNode dirMyResourceData = logDom.DocumentElement.SelectSingleNode("MyResourceData");
                 string iconStatus = "";
                 string resourceID = "";
@@ -528,7 +526,7 @@ namespace MivoVex.UI
             headerBar.ServiceID = formID.ToString();
             headerBar.ParentFormID = parentFormID.ToString();
             headerBar.ParentForm = this;
-            XmlNode clonedServiceNode = (XmlNode)objNorvoniaHandleDynamicPages.coreServiceNode.ChildNodes[2].CloneNode(true);
+            XmlNode clonedServiceNode = objNorvoniaHandleDynamicPages.coreServiceNode.ChildNodes[2].CloneNode(true);
             if (currentFormID.ToString() == clonedServiceNode.Attributes["id"].Value)
             {
                 if (clonedServiceNode.Attributes["Tip"] != null)
@@ -599,8 +597,7 @@ namespace MivoVex.UI
                     break;
 
                 case "CommandButton":
-                    Control createdButton = new Control();
-                    createdButton = drawButton(name, handler, controlPoint, id, autoPostBack);
+                    Control createdButton = drawButton(name, handler, controlPoint, id, autoPostBack);
                     if (createdButton != null)
                     {
                         objControlList.Add(createdButton);
@@ -635,7 +632,7 @@ namespace MivoVex.UI
             createdControl.Size = new Size(this.Width - 10, 24);
             createdControl.ForeColor = Color.Black;
             createdControl.Location = pointInfo;
-            return (Control)createdControl;
+            return createdControl;
         }
 
         /// <summary>
@@ -657,8 +654,7 @@ namespace MivoVex.UI
                 persistedValue = persistList[0].ToString();
                 persistList.RemoveAt(0);
             }
-            ArrayList arrOutputList = new ArrayList();
-            arrOutputList = objNorvoniaHandleDynamicPages.getControlData("LogFile.xml", currentFormID.ToString(), id, parentFormID.ToString());
+            ArrayList arrOutputList = objNorvoniaHandleDynamicPages.getControlData("LogFile.xml", currentFormID.ToString(), id, parentFormID.ToString());
             int arrOutLstCnt = arrOutputList.Count;
             if (arrOutLstCnt != 0)
             {
@@ -706,7 +702,7 @@ namespace MivoVex.UI
                     createdComboLstControl.SelectedIndexChanged += new System.EventHandler(this.ListBox_ItemChanged);
                 }
             }
-            return (Control)createdComboLstControl;
+            return createdComboLstControl;
         }
 
         /// <summary>
@@ -725,7 +721,7 @@ namespace MivoVex.UI
             {
                 addOutPutArrayList("TextBox", id);
             }
-            ArrayList arrOutputList = new ArrayList();
+            ArrayList arrOutputList;
             objNorvoniaHandleDynamicPages.selectedContact = selectedContactValue;
             arrOutputList = objNorvoniaHandleDynamicPages.getControlData("LogFile.xml", currentFormID.ToString(), id, parentFormID.ToString());
             int arrOutLstCnt = arrOutputList.Count;
@@ -737,7 +733,7 @@ namespace MivoVex.UI
                     createdControl.Text = arrOutputList[iLstcnt].ToString();
                 }
             }
-            return (Control)createdControl;
+            return createdControl;
         }
 
         /// <summary>
@@ -865,7 +861,7 @@ namespace MivoVex.UI
                 objButton.ButtonClicked += new ImageButton.ButtonClickedHandler(objLinkLabel_Click);
             }
 
-            return (Control)objButton;
+            return objButton;
         }
 
         private Control drawPictureBoxOld(string name, Point pointInfo, string id)
@@ -920,7 +916,7 @@ namespace MivoVex.UI
             createdControl.Location = pointInfo;
             createdControl.Click += new System.EventHandler(this.objLinkLabelImage_Click);
 
-            return (Control)createdControl;
+            return createdControl;
         }
 
         /// <summary>
@@ -970,7 +966,7 @@ namespace MivoVex.UI
                 createdControl.Click += new System.EventHandler(this.objLinkLabelImage_Click);
             }
 
-            return (Control)createdControl;
+            return createdControl;
         }
 
         /// <summary>
@@ -982,8 +978,7 @@ namespace MivoVex.UI
             addOutPutArrayList("ImageBox", id);
             BestFitPictureBox createdControl = new BestFitPictureBox();
             createdControl.TabStop = false;
-            ArrayList arrOutputList = new ArrayList();
-            arrOutputList = objNorvoniaHandleDynamicPages.getControlData("LogFile.xml", currentFormID.ToString(), id, parentFormID.ToString());
+            ArrayList arrOutputList = objNorvoniaHandleDynamicPages.getControlData("LogFile.xml", currentFormID.ToString(), id, parentFormID.ToString());
             int arrOutLstCnt = arrOutputList.Count;
             if (arrOutLstCnt != 0)
             {
@@ -996,7 +991,7 @@ namespace MivoVex.UI
             }
             createdControl.Name = id;
             createdControl.Location = pointInfo;
-            return (Control)createdControl;
+            return createdControl;
         }
 
         /// <summary>
@@ -1019,7 +1014,7 @@ namespace MivoVex.UI
             int foundArrayCount = 0;
             string retControlName = "";
 			bool break2 = false;
-            Hashtable tempHashTable = new Hashtable();
+            Hashtable tempHashTable;
             for (int outArrCount = 0; outArrCount < arrayCount; outArrCount++)
             {
                 if (break2)
@@ -1113,10 +1108,8 @@ namespace MivoVex.UI
         /// </summary>
         XmlNode hyderateServiceTemplate(bool isControlRefresh)
         {
-            XmlNode serviceNode = null;
-            XmlNode templateServiceNode = null;
-            serviceNode = (XmlNode)objNorvoniaHandleDynamicPages.coreServiceNode.ChildNodes[2].CloneNode(true);
-            templateServiceNode = (XmlNode)objNorvoniaHandleDynamicPages.coreServiceNode.ChildNodes[2].CloneNode(true);
+            XmlNode serviceNode = objNorvoniaHandleDynamicPages.coreServiceNode.ChildNodes[2].CloneNode(true);
+            XmlNode templateServiceNode = objNorvoniaHandleDynamicPages.coreServiceNode.ChildNodes[2].CloneNode(true);
             if (serviceNode.SelectSingleNode("OtherForms") != null)
             {
                 if (serviceNode.SelectSingleNode("OtherForms").ChildNodes.Count > 0)
@@ -1125,10 +1118,10 @@ namespace MivoVex.UI
                     // template, and the output root is marked Active="true".
                     if (formID != currentFormID)
                     {
-                        serviceNode = (XmlNode)objNorvoniaHandleDynamicPages.activeFormNode.CloneNode(true);
-                        templateServiceNode = (XmlNode)objNorvoniaHandleDynamicPages.activeFormNode.CloneNode(true);
+                        serviceNode = objNorvoniaHandleDynamicPages.activeFormNode.CloneNode(true);
+                        templateServiceNode = objNorvoniaHandleDynamicPages.activeFormNode.CloneNode(true);
                         XmlDocument xmlDom = new XmlDocument();
-                        ((XmlElement)(((XmlElement)(serviceNode))))
+                        ((XmlElement)serviceNode)
                             .SetAttributeNode(objNorvoniaHandleShare.CreateAttribute(xmlDom, "Active", "true"));
                     }
                 }
@@ -1469,7 +1462,7 @@ namespace MivoVex.UI
                             if (subChildren.Name == ControlID)
                             {
                                 XmlDocument xmlDom = new XmlDocument();
-                                ((XmlElement)(((XmlElement)(refNode))))
+                                ((XmlElement)refNode)
                                     .SetAttributeNode(objNorvoniaHandleShare.CreateAttribute(xmlDom, "selected", "true"));
                                 xmlData = refNode.OuterXml;
                                 break;
@@ -1509,7 +1502,7 @@ namespace MivoVex.UI
                                 if (getControl.Name == ControlID)
                                 {
                                     XmlDocument xmlDom = new XmlDocument();
-                                    ((XmlElement)(((XmlElement)(serviceNode.ChildNodes[childCnt]))))
+                                    ((XmlElement)serviceNode.ChildNodes[childCnt])
                                         .SetAttributeNode(objNorvoniaHandleShare.CreateAttribute(xmlDom, "selected", "true"));
                                     xmlData = serviceNode.ChildNodes[childCnt].OuterXml;
                                     break;
@@ -1542,16 +1535,14 @@ namespace MivoVex.UI
                         string strType1 = type1.Name;
                         if (strType1 == "TextBox")
                         {
-                            TextBox t = new TextBox();
-                            t = (TextBox)panelControl;
+                            TextBox t = (TextBox)panelControl;
                             t.Text = "";
                         }
                     }
                 }
                 else if (strType == "TextBox")
                 {
-                    TextBox t = new TextBox();
-                    t = (TextBox)currentControl;
+                    TextBox t = (TextBox)currentControl;
                     t.Text = "";
                 }
             }
@@ -1572,7 +1563,7 @@ namespace MivoVex.UI
             }
             else
             {
-                XmlNode presentServiceNode = (XmlNode)objNorvoniaHandleDynamicPages.activeFormNode.CloneNode(true);
+                XmlNode presentServiceNode = objNorvoniaHandleDynamicPages.activeFormNode.CloneNode(true);
                 if (presentServiceNode.Attributes["AutoPost"] != null)
                 {
                     autopost = presentServiceNode.Attributes["AutoPost"].Value;
@@ -1622,8 +1613,7 @@ namespace MivoVex.UI
             persistList.Clear();
             for (int iout = 0; iout < outPutArrayList.Count; iout++)
             {
-                Hashtable tempItem = new Hashtable();
-                tempItem = (Hashtable)outPutArrayList[iout];
+                Hashtable tempItem = (Hashtable)outPutArrayList[iout];
                 if (tempItem["ControlType"].ToString() == "ListBox")
                 {
                     foreach (Control childControl in this.Controls)
@@ -1700,7 +1690,7 @@ namespace MivoVex.UI
                 ImageButton linkLabel = (ImageButton)sender;
                 Hashtable tempHashTable = new Hashtable();
                 // Name holds handler plus id; a "View" button named "" is treated as ViewContact.
-                string lbltext = linkLabel.Name.ToString();
+                string lbltext = linkLabel.Name;
                 string ltext = linkLabel.Text;
                 string dataID = "";
                 int arrayCount = objArrayList.Count;
@@ -1783,8 +1773,7 @@ namespace MivoVex.UI
                     switch (lbltext)
                     {
                         case "ContactChoice":
-                            XmlDocument inputXml = new XmlDocument();
-                            inputXml = objNorvoniaHandleDynamicPages.loadXmlFile("ContactListData.xml");
+                            XmlDocument inputXml = objNorvoniaHandleDynamicPages.loadXmlFile("ContactListData.xml");
                             string xmlTag = "";
                             string lblStr = "";
                             switch (lboxId)
@@ -1866,8 +1855,7 @@ namespace MivoVex.UI
                             break;
 
                         case "ViewContact":
-                            ComboBox listbox = new ComboBox();
-                            listbox = (ComboBox)createdControl;
+                            ComboBox listbox = (ComboBox)createdControl;
                             string selectedValue = listbox.Text;
                             CommunitiesChannelsServicesDetails tempForm = new CommunitiesChannelsServicesDetails(this.parentForm);
                             tempForm.selectedContactValue = selectedValue;
@@ -1879,8 +1867,7 @@ namespace MivoVex.UI
                             break;
 
                         case "BlogDisplay":
-                            ComboBox lstBoxBlogDisplay = new ComboBox();
-                            lstBoxBlogDisplay = (ComboBox)createdControl;
+                            ComboBox lstBoxBlogDisplay = (ComboBox)createdControl;
                             if (lstBoxBlogDisplay.Items.Count > 0)
                             {
                                 blogDisplay.Text = lstBoxBlogDisplay.SelectedItem.ToString();
@@ -1902,8 +1889,7 @@ namespace MivoVex.UI
                             if (picBoxIndex >= 0)
                             {
                                 Cursor.Current = Cursors.WaitCursor;
-                                BestFitPictureBox pictureBox = new BestFitPictureBox();
-                                pictureBox = (BestFitPictureBox)createdControl.Controls[0];
+                                BestFitPictureBox pictureBox = (BestFitPictureBox)createdControl.Controls[0];
                                 string lastPicFile = objCommChanSerArrayList[picBoxIndex].ToString();
                                 Bitmap org_bm = new Bitmap(lastPicFile);
                                 int widthRatio = org_bm.Width / 70;
@@ -1951,8 +1937,7 @@ namespace MivoVex.UI
                             if (objCommChanSerArrayList.Count > currentImageIndex)
                             {
                                 Cursor.Current = Cursors.WaitCursor;
-                                BestFitPictureBox pictureBox = new BestFitPictureBox();
-                                pictureBox = (BestFitPictureBox)createdControl.Controls[0];
+                                BestFitPictureBox pictureBox = (BestFitPictureBox)createdControl.Controls[0];
                                 string lastPicFile = objCommChanSerArrayList[currentImageIndex].ToString();
                                 Bitmap org_bm = new Bitmap(lastPicFile);
                                 int widthRatio = org_bm.Width / 70;
@@ -2127,8 +2112,7 @@ namespace MivoVex.UI
 
                     if (lbltext.IndexOf("PlayAudio") >= 0 || lbltext.IndexOf("PlayVideo") >= 0 || lbltext.IndexOf("PlayHTML") >= 0)
                     {
-                        ComboBox tempCombo = new ComboBox();
-                        tempCombo = (ComboBox)createdControl;
+                        ComboBox tempCombo = (ComboBox)createdControl;
                         string filePath = tempCombo.SelectedItem.ToString();
                         filePath = filePath.Substring(filePath.LastIndexOf(addSpaces()) + addSpaces().Length);
                         if (lbltext.IndexOf("PlayHTML") >= 0)
@@ -2147,7 +2131,7 @@ namespace MivoVex.UI
                             }
                             catch (Exception ex)
                             {
-                                MessageBox.Show("This file cannot be played." + ex.Message.ToString());
+                                MessageBox.Show("This file cannot be played." + ex.Message);
                             }
                         }
                     }
@@ -2186,15 +2170,13 @@ namespace MivoVex.UI
 
         private void objLinkLabel_LostFocus(object sender, EventArgs e)
         {
-            LinkLabel tempLabel = new LinkLabel();
-            tempLabel = (LinkLabel)sender;
+            LinkLabel tempLabel = (LinkLabel)sender;
             tempLabel.BackColor = Color.SkyBlue;
         }
 
         private void objLinkLabel_GotFocus(object sender, EventArgs e)
         {
-            LinkLabel tempLabel = new LinkLabel();
-            tempLabel = (LinkLabel)sender;
+            LinkLabel tempLabel = (LinkLabel)sender;
             tempLabel.BackColor = Color.Blue;
         }
 
@@ -2206,15 +2188,13 @@ namespace MivoVex.UI
 
         private void objLinkLabelImage_GotFocus(object sender, EventArgs e)
         {
-            LinkLabel tempLabel = new LinkLabel();
-            tempLabel = (LinkLabel)sender;
+            LinkLabel tempLabel = (LinkLabel)sender;
             tempLabel.BackColor = Color.Blue;
         }
 
         private void objLinkLabelImage_LostFocus(object sender, EventArgs e)
         {
-            LinkLabel tempLabel = new LinkLabel();
-            tempLabel = (LinkLabel)sender;
+            LinkLabel tempLabel = (LinkLabel)sender;
             tempLabel.BackColor = Color.White;
         }
 

@@ -43,7 +43,7 @@ namespace MivoVex.UI
         }
         
         private void ShowSelectionForm() {
-            XmlDocument xmlContact = new XmlDocument();
+            XmlDocument xmlContact;
             DalviVel.NorvoniaHandleDynamicPages objNorvoniaHandleDynamicPages = new DalviVel.NorvoniaHandleDynamicPages();
             xmlContact = objNorvoniaHandleDynamicPages.loadXmlFile("ContactListData.xml");
             if (xmlContact != null)

@@ -55,16 +55,16 @@ namespace MivoVex.UI
                 string media_data = "";
                 if (i < 4)
                 {
-                    media_data = count[i].ToString() + " " + mediaList[i].ToString();
+                    media_data = count[i] + " " + mediaList[i];
                 }
                 else
                 {
-                    media_data = mediaList[i].ToString();
+                    media_data = mediaList[i];
                 }
 
                 ListViewItem item1 = new ListViewItem(media_data);
 
-                item1.Tag = mediaList[i].ToString();
+                item1.Tag = mediaList[i];
 
                 listShare.SmallImageList = objHome.imageIconList;
 
@@ -312,9 +312,9 @@ namespace MivoVex.UI
 
             for (int i = 0; i < 4; i++)
             {
-                ListViewItem item1 = new ListViewItem(mediaList[i].ToString());
+                ListViewItem item1 = new ListViewItem(mediaList[i]);
 
-                item1.Tag = mediaList[i].ToString();
+                item1.Tag = mediaList[i];
 
                 listShare.SmallImageList = objHome.imageIconList;
 
@@ -330,8 +330,7 @@ namespace MivoVex.UI
         private void showCommunityData()
         {
             // gets selected item
-            ListViewItem sel = new ListViewItem();
-            sel = listShare.FocusedItem;
+            ListViewItem sel = listShare.FocusedItem;
             DalviVel.NorvoniaFilehandler objVHF = new DalviVel.NorvoniaFilehandler();
             // Tags that are local storage paths or site links are opened externally. Any other tag
             // is blog text and is shown in the full-screen label instead.
@@ -481,8 +480,7 @@ namespace MivoVex.UI
                 // gets selected item
                 if (FlowLevel == 0)
                 {
-                    ListViewItem sel = new ListViewItem();
-                    sel = listShare.FocusedItem;
+                    ListViewItem sel = listShare.FocusedItem;
                     // The Tag of a list-level row is a mediaList name. It becomes mediaType for
                     // the next form.
                     mediaType = sel.Tag.ToString();
@@ -499,8 +497,7 @@ namespace MivoVex.UI
                 }
                 else if (FlowLevel == 1)
                 {
-                    ListViewItem sel = new ListViewItem();
-                    sel = listShare.FocusedItem;
+                    ListViewItem sel = listShare.FocusedItem;
                     mediaType = sel.Tag.ToString();
                     // The capture actions open a FlowLevel 2 form, which runs Selection from its
                     // Load handler. "Post a Blog" reuses this form with the reply box instead.
@@ -562,8 +559,7 @@ namespace MivoVex.UI
                     // gets selected item
                     if (FlowLevel == 0)
                     {
-                        ListViewItem sel = new ListViewItem();
-                        sel = listShare.FocusedItem;
+                        ListViewItem sel = listShare.FocusedItem;
                         mediaType = sel.Tag.ToString();
 
                         Groups group = new Groups(this);
@@ -578,8 +574,7 @@ namespace MivoVex.UI
                     }
                     else if (FlowLevel == 1)
                     {
-                        ListViewItem sel = new ListViewItem();
-                        sel = listShare.FocusedItem;
+                        ListViewItem sel = listShare.FocusedItem;
                         mediaType = sel.Tag.ToString();
                         if (mediaType == "Record Video" || mediaType == "Record Audio" || mediaType == "Click Photo")
                         {

@@ -36,8 +36,7 @@ namespace MivoVex.UI
         private void initiate()
         {
             // based on index, initiated 
-            ListViewItem lsvItem = new ListViewItem();
-            lsvItem = listViewHome.FocusedItem;
+            ListViewItem lsvItem = listViewHome.FocusedItem;
             // Indices 0 to 6 are the fixed designer items. Callers catch any exception from here,
             // including when no item is focused.
             switch (lsvItem.Index)
@@ -61,8 +60,7 @@ namespace MivoVex.UI
             // carrying "Id".
             if (lsvItem.Index > 6)
             {
-                System.Collections.Hashtable objCommChanSerTable = new System.Collections.Hashtable();
-                objCommChanSerTable = (System.Collections.Hashtable)lsvItem.Tag;
+                System.Collections.Hashtable objCommChanSerTable = (System.Collections.Hashtable)lsvItem.Tag;
                 showDetailPage(objCommChanSerTable["Id"].ToString(), "400000", lsvItem.Text);
             }
         }
@@ -108,8 +106,8 @@ namespace MivoVex.UI
                     }
 
                     //initiating all variables, to fetch dynamic screen
-                    System.Collections.ArrayList objCommChanSerArray = new System.Collections.ArrayList();
-                    System.Collections.Hashtable objCommChanSerTable = new System.Collections.Hashtable();
+                    System.Collections.ArrayList objCommChanSerArray;
+                    System.Collections.Hashtable objCommChanSerTable;
                     DalviVel.NorvoniaHandleDynamicPages objNorvoniaHanleDyanamicPage = new DalviVel.NorvoniaHandleDynamicPages();
                     // Each entry is a Hashtable read for "TitleHandler", "Id" and "Tip"; an empty
                     // result leaves only the fixed items.

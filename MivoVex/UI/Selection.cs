@@ -44,13 +44,13 @@ namespace MivoVex.UI
 
         private void showCommunityList(string choice, bool showStatus)
         {
-            ArrayList list = new ArrayList();
+            ArrayList list;
             NorvoniaHandleShare objshare = new NorvoniaHandleShare();
             list = objshare.getShareCommunityList(); 
             int count = list.Count;
             string communityName;
             NorvoniaHandleDynamicPages objDynamicPage = new NorvoniaHandleDynamicPages();
-            ArrayList tempList = new ArrayList();
+            ArrayList tempList;
             string messageToDisplay="";
             string ControlID="";
             if (count != 0)
@@ -131,7 +131,7 @@ namespace MivoVex.UI
             int[] imgIndex = new int[] { 14, 15, 16 };
             for (int i = 0; i < 3; i++)
             {
-                ListViewItem item = new ListViewItem(values[i].ToString());
+                ListViewItem item = new ListViewItem(values[i]);
                 item.Tag ="Service";
                 listSelection.SmallImageList = objHome.imageIconList;
                 item.ImageIndex = imgIndex[i];
@@ -168,7 +168,7 @@ namespace MivoVex.UI
             int[] imgIndex = new int[]{2,6,13};
             for (int i = 0; i < 3; i++)
             {
-                ListViewItem item = new ListViewItem(values[i].ToString());
+                ListViewItem item = new ListViewItem(values[i]);
                 item.Tag ="Community";
                 listSelection.SmallImageList = objHome.imageIconList;
                 item.ImageIndex = imgIndex[i];
@@ -187,7 +187,7 @@ namespace MivoVex.UI
             int[] imgIndex = new int[]{2,6,13,12};
             for (int i = 0; i < 4; i++)
             {
-                ListViewItem item = new ListViewItem(values[i].ToString());
+                ListViewItem item = new ListViewItem(values[i]);
                 item.Tag =detailFormID;
                 listSelection.SmallImageList = objHome.imageIconList;
                 item.ImageIndex = imgIndex[i];
@@ -327,7 +327,7 @@ namespace MivoVex.UI
 
         private bool showServoiceOrChannelList(string controlID, int imageListIndex,string type)
         {
-            ArrayList list=new ArrayList();
+            ArrayList list;
             NorvoniaHandleDynamicPages objHandleDynamicPage = new NorvoniaHandleDynamicPages();
             // The control ID "300000" reads plain control data. Any other ID is filtered by media
             // type through getSpecificServices.
@@ -344,8 +344,7 @@ namespace MivoVex.UI
             {
                 for (int i = 0; i < count; i++)
                 {
-                    Hashtable item = new Hashtable();
-                    item = (Hashtable)list[i];
+                    Hashtable item = (Hashtable)list[i];
                     string name = item["ServiceName"].ToString();
                     string isRequired = item["Required"].ToString();
                     // The service name is "left---...---right". The part before the first "---"
@@ -735,16 +734,14 @@ namespace MivoVex.UI
 
         private void showDownloadedData()
         {
-            ListViewItem item = new ListViewItem();
-            item = listSelection.FocusedItem;
+            ListViewItem item = listSelection.FocusedItem;
             NorvoniaFilehandler objHandle = new NorvoniaFilehandler();
             objHandle.ProcessStart(item.Tag.ToString());
         }
 
         private void showDetailPage()
         {
-            ListViewItem item = new ListViewItem();
-            item = listSelection.FocusedItem;
+            ListViewItem item = listSelection.FocusedItem;
             showDetailPage(item.Text,"","",false,false);
         }
 
@@ -812,11 +809,11 @@ namespace MivoVex.UI
 
         private void showInboxContents()
         {
-            ArrayList list = new ArrayList();
+            ArrayList list;
             NorvoniaHandleDynamicPages objDynamicPage = new NorvoniaHandleDynamicPages();
             list = objDynamicPage.getInboxItems();
             int count = list.Count;
-            Hashtable item = new Hashtable();
+            Hashtable item;
             if(count !=0)
             {
                 // Inbox items are added newest first by walking the list backwards.
@@ -968,8 +965,7 @@ namespace MivoVex.UI
                     case 0:
                         if (e.KeyCode == System.Windows.Forms.Keys.Return)
                         {
-                            ListViewItem item = new ListViewItem();
-                            item = listSelection.FocusedItem;
+                            ListViewItem item = listSelection.FocusedItem;
                             string formName = item.Tag.ToString().Substring(0, item.Tag.ToString().LastIndexOf("\t\t\t"));
                             string formID = item.Tag.ToString().Substring(item.Tag.ToString().LastIndexOf("\t\t\t") + 3);
 
@@ -1110,8 +1106,7 @@ namespace MivoVex.UI
                 switch (choice)
                 {
                     case 0:
-                        ListViewItem item = new ListViewItem();
-                        item = listSelection.FocusedItem;
+                        ListViewItem item = listSelection.FocusedItem;
 
                         string formName = item.Tag.ToString().Substring(0, item.Tag.ToString().LastIndexOf("\t\t\t"));
                         string formID = item.Tag.ToString().Substring(item.Tag.ToString().LastIndexOf("\t\t\t") + 3);
@@ -1194,8 +1189,7 @@ namespace MivoVex.UI
                         }
                         break;
                     case 6:
-                        ListViewItem vMailitem = new ListViewItem();
-                        vMailitem = listSelection.FocusedItem;
+                        ListViewItem vMailitem = listSelection.FocusedItem;
                         if (vMailitem.Text == "Send mail")
                         {
                             // Send mail opens the fixed VMail detail form under a fixed parent.

@@ -48,7 +48,7 @@ namespace PInvokeLibrary
         public WavErr Stop()
         {
             recordClock.Stop();
-            recordedMilliseconds = Math.Min(recordClock.ElapsedMilliseconds, (long)maxRecordLength);
+            recordedMilliseconds = Math.Min(recordClock.ElapsedMilliseconds, maxRecordLength);
             return WavErr.SndErrOk;
         }
 
