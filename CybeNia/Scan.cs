@@ -49,7 +49,7 @@ namespace CybeNia
         {
             timer1.Enabled = false; // scan only once
 
-            Hashtable picture = new Hashtable();
+            Hashtable mediaTable = new Hashtable();
             NorvoniaFilehandler objNorvoniaFilehandler = new NorvoniaFilehandler();
             // Assumes the result is either empty or holds at least three Hashtables in the order
             // pictures, videos, music. A non-empty list with fewer entries throws at the indexing
@@ -62,14 +62,14 @@ namespace CybeNia
             int musicsize = 0;
             if(arraysize > 0)
             {
-                picture = (Hashtable)objArrayList[0];
-                picturesize = picture.Count;
+                mediaTable = (Hashtable)objArrayList[0];
+                picturesize = mediaTable.Count;
 
-                picture = (Hashtable)objArrayList[1];
-                videosize = picture.Count;
+                mediaTable = (Hashtable)objArrayList[1];
+                videosize = mediaTable.Count;
 
-                picture = (Hashtable)objArrayList[2];
-                musicsize = picture.Count;
+                mediaTable = (Hashtable)objArrayList[2];
+                musicsize = mediaTable.Count;
 
             }
 
@@ -159,16 +159,16 @@ namespace CybeNia
             {
                 mdata = (Hashtable)objArrayList[i];
 
-                foreach (DictionaryEntry micro in mdata)
+                foreach (DictionaryEntry fileEntry in mdata)
                 {
-                    ListViewItem objViewItem = new ListViewItem(micro.Key.ToString());
-                    objViewItem.Tag = micro.Value.ToString();
+                    ListViewItem objViewItem = new ListViewItem(fileEntry.Key.ToString());
+                    objViewItem.Tag = fileEntry.Value.ToString();
                     fileView.Items.Add(objViewItem);
 
                     switch (i)
                     {
                         case 0: // images
-                            ScanIconList.Images.Add(norvoniaFilehandler.ScaleImage(micro.Value.ToString()));
+                            ScanIconList.Images.Add(norvoniaFilehandler.ScaleImage(fileEntry.Value.ToString()));
                             // ScanIconList starts with two fixed icons, 0 for video and 1 for
                             // music, so a picture's thumbnail sits at its row index plus 2. This
                             // holds only because pictures are listed before any other row; for

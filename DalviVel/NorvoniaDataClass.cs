@@ -320,15 +320,15 @@ namespace DalviVel
             XmlDocument objXmlNode = new XmlDocument();
             objXmlNode.LoadXml(inboxData);
             XmlDocument objXmlInbox;
-            NorvoniaFilehandler objVaayoofilehandler = new NorvoniaFilehandler();
-            objXmlInbox = objVaayoofilehandler.createInboxFile();
+            NorvoniaFilehandler objNorvoniaFilehandler = new NorvoniaFilehandler();
+            objXmlInbox = objNorvoniaFilehandler.createInboxFile();
             XmlNode xNode = objXmlInbox.ImportNode(objXmlNode.ChildNodes[0], true);
             objXmlInbox.DocumentElement.AppendChild(xNode);
-            objXmlInbox.Save(objVaayoofilehandler.GetInboxFileName());
+            objXmlInbox.Save(objNorvoniaFilehandler.GetInboxFileName());
             if (objXmlInbox.DocumentElement.ChildNodes.Count > 20)
             {
                 objXmlInbox.DocumentElement.RemoveChild(objXmlInbox.DocumentElement.ChildNodes[0]);
-                objXmlInbox.Save(objVaayoofilehandler.GetInboxFileName());
+                objXmlInbox.Save(objNorvoniaFilehandler.GetInboxFileName());
             }
         }
         /// <summary>

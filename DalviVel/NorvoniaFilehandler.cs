@@ -535,18 +535,18 @@ namespace DalviVel
 
 		public Boolean ManageFlagFile(string fileName, string action)
 		{
-			string mailingFlagName;
+			string flagFilePath;
 			// Get the base path for the executing assembly
 			string BaseDir = Assembly.GetExecutingAssembly().Location;
       
 			// Get the directory that the assembly resides in
 			BaseDir = Path.GetDirectoryName(BaseDir);
-			mailingFlagName = BaseDir + Path.DirectorySeparatorChar + fileName;
-			if (File.Exists(mailingFlagName))
+			flagFilePath = BaseDir + Path.DirectorySeparatorChar + fileName;
+			if (File.Exists(flagFilePath))
 			{
 				if (action == "Delete")
 				{
-					File.Delete(mailingFlagName);
+					File.Delete(flagFilePath);
 					return true;
 				}
 				else
@@ -556,7 +556,7 @@ namespace DalviVel
 			{
 				if (action == "Create")
 				{
-					FileStream fs = File.Create(mailingFlagName);
+					FileStream fs = File.Create(flagFilePath);
 					fs.Close();
 					return true;
 				}

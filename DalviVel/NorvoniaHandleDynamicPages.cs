@@ -86,12 +86,12 @@ namespace DalviVel
                     objXmlNodeList = objXmlDocument.GetElementsByTagName("MyNorvoniaForm");
                     // Only the first MyNorvoniaForm element is checked. If its "id" differs from
                     // formID, objArrayList is returned unchanged from the previous call.
-                    XmlNode experiments = objXmlNodeList[0];
-                    for (int i = 0; i < experiments.Attributes.Count; i++)
+                    XmlNode myNorvoniaFormNode = objXmlNodeList[0];
+                    for (int i = 0; i < myNorvoniaFormNode.Attributes.Count; i++)
                     {
-                        if (experiments.Attributes[i].Name == "id" && experiments.Attributes[i].Value == formID.ToString())
+                        if (myNorvoniaFormNode.Attributes[i].Name == "id" && myNorvoniaFormNode.Attributes[i].Value == formID.ToString())
                         {
-                            objXmlDocument.LoadXml(experiments.OuterXml);
+                            objXmlDocument.LoadXml(myNorvoniaFormNode.OuterXml);
                             XmlNode parentNode = objXmlDocument.ChildNodes[0];
                             XmlNodeList attributesNodeList = parentNode.ChildNodes;
                             GetNodeAttributes(attributesNodeList, false);

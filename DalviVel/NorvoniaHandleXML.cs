@@ -13,9 +13,9 @@ namespace DalviVel
         /// Extract Traversal/NorvoniaData/Template/SOAPFault nodes from input XML and add separately to xMLDocument passed it.
         /// </summary>
         /// <param name="strXML">Incoming raw XML in string format</param>
-        /// <param name="xmllistNorvoniaData">XMLDocument containing Traversa/NorvoniaData nodes</param>
-        /// <param name="xmllistTemplates">XMLDocument containing Traversa/Template nodes</param>
-        /// <param name="xmllistSoapfault">XMLDocument containing Traversa/SOAPFault nodes</param>
+        /// <param name="xmllistNorvoniaData">XMLDocument containing Traversal/NorvoniaData nodes</param>
+        /// <param name="xmllistTemplates">XMLDocument containing Traversal/Template nodes</param>
+        /// <param name="xmllistSoapfault">XMLDocument containing Traversal/SOAPFault nodes</param>
         public void HydrateXML(string strXML, XmlDocument xmllistNorvoniaData,XmlDocument xmllistTemplates,XmlDocument xmllistSoapfault)
         {
 
@@ -77,9 +77,9 @@ namespace DalviVel
         /// <summary>
         /// Pass the XMLDocuments containing node to Iterate and Save the nodes in permanent Templates.XML and Logfiles.Xml
         /// </summary>
-        /// <param name="xmllistNorvoniaData"> XMLDocument containing Traversa/Vaayoodata nodes</param>
-        /// <param name="xmllistTemplates"> XMLDocument containing Traversa/Templates nodes</param>
-        /// <param name="xmllistSoapfault"> XMLDocument containing Traversa/SOAPFault nodes</param>
+        /// <param name="xmllistNorvoniaData"> XMLDocument containing Traversal/NorvoniaData nodes</param>
+        /// <param name="xmllistTemplates"> XMLDocument containing Traversal/Templates nodes</param>
+        /// <param name="xmllistSoapfault"> XMLDocument containing Traversal/SOAPFault nodes</param>
         /// <returns>Boolean representing status of Save to Xml Files</returns>
         public Boolean SaveXMLNodesinFiles(XmlDocument xmllistNorvoniaData, XmlDocument xmllistTemplates, XmlDocument xmllistSoapfault)
         {
@@ -99,14 +99,14 @@ namespace DalviVel
                         {
                             //If command = 1002 add the template to Templates.xml unless it already exists
                             case "1002":
-                                string s_temp = xmllistTemplates.DocumentElement.ChildNodes[i].SelectSingleNode("FormTemplate/FormSchemaID").InnerText;
-                                if (!isDataExist(s_temp, false))
+                                string schemaID = xmllistTemplates.DocumentElement.ChildNodes[i].SelectSingleNode("FormTemplate/FormSchemaID").InnerText;
+                                if (!isDataExist(schemaID, false))
                                 {
                                     XmlNode node_formtemplate = xmllistTemplates.DocumentElement.ChildNodes[i].SelectSingleNode("FormTemplate");
                                     XmlNode node = domTemplateFile.ImportNode(node_formtemplate, true);
                                     domTemplateFile.DocumentElement.AppendChild(node);
                                 }
-                                strAcknoledgement += "<Stream><StreamID>" + s_temp + "</StreamID><CommandLine>" + command + "</CommandLine></Stream>";
+                                strAcknoledgement += "<Stream><StreamID>" + schemaID + "</StreamID><CommandLine>" + command + "</CommandLine></Stream>";
                                 break;
                             //If command = 1000 delete single nodes of input XML coressponding to Templates.xml
                             case "1000":
@@ -402,7 +402,7 @@ namespace DalviVel
             return true;
         }
         /// <summary>
-        /// Appends Vaayoodata Node in Input XML to LogFiles.xml
+        /// Appends NorvoniaData Node in Input XML to LogFiles.xml
         /// </summary>
         /// <param name="objNorvoniaData">Data Instance of NorvoniaDataClass hydrated with input XML Data node</param>
         /// <returns>Boolean value if XMLDoc saved in FIleSystem successsfully</returns>

@@ -501,12 +501,12 @@ namespace MivoVex.UI
         /// </summary>
         private void OpenServiceForm(int clickedFormID)
         {
-            CommunitiesChannelsServicesDetails cmdsd = new CommunitiesChannelsServicesDetails(this);
-            cmdsd.formID = Convert.ToInt32(formID);
-            cmdsd.currentFormID = Convert.ToInt32(clickedFormID);
-            cmdsd.parentFormID = Convert.ToInt32(parentFormID);
-            cmdsd.CommunityServiceOrChannelName = CommunityServiceOrChannelName;
-            cmdsd.ShowDialog();
+            CommunitiesChannelsServicesDetails newDetail = new CommunitiesChannelsServicesDetails(this);
+            newDetail.formID = Convert.ToInt32(formID);
+            newDetail.currentFormID = Convert.ToInt32(clickedFormID);
+            newDetail.parentFormID = Convert.ToInt32(parentFormID);
+            newDetail.CommunityServiceOrChannelName = CommunityServiceOrChannelName;
+            newDetail.ShowDialog();
         }
 
         /// <summary>
@@ -1703,12 +1703,12 @@ namespace MivoVex.UI
                     findFlow = 0;
                 }
                 dataID = getControlName(arrayCount, lbltext, findFlow);
-                bool exHanlder = false;
+                bool exHandler = false;
                 // These handlers do not need the target control, so the first control scanned is
                 // taken.
                 if (lbltext.StartsWith("WebServiceCall") || lbltext.StartsWith("RecordVideo") || lbltext.StartsWith("RecordAudio") || lbltext.StartsWith("TakePhoto") || lbltext.StartsWith("Preview") || lbltext.StartsWith("ContactChoice"))
                 {
-                    exHanlder = true;
+                    exHandler = true;
                 }
                 Control createdControl = new Control();
                 foreach (Control getControl in this.Controls)
@@ -1719,7 +1719,7 @@ namespace MivoVex.UI
                         {
                             // IndexOf with an empty control name is always 0, so an unnamed
                             // control matches any dataID.
-                            if (dataID.IndexOf(pnlChildControls.Name) >= 0 || exHanlder)
+                            if (dataID.IndexOf(pnlChildControls.Name) >= 0 || exHandler)
                             {
                                 createdControl = pnlChildControls;
                                 break;
@@ -1728,7 +1728,7 @@ namespace MivoVex.UI
                     }
                     else
                     {
-                        if (dataID.IndexOf(getControl.Name) >= 0 || exHanlder)
+                        if (dataID.IndexOf(getControl.Name) >= 0 || exHandler)
                         {
                             createdControl = getControl;
                             break;
@@ -1736,7 +1736,7 @@ namespace MivoVex.UI
                     }
                 }
 
-                if (dataID.IndexOf(createdControl.Name) >= 0 || exHanlder)
+                if (dataID.IndexOf(createdControl.Name) >= 0 || exHandler)
                 {
                     string contactEnum = "";
                     string lboxId = "";

@@ -85,9 +85,9 @@ namespace MivoVex.UI
         /// </summary>
         private void showMedia()
         {
-            DalviVel.NorvoniaHandleDynamicPages objVHD = new DalviVel.NorvoniaHandleDynamicPages();
+            DalviVel.NorvoniaHandleDynamicPages objHandleDynamicPages = new DalviVel.NorvoniaHandleDynamicPages();
             ArrayList mediaData = new ArrayList();
-            objVHD.CommunityServiceOrChannelName = CommunityName;
+            objHandleDynamicPages.CommunityServiceOrChannelName = CommunityName;
             lblBlogDisplay.Visible = false;
             // This is the default icon for types that don't set their own. Fotos and Videos
             // override it with the item's own position.
@@ -96,8 +96,8 @@ namespace MivoVex.UI
             {
                 case "Fotos":
                     commMediaType = "Fotos";
-                    controlID = objVHD.GetCommunityControlID(DetailFormID, "2");
-                    mediaData = objVHD.getControlData("LogFile.xml", DetailFormID, controlID, ParentFormID);
+                    controlID = objHandleDynamicPages.GetCommunityControlID(DetailFormID, "2");
+                    mediaData = objHandleDynamicPages.getControlData("LogFile.xml", DetailFormID, controlID, ParentFormID);
                     if (mediaData.Count > 0)
                     {
                         menuSlideShow.Enabled = true;
@@ -107,7 +107,7 @@ namespace MivoVex.UI
                             // The text after the addSpaces separator is used as a bitmap path. If
                             // the separator is missing, IndexOf gives -1, and the substring then
                             // starts at Length minus 1 instead of 0.
-                            string title = foto.Substring(foto.IndexOf(objVHD.addSpaces()) + objVHD.addSpaces().Length);
+                            string title = foto.Substring(foto.IndexOf(objHandleDynamicPages.addSpaces()) + objHandleDynamicPages.addSpaces().Length);
                             // Thumbnails are added in the same order as mediaData, so image i
                             // belongs to row i. The row loop below relies on this when it sets
                             // ImageIndex = i.
@@ -122,14 +122,14 @@ namespace MivoVex.UI
 
                 case "Videos":
                     commMediaType = "Videos";
-                    controlID = objVHD.GetCommunityControlID(DetailFormID, "4");
-                    mediaData = objVHD.getControlData("LogFile.xml", DetailFormID, controlID, ParentFormID);
+                    controlID = objHandleDynamicPages.GetCommunityControlID(DetailFormID, "4");
+                    mediaData = objHandleDynamicPages.getControlData("LogFile.xml", DetailFormID, controlID, ParentFormID);
                     break;
 
                 case "Audios":
                     commMediaType = "Audios";
-                    controlID = objVHD.GetCommunityControlID(DetailFormID, "3");
-                    mediaData = objVHD.getControlData("LogFile.xml", DetailFormID, controlID, ParentFormID);
+                    controlID = objHandleDynamicPages.GetCommunityControlID(DetailFormID, "3");
+                    mediaData = objHandleDynamicPages.getControlData("LogFile.xml", DetailFormID, controlID, ParentFormID);
                     listShare.SmallImageList = objHome.imageIconList;
                     imageIndex = 13;
 
@@ -137,8 +137,8 @@ namespace MivoVex.UI
 
                 case "Blogs":
                     commMediaType = "Blogs";
-                    controlID = objVHD.GetCommunityControlID(DetailFormID, "1");
-                    mediaData = objVHD.getControlData("LogFile.xml", DetailFormID, controlID, ParentFormID);
+                    controlID = objHandleDynamicPages.GetCommunityControlID(DetailFormID, "1");
+                    mediaData = objHandleDynamicPages.getControlData("LogFile.xml", DetailFormID, controlID, ParentFormID);
                     if (mediaData.Count > 0)
                     {
                         menuBlogReply.Enabled = true;
@@ -159,8 +159,8 @@ namespace MivoVex.UI
 
                 case "Invite":
                     WAPBrowser objWB2 = new WAPBrowser();
-                    DalviVel.NorvoniaFilehandler objVH2 = new DalviVel.NorvoniaFilehandler();
-                    objWB2.UrlString = "http://www.norvonia.example/wap/InviteCommunity.aspx?Community=" + Uri.EscapeDataString(CommunityName) + "&CellNumber=" + objVH2.GetCellNumber();
+                    DalviVel.NorvoniaFilehandler objFileHandler = new DalviVel.NorvoniaFilehandler();
+                    objWB2.UrlString = "http://www.norvonia.example/wap/InviteCommunity.aspx?Community=" + Uri.EscapeDataString(CommunityName) + "&CellNumber=" + objFileHandler.GetCellNumber();
                     objWB2.ShowDialog();
                     // Marker that makes the code after the loop reopen the list level once the
                     // browser closes.
@@ -217,8 +217,8 @@ namespace MivoVex.UI
                 
                 // Each entry is "display text + separator + path". The part after the separator
                 // becomes the Tag and a slide show entry.
-                displayText = strTemp.Substring(0, strTemp.IndexOf(objVHD.addSpaces()));
-                imagePath = strTemp.Substring(strTemp.IndexOf(objVHD.addSpaces()) + objVHD.addSpaces().Length);
+                displayText = strTemp.Substring(0, strTemp.IndexOf(objHandleDynamicPages.addSpaces()));
+                imagePath = strTemp.Substring(strTemp.IndexOf(objHandleDynamicPages.addSpaces()) + objHandleDynamicPages.addSpaces().Length);
                 SlideShowList.Add(imagePath);                
 
                 ListViewItem item1 = new ListViewItem(displayText);
@@ -230,11 +230,11 @@ namespace MivoVex.UI
                 }
                 else if (mediaType == "Videos")
                 {
-                    DalviVel.NorvoniaFilehandler objVHF = new DalviVel.NorvoniaFilehandler();
+                    DalviVel.NorvoniaFilehandler objFileHandler = new DalviVel.NorvoniaFilehandler();
                     // Looks for a cached thumbnail named after the item ID, taken by removing the
                     // fixed render URL prefix. If the file is missing, the generic video icon at
                     // index 6 is used, so image positions stay lined up with the rows.
-                    string imageFile = objVHF.storageFolderName + imagePath.Replace("http://www.norvonia.example/norvonia30/RenderPhone.aspx?ID=", "") + ".png";
+                    string imageFile = objFileHandler.storageFolderName + imagePath.Replace("http://www.norvonia.example/norvonia30/RenderPhone.aspx?ID=", "") + ".png";
                     if (System.IO.File.Exists(imageFile))
                     {
                         imageList.Images.Add(new System.Drawing.Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(imageFile))));
@@ -331,12 +331,12 @@ namespace MivoVex.UI
         {
             // gets selected item
             ListViewItem sel = listShare.FocusedItem;
-            DalviVel.NorvoniaFilehandler objVHF = new DalviVel.NorvoniaFilehandler();
+            DalviVel.NorvoniaFilehandler objFileHandler = new DalviVel.NorvoniaFilehandler();
             // Tags that are local storage paths or site links are opened externally. Any other tag
             // is blog text and is shown in the full-screen label instead.
-            if (sel.Tag.ToString().StartsWith(objVHF.storageFolderName) || sel.Tag.ToString().StartsWith("http://www.norvonia.example/"))
+            if (sel.Tag.ToString().StartsWith(objFileHandler.storageFolderName) || sel.Tag.ToString().StartsWith("http://www.norvonia.example/"))
             {
-                objVHF.ProcessStart(sel.Tag.ToString());
+                objFileHandler.ProcessStart(sel.Tag.ToString());
 
                 return;
             }
@@ -443,8 +443,8 @@ namespace MivoVex.UI
                     try
                     {
                         DalviVel.NorvoniaHandleShare objBlog = new DalviVel.NorvoniaHandleShare();
-                        DalviVel.NorvoniaHandleDynamicPages objVHD = new DalviVel.NorvoniaHandleDynamicPages();
-                        controlID = objVHD.GetCommunityControlID(DetailFormID, "1");
+                        DalviVel.NorvoniaHandleDynamicPages objHandleDynamicPages = new DalviVel.NorvoniaHandleDynamicPages();
+                        controlID = objHandleDynamicPages.GetCommunityControlID(DetailFormID, "1");
                         // The reply is saved under a timestamp-based .txt name, against the blog
                         // control ID (type "1") of this community.
                         objBlog.appendUploadDataDetails(DetailFormID, controlID, CommunityName, txtBlogReply.Text, objBlog.getTimeStamp() + ".txt", false);

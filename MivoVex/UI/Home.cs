@@ -13,10 +13,10 @@ namespace MivoVex.UI
         /// Passing true shows the splash and keeps this form disabled until Home_Load re-enables it
         /// and closes the splash.
         /// </summary>
-        public Home(bool _isSpash)
+        public Home(bool isSplash)
         {
-            this.isSplash = _isSpash;
-            if (_isSpash)
+            this.isSplash = isSplash;
+            if (isSplash)
             {
                 this.splashForm = new Splash();
                 this.splashForm.Owner = this;
@@ -108,10 +108,10 @@ namespace MivoVex.UI
                     //initiating all variables, to fetch dynamic screen
                     System.Collections.ArrayList objCommChanSerArray;
                     System.Collections.Hashtable objCommChanSerTable;
-                    DalviVel.NorvoniaHandleDynamicPages objNorvoniaHanleDyanamicPage = new DalviVel.NorvoniaHandleDynamicPages();
+                    DalviVel.NorvoniaHandleDynamicPages objNorvoniaHandleDynamicPages = new DalviVel.NorvoniaHandleDynamicPages();
                     // Each entry is a Hashtable read for "TitleHandler", "Id" and "Tip"; an empty
                     // result leaves only the fixed items.
-                    objCommChanSerArray = objNorvoniaHanleDyanamicPage.getControlData("TemplateFile.xml", "100000", "400000", "");
+                    objCommChanSerArray = objNorvoniaHandleDynamicPages.getControlData("TemplateFile.xml", "100000", "400000", "");
 
                     //Adding items to list
                     int CommChanSerCount = objCommChanSerArray.Count;
@@ -170,8 +170,8 @@ namespace MivoVex.UI
                 if (!objNorvoniaFilehandler.CheckAutoPostFile())
                 {
                     objNorvoniaFilehandler.CreateAutoPostFile();
-                    DalviVel.NorvoniaHandleShare objhande = new DalviVel.NorvoniaHandleShare();
-                    objhande.DoAutoPostServiceSchema();
+                    DalviVel.NorvoniaHandleShare objNorvoniaHandleShare = new DalviVel.NorvoniaHandleShare();
+                    objNorvoniaHandleShare.DoAutoPostServiceSchema();
                 }
                 this.listViewHome.Width = this.Width; this.listViewHome.Height = this.Height;
                 listViewHome.Items[0].Focused = true;
@@ -191,12 +191,12 @@ namespace MivoVex.UI
                 else
                 {
                     //Check version
-                    string VaaooFileVersion = objNorvoniaFilehandler.GetVersion();
+                    string NorvoniaFileVersion = objNorvoniaFilehandler.GetVersion();
                     string NorvoniaAppVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
                     string VerUpdStatus = objNorvoniaFilehandler.GetVersionUpdateStatus();
-                    if (new Version(NorvoniaAppVersion) < new Version(VaaooFileVersion))
+                    if (new Version(NorvoniaAppVersion) < new Version(NorvoniaFileVersion))
                     {
-                        Update frmUpdate = new Update(NorvoniaAppVersion, VaaooFileVersion, VerUpdStatus);
+                        Update frmUpdate = new Update(NorvoniaAppVersion, NorvoniaFileVersion, VerUpdStatus);
                         if (DialogResult.OK == frmUpdate.ShowDialog())
                         {
                             Application.Exit();

@@ -325,7 +325,7 @@ namespace MivoVex.UI
             listSelection.Items[0].Selected = true;
         }
 
-        private bool showServoiceOrChannelList(string controlID, int imageListIndex,string type)
+        private bool showServiceOrChannelList(string controlID, int imageListIndex,string type)
         {
             ArrayList list;
             NorvoniaHandleDynamicPages objHandleDynamicPage = new NorvoniaHandleDynamicPages();
@@ -412,7 +412,7 @@ namespace MivoVex.UI
                     }
                     else
                     {
-                        showServoiceOrChannelList("400000", 3,"Video");
+                        showServiceOrChannelList("400000", 3,"Video");
                         showEmailSMS();
                         showCommunityList("",false);
                     }
@@ -453,7 +453,7 @@ namespace MivoVex.UI
                     }
                     else
                     {
-                        showServoiceOrChannelList("400000", 4,"Image");
+                        showServiceOrChannelList("400000", 4,"Image");
                         showEmailSMS();
                         showCommunityList("",false);
                     }
@@ -492,7 +492,7 @@ namespace MivoVex.UI
                     }
                     else
                     {
-                        showServoiceOrChannelList("400000", 5,"Music");
+                        showServiceOrChannelList("400000", 5,"Music");
                         showEmailSMS();
                         showCommunityList("", false);
                     }
@@ -700,7 +700,7 @@ namespace MivoVex.UI
         private void showDetailPage(string detailFormID, string fileName, string shareType,bool isAggregate,bool isMultidestination)
         {
             // Service and channel labels are "name" + addSpaces() + "ID", built in
-            // showServoiceOrChannelList. Everything from the last run of those spaces is removed
+            // showServiceOrChannelList. Everything from the last run of those spaces is removed
             // to get the name, and the text after it is the form ID. The space string must match
             // exactly, or LastIndexOf returns -1 and Remove throws.
             int iBegin = detailFormID.LastIndexOf(addSpaces());
@@ -938,8 +938,8 @@ namespace MivoVex.UI
             try
             {
                 // The slide show receives the form IDs gathered by showAlbumList, in list order.
-                SlideShow _v = new SlideShow(objSlideShowList, 0, 0, 0);
-                _v.Show();
+                SlideShow slideShow = new SlideShow(objSlideShowList, 0, 0, 0);
+                slideShow.Show();
             }
             catch (Exception ex)
             {
