@@ -235,7 +235,7 @@ namespace WeltaRen
             int param_Y = 0;
 
             #region Parsing Variables
-            int TagPanelSpacing = 2;
+            int TagPanelSpacing = (int)ControlAttributes.Spacing;
             int tempWidth = _FormWidth / 3;
             int rightAlign = _FormWidth - tempWidth ;
             int maxWidth = _FormWidth;

@@ -66,7 +66,6 @@ namespace MivoVex.UI
         }
 
         //Page navigation from Home page 
-        //1
                 private void showDetailPage(string ControlID, string FormID, string CommunityServiceOrChannelName)
                 {
 
@@ -88,7 +87,6 @@ namespace MivoVex.UI
                 }
 
 
-        //2
                 private void showServiceIcons()
                 {
                     int iInc = 0; int iCount = 0;
