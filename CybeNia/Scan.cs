@@ -49,7 +49,7 @@ namespace CybeNia
         {
             timer1.Enabled = false; // scan only once
 
-            Hashtable mediaTable = new Hashtable();
+            Hashtable mediaTable;
             NorvoniaFilehandler objNorvoniaFilehandler = new NorvoniaFilehandler();
             // Assumes the result is either empty or holds at least three Hashtables in the order
             // pictures, videos, music. A non-empty list with fewer entries throws at the indexing

@@ -43,18 +43,13 @@ namespace DalviVel
                 if(parentFormID == 200000) {
                     loadXmlFile(fileName);
                     objXmlNodeList = objXmlDocument.GetElementsByTagName("FormTemplate");
-                    bool done = false;
                     // The search returns at the first form whose "id" matches formID: LoadXml
                     // reloads the document whose live list the outer loop enumerates, so a further
                     // step of that loop would throw. Reassigning objXmlNodeList inside the loop does
                     // not change the collection already being enumerated.
                     foreach(XmlNode main in objXmlNodeList) {
-                        if(done)
-                            break;
                         objXmlNodeList = main.ChildNodes;
                         foreach(XmlNode objNode in objXmlNodeList) {
-                            if(done)
-                                break;
                             for(int i = 0; i < objNode.Attributes.Count; i++) {
                                 if(objNode.Attributes[i].Name == "id" && objNode.Attributes[i].Value == formID.ToString()) {
                                     objXmlDocument.LoadXml(objNode.OuterXml);
@@ -62,7 +57,6 @@ namespace DalviVel
                                     XmlNodeList attributesNodeList = parentNode.ChildNodes;
                                     GetNodeAttributes(attributesNodeList, false);
                                     coreServiceNode = objNode;
-                                    done = true;
                                     return objArrayList;
                                 }
                             }
